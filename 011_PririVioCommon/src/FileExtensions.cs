@@ -1,0 +1,9 @@
+namespace PririVio.Common
+{
+    /// <summary>
+    /// Declares no members.
+    /// </summary>
+    public class FileExtensions
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace PririVio.Model.EventModels
+{
+    /// <summary>
+    /// Declared in the order a message goes through: received, target found, then before and after
+    /// the call.
+    /// </summary>
+    public enum CEFMessageLifeState
+    {
+        Received=0,
+        FindTaget,
+        BeforeInvoke,
+        AfterInvoke,
+    }
+}

@@ -1,0 +1,12 @@
+using Prism.Events;
+using PririVio.Model.DataModels;
+
+namespace PririVio.Model.EventModels.Notification
+{
+    /// <summary>
+    /// Publishes a log reminder.
+    /// </summary>
+    public class CheckLogNotificationEvent : PubSubEvent<LogNotification>
+    {
+    }
+}

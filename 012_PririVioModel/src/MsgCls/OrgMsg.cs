@@ -1,0 +1,59 @@
+namespace PririVio.Model.MsgCls;
+using System.Collections.Generic;
+
+/// <summary>
+/// Organisation notice with the same envelope as ChatMsg.
+/// </summary>
+public class OrgMsg : BaseMsg
+{
+    public OrgContent content { get; set; }
+}
+
+public class OrgContent
+{
+    public OrgData data { get; set; }
+    public List<string> users { get; set; }
+}
+
+/// <summary>
+/// Field set matches ChatData, apart from the projectName spelling.
+/// </summary>
+public class OrgData
+{
+    public string id { get; set; }
+    public string orgId { get; set; }
+    public string projectId { get; set; }
+    public string projectName { get; set; }
+    public string context { get; set; }
+
+    public string title { get; set; }
+    public string type { get; set; }
+    public string typeWay { get; set; }
+    public string relationId { get; set; }
+    public string sendId { get; set; }
+    public string acceptId { get; set; }
+    public string orgName { get; set; }
+    /// <summary>
+    /// 消息是否已读
+    /// </summary>
+    public string readFlag { get; set; } = "0";
+    /// <summary>
+    /// 是否是最新消息
+    /// </summary>
+    public string isNew { get; set; } = "0";
+    /// <summary>
+    /// 是否推送
+    /// </summary>
+    public string push { get; set; } = "0";
+    /// <summary>
+    /// 发送时间
+    /// </summary>
+    public string sendTime { get; set; }
+    /// <summary>
+    /// 重试结果操作（retry 重试, close 关闭）
+    /// </summary>
+    public string operation { get; set; }
+    public string docId { get; set; }
+    public string fileName { get; set; }
+    public string rfsId { get; set; }
+}
