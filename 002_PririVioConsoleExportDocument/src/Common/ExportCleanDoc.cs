@@ -5,6 +5,7 @@ using PririVio.ConsoleExportDocument.Common.Log;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Level = PririVio.ConsoleExportDocument.Common.Log.Level;
 
 namespace PririVio.ConsoleExportDocument.Common
 {
