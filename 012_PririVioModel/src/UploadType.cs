@@ -18,7 +18,23 @@ public enum WindowStatusEnum {
     shrink,
     mini,
     defaultt,
-    max
+    max,
+    Normal,
+    Maximum,
+    Mini,
+    Min,
+    MinToTray,
+    Show,
+    Top,
+    CancelTop,
+    CancelMax,
+    SHOW,
+    HIDE,
+    TOP,
+    MIN,
+    MAX_MIN,
+    FULL_SCREEN,
+    EXIT_FULL_SCREEN
 }
 
 public enum WindowTypeEnum
@@ -26,5 +42,6 @@ public enum WindowTypeEnum
     root,
     chat,
     inbox,
-    img
+    img,
+    手机端
 }

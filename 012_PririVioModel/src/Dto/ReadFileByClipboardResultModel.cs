@@ -12,7 +12,10 @@ namespace PririVio.Model.Dto
             //文件太大
             FileTooLarge,
             //文件不存在
-            FileNotFound
+            FileNotFound,
+            success,
+            overSize,
+            noFile
         }
 
         /// <summary>

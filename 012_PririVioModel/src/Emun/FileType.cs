@@ -10,5 +10,6 @@ public enum FileType
 {
     Project = 0,
     Manuscript,
-    Customer
+    Customer,
+    Folder
 }

@@ -27,4 +27,12 @@ public enum HotUpdateEmun
     /// 生产环境
     /// </summary>
     prod,
+    /// <summary>
+    /// 以下名称（ToString）作为热更新环境发给服务端
+    /// </summary>
+    DEV,
+    QA,
+    UAT,
+    PRO,
+    TEST,
 }

@@ -6,6 +6,10 @@ namespace PririVio.Model.Emun
     public enum TaskType
     {
         Download=0,
-        Upload
+        Upload,
+        All,
+        OssDownload = Download,
+        Downlooad = Download,
+        OssUpload = Upload
     }
 }

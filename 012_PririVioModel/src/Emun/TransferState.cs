@@ -32,7 +32,30 @@ namespace PririVio.Model.Emun
         /// <summary>
         /// 重复上传
         /// </summary>
-        Repeat
+        Repeat,
+        /// <summary>
+        /// 传输任务和传输面板使用的状态
+        /// </summary>
+        None,
+        Ready,
+        Begin,
+        Check,
+        Activated,
+        Deactivated,
+        Invalid,
+        Connecting,
+        FreezeBecauseNotnet,
+        Paused = Pause,
+        Waiting = Wait,
+        Doning = OnTransfer,
+        Completed = Successed,
+        Failed = Error,
+        排队中 = Wait,
+        连接中 = Connecting,
+        下载中 = OnTransfer,
+        已暂停 = Pause,
+        下载失败 = Error,
+        网络异常 = FreezeBecauseNotnet
 
     }
 }

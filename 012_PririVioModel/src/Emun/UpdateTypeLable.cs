@@ -24,5 +24,11 @@ public enum UpdateTypeLable
     /// <summary>
     /// 内网环境
     /// </summary>
-    ninside
+    ninside,
+    /// <summary>
+    /// 以下更新类型允许同时运行多个程序
+    /// </summary>
+    noNeed,
+    noForceUpdate,
+    singeProcess
 }

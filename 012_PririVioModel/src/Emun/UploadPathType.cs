@@ -9,6 +9,10 @@ namespace PririVio.Model.Emun
         底稿管理,
         个人网盘,
         客户文档,
-        全局聊天
+        全局聊天,
+        PROJECT = 项目文档,
+        PAPERDOC = 底稿管理,
+        PERSON = 个人网盘,
+        GroupChat = 全局聊天
     }
 }

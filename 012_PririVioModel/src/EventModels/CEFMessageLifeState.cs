@@ -10,5 +10,11 @@ namespace PririVio.Model.EventModels
         FindTaget,
         BeforeInvoke,
         AfterInvoke,
+        CREATED = Received,
+        READYSEND = FindTaget,
+        Start = BeforeInvoke,
+        ExecFinished = AfterInvoke,
+        Sent = AfterInvoke,
+        end = AfterInvoke,
     }
 }

@@ -8,6 +8,12 @@ namespace PririVio.Model.UpdateModel
         Wait = 0,
         OneHour, 
         TowHour,
-        ThreeHour
+        ThreeHour,
+        halfHourLater,
+        Later = Wait,
+        Hour = OneHour,
+        oneHourLater = OneHour,
+        DoubleHour = TowHour,
+        twoHourLater = TowHour
     }
 }

@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using PririVio.Enums;
 using PririVio.Model.EventModels;
-using PririVioUtilsEx;
 
 namespace GalviRia.Extend.CEF
 {
