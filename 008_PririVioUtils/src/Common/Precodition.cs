@@ -13,6 +13,11 @@ namespace GalviRia.Common {
         const int INTERNET_CONNECTION_MODEM = 1;
         const int INTERNET_CONNECTION_LAN = 2;
 
+        /// <summary>
+        /// 服务器地址（主程序的 ConstOperation.SYS_URL，CheckPort 检查它）
+        /// </summary>
+        public static string SYS_URL { get; set; }
+
         [System.Runtime.InteropServices.DllImport("winInet.dll")]
         private static extern bool InternetGetConnectedState(ref  int dwFlag, int dwReserved);
 
@@ -164,7 +169,7 @@ namespace GalviRia.Common {
             try
             {
                 // Entries are "host" or "host:port". Without a colon the port defaults to 80.
-                string[] hostIps = new string[] { ConstOperation.SYS_URL };
+                string[] hostIps = new string[] { SYS_URL };
                 foreach (string ip in hostIps)
                 {
                     string hostName = string.Empty;

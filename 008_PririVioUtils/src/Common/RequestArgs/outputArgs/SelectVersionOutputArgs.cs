@@ -1,4 +1,3 @@
-using GalviRia.Common.RequestArgs.OutputArgs;
 using System;
 
 namespace GalviRia.Common.RequestArgs.outputArgs
