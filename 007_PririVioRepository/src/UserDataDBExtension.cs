@@ -44,7 +44,7 @@ namespace PririVio.Repository
         }
 
         //更新 上传路径
-        public static void AddPath(UploadPathCache uploadPathCache)
+        public static void AddPath(this UploadPathCache uploadPathCache)
         { 
             // Deleting every row of the same Type first keeps at most one path per upload type.
             // The two steps are not one transaction, so a failed insert leaves no path.
@@ -56,7 +56,7 @@ namespace PririVio.Repository
             var DeleteCount=UserDataDB.Select<UploadPathCache>().Where(n=>n.Type==uploadPathCache.Type).ToDelete().ExecuteAffrows();
             return DeleteCount;
         }
-        public static string SelectTopOnePath(UploadPathCache uploadPathCache)
+        public static string SelectTopOnePath(this UploadPathCache uploadPathCache)
         {
           List<UploadPathCache> Models= UserDataDB.Select<UploadPathCache>().Where(m=>m.Type==uploadPathCache.Type).Take(1).ToList();
             // An empty string means no path was stored for that type.
