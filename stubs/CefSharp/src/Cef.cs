@@ -1,0 +1,64 @@
+// Stands in for CefSharp's global entry points (Cef) and the per-browser object repository.
+// Cef keeps the settings it was started with; the repository keeps the objects registered on
+// one browser by name, which the WinForms stand-in calls when it replays page calls.
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace CefSharp
+{
+    public static class Cef
+    {
+        public static bool IsInitialized { get; private set; }
+
+        public static CefSettingsBase Settings { get; private set; }
+
+        public static TaskFactory UIThreadTaskFactory { get; } = new TaskFactory(TaskScheduler.Default);
+
+        public static bool Initialize(CefSettingsBase settings)
+        {
+            Settings = settings;
+            IsInitialized = true;
+            return true;
+        }
+
+        public static void EnableHighDPISupport()
+        {
+        }
+
+        public static void Shutdown()
+        {
+            IsInitialized = false;
+        }
+    }
+
+    public class JavascriptObjectRepository
+    {
+        private readonly Dictionary<string, object> objects = new Dictionary<string, object>();
+
+        public object NameConverter { get; set; }
+
+        public void Register(string name, object objectToBind, bool camelCaseJavascriptNames = true, BindingOptions binding = null)
+        {
+            lock (objects)
+            {
+                objects[name] = objectToBind;
+            }
+        }
+
+        public void UnRegisterAll()
+        {
+            lock (objects)
+            {
+                objects.Clear();
+            }
+        }
+
+        public bool TryGetObject(string name, out object boundObject)
+        {
+            lock (objects)
+            {
+                return objects.TryGetValue(name, out boundObject);
+            }
+        }
+    }
+}
