@@ -1,4 +1,6 @@
 using System;
+using PririVio.WPF.Command;
+using PririVio.WPF.ViewModels;
 
 using System.Windows;
 using System.Windows.Input;

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Input;
 using PririVio.WPF.Common;
 using PririVio.WPF.Command;
-using PririVio.WPF.Common.ControllerProxy;
+using static PririVio.WPF.Common.ControllerProxy;
 using PririVio.WPF.Windows;
 using System.Windows;
 using PririVio.TransferBoard.ViewModels;
