@@ -1,7 +1,7 @@
 // Stands in for FreeSql's SQLite provider, written from this repository's callers only: one table
 // per entity class (columns = its public properties, key = [Column(IsPrimary)]), rows read and
-// written through System.Data.SQLite. Where/OrderByDescending/Skip/Take run in memory on the rows
-// read, with the compiled expressions.
+// written through System.Data.SQLite. A Where of the form column == value becomes SQL (with Skip/Take
+// as LIMIT/OFFSET); other conditions and OrderByDescending run in memory on the rows read.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -123,28 +123,41 @@ namespace FreeSql
             }
         }
 
-        internal List<T> ReadAll<T>() where T : class
+        /// <summary>
+        /// Rows whose columns equal the given values (null: IS NULL), in table order, from row skip on, at most take rows.
+        /// </summary>
+        internal List<T> ReadRows<T>(List<KeyValuePair<string, object>> equals, int skip, int? take) where T : class
         {
             TableInfo table = Table(typeof(T));
+            var conditions = equals.Select((e, i) => e.Value == null ? "[" + e.Key + "] IS NULL" : "[" + e.Key + "] = @p" + i).ToList();
+            string sql = string.Format("SELECT * FROM [{0}]{1} LIMIT @p{2} OFFSET @p{3}", table.Name,
+                conditions.Count == 0 ? "" : " WHERE " + string.Join(" AND ", conditions), equals.Count, equals.Count + 1);
+            object[] values = equals.Select(e => e.Value).Concat(new object[] { take ?? -1, skip }).ToArray();
             return Run(conn =>
             {
                 var rows = new List<T>();
-                using (var cmd = new SQLiteCommand(string.Format("SELECT * FROM [{0}]", table.Name), conn))
-                using (var reader = cmd.ExecuteReader())
+                using (var cmd = new SQLiteCommand(sql, conn))
                 {
-                    while (reader.Read())
+                    for (int i = 0; i < values.Length; i++)
                     {
-                        T row = (T)Activator.CreateInstance(typeof(T), true);
-                        for (int i = 0; i < reader.FieldCount; i++)
+                        cmd.Parameters.AddWithValue("@p" + i, TableInfo.ToDb(values[i]));
+                    }
+                    using (var reader = cmd.ExecuteReader())
+                    {
+                        while (reader.Read())
                         {
-                            PropertyInfo p = table.Columns.FirstOrDefault(c => string.Equals(c.Name, reader.GetName(i), StringComparison.OrdinalIgnoreCase));
-                            object value = p == null ? null : TableInfo.FromDb(reader.GetValue(i), p.PropertyType);
-                            if (value != null)
+                            T row = (T)Activator.CreateInstance(typeof(T), true);
+                            for (int i = 0; i < reader.FieldCount; i++)
                             {
-                                p.SetValue(row, value);
+                                PropertyInfo p = table.Columns.FirstOrDefault(c => string.Equals(c.Name, reader.GetName(i), StringComparison.OrdinalIgnoreCase));
+                                object value = p == null ? null : TableInfo.FromDb(reader.GetValue(i), p.PropertyType);
+                                if (value != null)
+                                {
+                                    p.SetValue(row, value);
+                                }
                             }
+                            rows.Add(row);
                         }
-                        rows.Add(row);
                     }
                 }
                 return rows;
@@ -286,6 +299,7 @@ namespace FreeSql
     internal class Select<T> : ISelect<T> where T : class
     {
         private readonly SqliteFreeSql orm;
+        private readonly List<KeyValuePair<string, object>> equals = new List<KeyValuePair<string, object>>();
         private readonly List<Func<T, bool>> wheres = new List<Func<T, bool>>();
         private Func<IEnumerable<T>, IEnumerable<T>> order;
         private int skip;
@@ -298,8 +312,55 @@ namespace FreeSql
 
         public ISelect<T> Where(Expression<Func<T, bool>> exp)
         {
+            // column == value (the form the callers use) becomes SQL; any other condition is run on the rows read
+            var body = exp.Body as BinaryExpression;
+            if (body != null && body.NodeType == ExpressionType.Equal
+                && (TryEquals(exp.Parameters[0], body.Left, body.Right) || TryEquals(exp.Parameters[0], body.Right, body.Left)))
+            {
+                return this;
+            }
             wheres.Add(exp.Compile());
             return this;
+        }
+
+        private bool TryEquals(ParameterExpression row, Expression side, Expression other)
+        {
+            while (side.NodeType == ExpressionType.Convert)
+            {
+                side = ((UnaryExpression)side).Operand;
+            }
+            var member = side as MemberExpression;
+            if (member == null || member.Expression != row || !orm.Table(typeof(T)).Columns.Any(c => c.Name == member.Member.Name)
+                || new ParameterFinder(row).Finds(other))
+            {
+                return false;
+            }
+            object value = Expression.Lambda<Func<object>>(Expression.Convert(other, typeof(object))).Compile()();
+            equals.Add(new KeyValuePair<string, object>(member.Member.Name, value));
+            return true;
+        }
+
+        private class ParameterFinder : ExpressionVisitor
+        {
+            private readonly ParameterExpression parameter;
+            private bool found;
+
+            public ParameterFinder(ParameterExpression parameter)
+            {
+                this.parameter = parameter;
+            }
+
+            public bool Finds(Expression expression)
+            {
+                Visit(expression);
+                return found;
+            }
+
+            protected override Expression VisitParameter(ParameterExpression node)
+            {
+                found |= node == parameter;
+                return node;
+            }
         }
 
         public ISelect<T> OrderByDescending<TMember>(Expression<Func<T, TMember>> column)
@@ -323,11 +384,15 @@ namespace FreeSql
 
         private IEnumerable<T> Filtered()
         {
-            return orm.ReadAll<T>().Where(row => wheres.All(w => w(row)));
+            return orm.ReadRows<T>(equals, 0, null).Where(row => wheres.All(w => w(row)));
         }
 
         public List<T> ToList(bool includeNestedMembers = false)
         {
+            if (wheres.Count == 0 && order == null)
+            {
+                return orm.ReadRows<T>(equals, skip, take);
+            }
             IEnumerable<T> rows = Filtered();
             if (order != null)
                 rows = order(rows);
