@@ -2,7 +2,7 @@ using Aliyun.OSS;
 using Aliyun.OSS.Common;
 using Aliyun.OSS.Model;
 using Aliyun.OSS.Util;
-using COSXML.Model.Object;
+using HeadObjectRequest = COSXML.Model.Object.HeadObjectRequest;
 using GalviRia.Common;
 using GalviRia.Common.RequestArgs.inputArgs;
 using GalviRia.Common.RequestArgs.outputArgs;
