@@ -1,5 +1,5 @@
 // Stands in for CefSharp's global entry points (Cef) and the per-browser object repository.
-// Cef keeps the settings it was started with; the repository keeps the objects registered on
+// Cef only records that it was started; the repository keeps the objects registered on
 // one browser by name, which the WinForms stand-in calls when it replays page calls.
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -10,13 +10,10 @@ namespace CefSharp
     {
         public static bool IsInitialized { get; private set; }
 
-        public static CefSettingsBase Settings { get; private set; }
-
         public static TaskFactory UIThreadTaskFactory { get; } = new TaskFactory(TaskScheduler.Default);
 
         public static bool Initialize(CefSettingsBase settings)
         {
-            Settings = settings;
             IsInitialized = true;
             return true;
         }

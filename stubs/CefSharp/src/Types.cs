@@ -10,8 +10,7 @@ namespace CefSharp
     public enum CefState
     {
         Default,
-        Enabled,
-        Disabled
+        Enabled
     }
 
     public enum LogSeverity
@@ -38,9 +37,7 @@ namespace CefSharp
 
     public enum KeyType
     {
-        RawKeyDown,
-        KeyUp,
-        Char
+        RawKeyDown
     }
 
     public class BindingOptions
@@ -224,16 +221,6 @@ namespace CefSharp
 
     public static class WebBrowserExtensions
     {
-        public static void ExecuteJavaScriptAsync(this IWebBrowser browser, string script)
-        {
-            browser.GetBrowser().MainFrame.ExecuteJavaScriptAsync(script);
-        }
-
-        public static Task<JavascriptResponse> EvaluateScriptAsync(this IWebBrowser browser, string script)
-        {
-            return browser.GetBrowser().MainFrame.EvaluateScriptAsync(script);
-        }
-
         public static void CloseDevTools(this IWebBrowser browser)
         {
             browser.GetBrowser().GetHost().CloseDevTools();
