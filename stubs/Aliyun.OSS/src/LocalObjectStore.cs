@@ -386,11 +386,15 @@ namespace LocalObjectStorage
 
         private static void WriteJson<T>(string path, T value)
         {
+            // written beside and then moved in, so a reader never sees half a file
             Directory.CreateDirectory(Path.GetDirectoryName(path));
-            using (FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write))
+            string tmp = path + "." + Guid.NewGuid().ToString("N") + ".tmp";
+            using (FileStream fs = new FileStream(tmp, FileMode.CreateNew, FileAccess.Write))
             {
                 new DataContractJsonSerializer(typeof(T)).WriteObject(fs, value);
             }
+            File.Delete(path);
+            File.Move(tmp, path);
         }
     }
 }
