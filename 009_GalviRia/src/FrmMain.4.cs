@@ -108,6 +108,13 @@ namespace GalviRia
 
         private System.ComponentModel.IContainer components = null;
 
+        public static Lazy<FrmMain> Instance = new Lazy<FrmMain>(() => new FrmMain(), LazyThreadSafetyMode.ExecutionAndPublication);
+
+        /// <summary>
+        /// 文件状态
+        /// </summary>
+        private delegate void FileExpationTwinkleCallBack();
+
         #region 构造函数及初始化
         private FrmMain()
         {

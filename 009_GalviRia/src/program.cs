@@ -9,7 +9,6 @@ using GalviRia.Util;
 using PririVio.Model.Emun;
 using PririVio.SeqNlog;
 using PririVio.Utils;
-using PririVio.Utils.Excel;
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -99,6 +98,7 @@ namespace GalviRia
                         {
                             Alphaleonis.Win32.Filesystem.File.Delete(pririvio);
                             Alphaleonis.Win32.Filesystem.File.Move(lanvebexNew, pririvio);
+                            FrmMain.IsSelfUpdate = true;
                         }
 
                         //更新PririVioUpdate.exe
