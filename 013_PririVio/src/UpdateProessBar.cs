@@ -1,6 +1,9 @@
+using GalviRia.Common;
+using GalviRia.Common.RequestArgs.outputArgs;
 using ICSharpCode.SharpZipLib.Zip;
 using Newtonsoft.Json;
 using PririVio.SeqNlog;
+using PririVio.Utils;
 using System;
 using System.Collections.Generic;
 using System.Configuration;
