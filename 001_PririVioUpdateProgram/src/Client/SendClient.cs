@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 using PririVio.SeqNlog;
-using PririVio.UpdateProgram.Model;
+using GalviRia.Common.RequestArgs.outputArgs;
 using PririVio.UpdateProgram.NetWork;
 using System;
 
