@@ -53,6 +53,8 @@ namespace PririVioServer
             Route("/doc/crm/getDirAndDocInfo", c => SizeAndCount(c, "2"));
             Route("/disk/getDirAndDocInfo", c => SizeAndCount(c, "8"));
             Route("/rfs/downloadOuterNetByDocId", DocPath);
+            Route("/rfs/uploadOuterNetSts", Credentials);
+            Route("/rfs/cos/uploadOuterNetSts", Credentials);
             // the stand-in's own calls (tests): a phone confirming a QR code, the last SMS code, a wake-up link made on the web side
             Route("/_stub/confirmQr", ConfirmQr, true);
             Route("/_stub/smsCode", c => Str(Table("smsCodes")[c.Query["mobile"] ?? Str(c.Body, "mobile")], "code"), true);
@@ -354,6 +356,21 @@ namespace PririVioServer
         {
             JToken doc = List("docs").FirstOrDefault(d => Str(d, "id") == c.Query["docId"]) ?? throw new Fail(NotFound, "文件不存在");
             return new JObject { ["path"] = Str(doc, "path"), ["url"] = "" };
+        }
+
+        /// <summary>
+        /// Temporary storage credentials for the bucket of the state's storage (the object store
+        /// stand-ins take any), valid for an hour
+        /// </summary>
+        private static JToken Credentials(Call c)
+        {
+            JObject data = (JObject)State["storage"].DeepClone();
+            data["accessKeyId"] = "STS." + Guid.NewGuid().ToString("N").Substring(0, 16);
+            data["accessKeySecret"] = Guid.NewGuid().ToString("N");
+            data["securityToken"] = Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N");
+            data["now"] = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ");
+            data["expiration"] = DateTime.UtcNow.AddHours(1).ToString("yyyy-MM-ddTHH:mm:ssZ");
+            return data;
         }
         #endregion
 
