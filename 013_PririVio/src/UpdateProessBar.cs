@@ -501,6 +501,7 @@ namespace PririVio
                 request.KeepAlive = false;
                 request.ServicePoint.Expect100Continue = false;
                 request.Method = "Post";
+                request.ContentLength = 0;
                 request.Timeout = 6000;
                 request.AllowWriteStreamBuffering = false;
 

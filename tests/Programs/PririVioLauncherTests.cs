@@ -17,14 +17,16 @@ namespace PririVio.Tests.Programs
     public class PririVioLauncherTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "pririvio-" + Guid.NewGuid().ToString("N"));
-        private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        private readonly HttpListener listener = new HttpListener();
         private readonly int port;
         private byte[] zip;
 
         public PririVioLauncherTests()
         {
-            listener.Start();
-            port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
 
             Directory.CreateDirectory(dir);
             var bin = AppDomain.CurrentDomain.BaseDirectory;
@@ -43,48 +45,43 @@ namespace PririVio.Tests.Programs
             File.WriteAllText(Path.Combine(dir, "GalviRia.exe"), "#!/bin/sh\necho old > started.txt\n");
             Process.Start("chmod", "755 \"" + Path.Combine(dir, "GalviRia.exe") + "\"").WaitForExit();
 
+            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            listener.Start();
             new Thread(Serve) { IsBackground = true }.Start();
         }
 
         public void Dispose()
         {
-            listener.Stop();
+            listener.Close();
             Directory.Delete(dir, true);
         }
 
-        /// <summary>
-        /// Answers the version query and hands out the update package when there is one. A plain
-        /// socket server: the launcher posts its query without a body or Content-Length, which
-        /// Mono's HttpListener refuses (411).
-        /// </summary>
+        /// <summary>Answers the version query and hands out the update package when there is one.</summary>
         private void Serve()
         {
             while (true)
             {
                 try
                 {
-                    using (var client = listener.AcceptTcpClient())
-                    using (var stream = client.GetStream())
+                    var context = listener.GetContext();
+                    var path = context.Request.Url.AbsolutePath;
+                    byte[] body = null;
+                    if (zip != null && path == "/global/pc/selectPcVersion/test")
+                        body = Encoding.UTF8.GetBytes("{\"code\":\"0\",\"msg\":\"\",\"data\":{\"version\":\"2.0.0\",\"type\":\"GX\",\"url\":\"http://127.0.0.1:" + port + "/rdupdate.zip\"}}");
+                    else if (zip != null && path == "/rdupdate.zip")
+                        body = zip;
+                    if (body == null)
+                        context.Response.StatusCode = 404;
+                    else
                     {
-                        var head = new StringBuilder();
-                        while (!head.ToString().EndsWith("\r\n\r\n"))
-                            head.Append((char)stream.ReadByte());
-                        var path = head.ToString().Split(' ')[1];
-                        byte[] body = null;
-                        if (zip != null && path == "/global/pc/selectPcVersion/test")
-                            body = Encoding.UTF8.GetBytes("{\"code\":\"0\",\"msg\":\"\",\"data\":{\"version\":\"2.0.0\",\"type\":\"GX\",\"url\":\"http://127.0.0.1:" + port + "/rdupdate.zip\"}}");
-                        else if (zip != null && path == "/rdupdate.zip")
-                            body = zip;
-                        var status = body == null ? "404 Not Found" : "200 OK";
-                        body = body ?? new byte[0];
-                        var header = Encoding.ASCII.GetBytes($"HTTP/1.1 {status}\r\nContent-Length: {body.Length}\r\nConnection: close\r\n\r\n");
-                        stream.Write(header, 0, header.Length);
-                        stream.Write(body, 0, body.Length);
+                        context.Response.ContentLength64 = body.Length;
+                        context.Response.OutputStream.Write(body, 0, body.Length);
                     }
+                    context.Response.Close();
                 }
                 catch (Exception)
                 {
-                    // the listener was stopped by Dispose
+                    // the listener was closed by Dispose
                     return;
                 }
             }
