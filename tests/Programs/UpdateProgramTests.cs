@@ -139,7 +139,9 @@ namespace PririVio.Tests.Programs
             var name = "extract-" + Guid.NewGuid().ToString("N");
             var zipPath = Path.Combine(Path.GetTempPath(), name + ".zip");
             var outside = Path.GetFullPath(Path.Combine(appFolder, "..", name + ".txt"));
-            Assert.False(Directory.Exists(webapp), "the test owns bin/webapp");
+            var kept = webapp + "-" + name;
+            if (Directory.Exists(webapp))
+                Directory.Move(webapp, kept);
             try
             {
                 Directory.CreateDirectory(Path.Combine(webapp, "Html"));
@@ -175,6 +177,8 @@ namespace PririVio.Tests.Programs
                     Directory.Delete(Path.Combine(appFolder, name), true);
                 if (Directory.Exists(webapp))
                     Directory.Delete(webapp, true);
+                if (Directory.Exists(kept))
+                    Directory.Move(kept, webapp);
             }
         }
     }
