@@ -7,14 +7,12 @@ using GalviRia.Extend.CEF;
 using GalviRia.Extend.ClipboardExt;
 using GalviRia.Extend.Focused;
 using GalviRia.Forms;
-using GalviRia.HtmlInterface.AsyncHandle;
 using GalviRia.Hotupdate;
 using GalviRia.Module;
 using GalviRia.Module.onlinebrowser;
 using GalviRia.Properties;
 using GalviRia.UC;
 using GalviRia.Util;
-using PririVio.Dapper.UserState;
 using PririVio.Model.DataModels;
 using PririVio.Model.EventModels;
 using PririVio.Model.EventModels.Transfer;
@@ -147,7 +145,7 @@ namespace GalviRia
                     ShowMainFrm();
                 }
                 this.BringToFront();
-            }, ThreadOption.UIThread, true, (x) => x.targetWindow.Equals("main") && x.functionName.Equals("startFlash"));
+            }, ThreadOption.UIThread, true, (x) => x.Message.targetWindow.Equals("main") && x.Message.functionName.Equals("startFlash"));
             ((PubSubEvent<TransferCountChangedMessage>)EventHelper.GetEvent<TransferCountChangedEvent>()).Subscribe((x) =>
                 RefreshCount(x), ThreadOption.UIThread, false);
             // The message filter is added once per process for the whole application, not only for

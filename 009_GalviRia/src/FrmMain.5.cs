@@ -2,23 +2,16 @@ using CefSharp;
 using CefSharp.WinForms;
 using Hardcodet.Wpf.TaskbarNotification;
 using Newtonsoft.Json.Linq;
-using PririVio.Aop;
 using GalviRia.Common;
 using GalviRia.Common.RequestArgs.inputArgs;
 using GalviRia.Common.RequestArgs.outputArgs;
-using GalviRia.Dapper;
-using GalviRia.Excel;
-using GalviRia.Model;
 using GalviRia.Properties;
 using GalviRia.Util;
 using PririVio.Common;
-using PririVio.Common.PackageStandard.CustomSetting;
-using PririVio.Common.Util;
 using PririVio.Enums;
 using PririVio.Model;
 using PririVio.SeqNlog;
 using PririVio.WPF.Windows;
-using Sunny.UI;
 using System;
 using System.Drawing;
 using System.Diagnostics;
@@ -317,8 +310,8 @@ namespace GalviRia
                     ContextMenu = new System.Windows.Controls.ContextMenu()
                 };
                 // The menu commands reuse the WinForms handlers and pass null for sender and args.
-                System.Windows.Controls.MenuItem topItem1 = new System.Windows.Controls.MenuItem() { Header = "显示窗口", Command = new WPF.Command.RelayCommand((object o) => { tsm_show_click(null, null); }) };
-                System.Windows.Controls.MenuItem topItem2 = new System.Windows.Controls.MenuItem() { Header = "退出", Command = new WPF.Command.RelayCommand((object o) => { tsm_exit_click(null, null); }) };
+                System.Windows.Controls.MenuItem topItem1 = new System.Windows.Controls.MenuItem() { Header = "显示窗口", Command = new PririVio.WPF.Command.RelayCommand((object o) => { tsm_show_click(null, null); }) };
+                System.Windows.Controls.MenuItem topItem2 = new System.Windows.Controls.MenuItem() { Header = "退出", Command = new PririVio.WPF.Command.RelayCommand((object o) => { tsm_exit_click(null, null); }) };
                 icon.ContextMenu.Items.Add(topItem1);
                 icon.ContextMenu.Items.Add(topItem2);
                 icon.TrayMouseDoubleClick += Icon_TrayMouseDoubleClick;

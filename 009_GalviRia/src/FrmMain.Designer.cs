@@ -1,28 +1,19 @@
 using GalviRia.Common;
-using GalviRia.Controller;
 using GalviRia.Extend;
 using GalviRia.Extend.CEF;
 using GalviRia.Forms;
 using GalviRia.model.filetrans;
-using GalviRia.model.websocket;
 using GalviRia.Module.login;
 using GalviRia.Module.msginfo;
 using GalviRia.Module.Popup;
 using GalviRia.Properties;
-using GalviRia.Repository;
-using GalviRia.TeamChat.TeamChatGroup;
 using GalviRia.UpdateChecked;
 using GalviRia.Util;
-using GalviRia.Util.Chrom;
 using PririVio.Common;
 using PririVio.Model;
-using PririVio.Model.KeyCache;
-using PririVio.Model.Login;
-using PririVio.Security;
 using PririVio.SeqNlog;
 using PririVio.TransferBoard;
 using PririVio.Utils;
-using SunnyUI;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -95,10 +86,10 @@ namespace GalviRia
 
                 if (null != ConstOperation.NewTransform && (bool)ConstOperation.NewTransform)
                 {
-                    new Client.Extend.Mapper.MapperConfig().Initialize();
-                    WPF.Common.ControllerProxy.UploadCmdExecutor = Trasnfer.Controllers.UploadController.Instance;
-                    WPF.Common.ControllerProxy.DownloadCmdExecutor = Trasnfer.Controllers.DownloadController.Instance;
-                    WPF.Common.ControllerProxy.FinishedItemCmdExecutor = Trasnfer.Controllers.FinishedController.Instance;
+                    new GalviRia.Extend.Mapper.MapperConfig().Initialize();
+                    PririVio.WPF.Common.ControllerProxy.UploadCmdExecutor = Trasnfer.Controllers.UploadController.Instance;
+                    PririVio.WPF.Common.ControllerProxy.DownloadCmdExecutor = Trasnfer.Controllers.DownloadController.Instance;
+                    PririVio.WPF.Common.ControllerProxy.FinishedItemCmdExecutor = Trasnfer.Controllers.FinishedController.Instance;
 
                     TransferWindow transferWindow = TransferWindow.Instance;
                     transferWindow.WakeupAction = Common.WakeupHelper.Wakeup;
@@ -110,7 +101,7 @@ namespace GalviRia
                 }
                 picCustomerlog.Visible = IsCustomer;
                 labLinestate.Visible = IsCustomer;
-                Client.FrmMain.GetInstance().CreateTuoPan();
+                GalviRia.FrmMain.GetInstance().CreateTuoPan();
                 timer_update.Stop();
                 timer_update.Start();
                 Task.Run(async () =>
@@ -517,7 +508,7 @@ namespace GalviRia
         /// <summary>
         /// 拖拽上传文件
         /// </summary>
-        public void panel_drop_DragDropStage(Model.DropModel dropmodel)//上传阶段
+        public void panel_drop_DragDropStage(PririVio.Model.DropModel dropmodel)//上传阶段
         {
              
             List<string> filename = new List<string>();

@@ -548,7 +548,7 @@ namespace GalviRia
         }
         private void SystemSetting()
         {
-            WPF.Windows.SystemSettingManage FM = new WPF.Windows.SystemSettingManage(new SystemSet.SystemSetManage());
+            PririVio.WPF.Windows.SystemSettingManage FM = new PririVio.WPF.Windows.SystemSettingManage(new SystemSet.SystemSetManage());
             FM.ShowDialog();
         }
         private void About()
@@ -569,7 +569,7 @@ namespace GalviRia
             {
                 try
                 {
-                    TransferBoard.TransferWindow.Instance.Close();
+                    PririVio.TransferBoard.TransferWindow.Instance.Close();
                 }
                 catch (Exception ex)
                 {
@@ -686,7 +686,7 @@ namespace GalviRia
             }
             catch (Exception E)
             {
-                SeqNlog.Logger.Default.Error(E.Message, E);
+                PririVio.SeqNlog.Logger.Default.Error(E.Message, E);
             }
 
         }
@@ -734,7 +734,7 @@ namespace GalviRia
                 }
                 catch (Exception eq)
                 {
-                    SeqNlog.Logger.Default.Error(eq.Message, eq);
+                    PririVio.SeqNlog.Logger.Default.Error(eq.Message, eq);
                 }
             }
         }
