@@ -20,5 +20,20 @@ namespace PririVio.Utils
                 return false;
             }
         }
+
+        /// <summary>
+        /// 磁盘（盘符，如 "C"）剩余空间，字节；找不到该盘时为 0
+        /// </summary>
+        public static long GetHardDiskFreeSpace(string diskName)
+        {
+            foreach (DriveInfo drive in DriveInfo.GetDrives())
+            {
+                if (drive.IsReady && drive.Name.StartsWith(diskName + ":", StringComparison.OrdinalIgnoreCase))
+                {
+                    return drive.AvailableFreeSpace;
+                }
+            }
+            return 0;
+        }
     }
 }
