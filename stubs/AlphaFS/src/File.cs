@@ -11,6 +11,8 @@ namespace Alphaleonis.Win32.Filesystem
 
         public static void Delete(string path) => System.IO.File.Delete(path);
 
+        public static void Delete(string path, bool ignoreReadOnly) { if (ignoreReadOnly && System.IO.File.Exists(path)) System.IO.File.SetAttributes(path, FileAttributes.Normal); System.IO.File.Delete(path); }
+
         public static FileStream Open(string path, FileMode mode) => System.IO.File.Open(path, mode);
 
         public static FileStream Open(string path, FileMode mode, FileAccess access) => System.IO.File.Open(path, mode, access);
