@@ -11,25 +11,15 @@ using GalviRia.Forms;
 using GalviRia.model.systemset;
 using GalviRia.Module.msginfo;
 using GalviRia.Module.onlinebrowser;
-using GalviRia.Module.onlinebrowser.listener;
-using GalviRia.Services;
 using GalviRia.SystemSet;
 using GalviRia.UC;
 using GalviRia.Util;
-using GalviRia.Util.Helper;
-using GalviRia.View.Window;
-using GalviRia.View.Window.WindowObserver.TardyModule;
-using GalviRia.WebForms;
-using GalviRia.WebForms.WebCall;
-using GalviRia.WebForms.Window.FormPartial.Window;
-using PririVio.Extend.Extension;
 using PririVio.Model;
 using PririVio.Model.DataModels;
 using PririVio.Model.Dto;
 using PririVio.Model.EventModels;
 using PririVio.Repository;
 using PririVio.SeqNlog;
-using PririVio.SystemSet;
 using PririVio.TransferBoard;
 using PririVio.Utils.Events;
 using System;
@@ -45,7 +35,6 @@ using System.Threading.Tasks;
 using System.Web;
 using System.Windows.Forms;
 using PririVio.WPF.Common;
-using GalviRia.Common.DiligenceTool;
 
 namespace GalviRia
 {

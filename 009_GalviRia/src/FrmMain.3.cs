@@ -503,7 +503,7 @@ namespace GalviRia
         }
 
         //第三方唤醒下载文件
-        public void WakeUpDowmloadFiles(string wakeupArgs, int wakeupSource)
+        public void WakeUpDowmloadFiles(string wakeupArgs, int wakeupSource = 0)
         {
             try
             {
@@ -568,7 +568,7 @@ namespace GalviRia
                             string docSize = ToolUtils.getJson(datas, "docSize");
                             string docSum = ToolUtils.getJson(datas, "docSum");
                             //计算文件大小
-                            wakeup.SetSizeAndCount(docSize, docSum);
+                            wakeup.SetSizeAndCount(docSize, docSum, false);
                         }
                         wakeup.SetSizeAndCount("0", "0", true);
                     }, cancellationTokenSource.Token);

@@ -332,7 +332,7 @@ namespace GalviRia
             //注册窗口事件
             Common.Win32.AddClipboardFormatListener(this.Handle);
             //注册窗体事件 显示定位消息
-            Module.msginfo.CachMessage.Instance.onLocation += (obj) => frmNotify_Click(obj);
+            Module.msginfo.CachMessage.Instance.onLocation += (obj) => frmNotify_Click(this, obj);
             //注册消息数量变化事件
             Module.msginfo.CachMessage.Instance.onMessageCountChange += (obj) => frmNotify_MessageCountChange(obj);
         }

@@ -29,6 +29,6 @@ namespace GalviRia.Common
         /// <summary>
         /// 用户参数
         /// </summary>
-        public Model.UserDataInfo userdata { get; set; }
+        public PririVio.Model.UserDataInfo userdata { get; set; }
     }
 }

@@ -2,8 +2,6 @@ using Alphaleonis.Win32.Filesystem;
 using Newtonsoft.Json;
 using GalviRia.Common.RequestArgs.outputArgs;
 using GalviRia.Forms;
-using GalviRia.net;
-using GalviRia.net.socket.message;
 using GalviRia.Util;
 using PririVio.Model;
 using PririVio.SeqNlog;
@@ -409,7 +407,7 @@ namespace GalviRia.Common
         /// </summary>
         public static Form GetCurrentForm(string orgId, string projectId)
         {
-            FrmDocument docForm = Client.Extend.DocumentFormManage.Instance().GetWindowByKey(orgId, projectId);
+            FrmDocument docForm = GalviRia.Extend.DocumentFormManage.Instance().GetWindowByKey(orgId, projectId);
             return docForm == null ? (Form)FrmMain.Instance.Value : docForm;
         }
 

@@ -9,7 +9,7 @@ namespace GalviRia.Common
 
         public Module.filetrans.FileDownload.GlobalViewDownloadZipRequestArgs fileData { get; set; }
 
-        public Model.UserDataInfo userdata { get; set; }
+        public PririVio.Model.UserDataInfo userdata { get; set; }
         
     }
 }

@@ -58,7 +58,7 @@ namespace GalviRia.Common
                     }
                     catch (Exception)
                     {
-                        SeqNlog.Logger.Default.Error("CheckIsIgnore  " + msgjson);
+                        PririVio.SeqNlog.Logger.Default.Error("CheckIsIgnore  " + msgjson);
                     }
                 }
 
@@ -79,7 +79,7 @@ namespace GalviRia.Common
             }
             catch (Exception)
             {
-                SeqNlog.Logger.Default.Error("CheckIsIgnore  " + msgjson);
+                PririVio.SeqNlog.Logger.Default.Error("CheckIsIgnore  " + msgjson);
             }
             return false;//不是过滤消息返回false
         }

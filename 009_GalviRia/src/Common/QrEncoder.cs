@@ -31,7 +31,7 @@ namespace GalviRia.Common
             }
             catch (Exception ex)
             {
-                SeqNlog.Logger.Default.Error(ex.Message, ex);
+                PririVio.SeqNlog.Logger.Default.Error(ex.Message, ex);
                 return null;
             }
         }

@@ -1,10 +1,7 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using GalviRia.Module.login;
-using GalviRia.Module.loginSys;
 using GalviRia.Module.onlinebrowser;
-using GalviRia.Remoting.Channel;
-using GalviRia.Remoting.Message;
 using GalviRia.Util;
 using PririVio.SeqNlog;
 using PririVio.Utils;

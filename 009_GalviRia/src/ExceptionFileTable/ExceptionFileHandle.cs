@@ -16,21 +16,12 @@ using System.Security.Cryptography;
 
 
 using GalviRia.Util;
-using GalviRia.StaticStruct;
+using static GalviRia.Module.filetrans.OrgModel;
 using GalviRia.Common.FileListenerManger;
-using GalviRia.Common.USBAuthorization;
 using GalviRia.Module.filetrans;
 using System.Collections;
-using GalviRia.Common.Task;
-using GalviRia.Service.Commen;
-using GalviRia.DAO;
-using GalviRia.DAO.LocalDbOperation;
-using GalviRia.StaticStruct.Const;
 using GalviRia.Common;
 using GalviRia.Common.RequestArgs.LogServerArgs;
-using GalviRia.Common.FileStatus;
-using GalviRia.Service.BllService;
-using GalviRia.Module.filetrans.OrgModel;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using PririVio.Model;

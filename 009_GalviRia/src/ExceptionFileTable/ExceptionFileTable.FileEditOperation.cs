@@ -5,10 +5,7 @@ using GalviRia.Common;
 using GalviRia.Common.RequestArgs.inputArgs;
 using GalviRia.Extend.BuryPoint;
 using GalviRia.Forms;
-using GalviRia.Model;
-using GalviRia.model.check;
 using GalviRia.model.fileinfo;
-using GalviRia.model.xbrl;
 using GalviRia.Util;
 using PririVio.WPF.Common;
 using PririVio.Common;
@@ -134,7 +131,7 @@ namespace GalviRia.ExceptionFileTable
                 // give "5_7".
                 var orgIdAndPid = userData.orgId + "_" + userData.projectId;
                 var fparams = localOnlineEditing.GetXbrlOpenFileParams(orgIdAndPid, userData.userId, "",
-                    fileJson["projectName"].ToString(), Client.Common.Global.loginout.data.userinfo.name,
+                    fileJson["projectName"].ToString(), GalviRia.Common.Global.loginout.data.userinfo.name,
                     filePath,
                     fileJson["parentId"].ToString(),
                     userData.orgName, fileJson["docId"].ToString(), fileJson["id"].ToString());
@@ -204,11 +201,11 @@ namespace GalviRia.ExceptionFileTable
                 var url = ConstOperation.GetOrgExpiredXBRLPermissionUrl();
 
                 //8.请求后台
-                var request = new Client.Common.Request();
+                var request = new GalviRia.Common.Request();
                 var result = request.submitRequest(url, null);
 
                 //9.解析返回
-                var isXBPermissions = Client.Util.ToolUtils.getJson(result, "data");
+                var isXBPermissions = GalviRia.Util.ToolUtils.getJson(result, "data");
                 return isXBPermissions.Trim().Equals(2.ToString());
             }
             catch (Exception e)
@@ -353,13 +350,13 @@ namespace GalviRia.ExceptionFileTable
                 var paperFlag = false;
                 paperFlag = source == 1;
                 var localOnlineEditing = new LocalOnlineEditing();
-                var rdflagPath = localOnlineEditing.RdflagPath(Client.Common.Global.loginout.data.userinfo.crmId,
+                var rdflagPath = localOnlineEditing.RdflagPath(GalviRia.Common.Global.loginout.data.userinfo.crmId,
                     userData.userId, userData.orgId, userData.projectId, docId);
                 // With the colons and the space stripped, this timestamp becomes a 14-digit
                 // yyyyMMddHHmmss stamp used in the cache path, so each open gets its own file
                 // name.
                 var time = DateTime.Now.ToString("yyyy:MM:dd HH:mm:ss");
-                var filePath = localOnlineEditing.FilePath(Client.Common.Global.loginout.data.userinfo.crmId,
+                var filePath = localOnlineEditing.FilePath(GalviRia.Common.Global.loginout.data.userinfo.crmId,
                     userData.userId, userData.orgId,
                     userData.projectId, docId, fileJson["docName"].ToString(),
                     time.Replace(":", "").Replace(" ", "")); //  文件储存路径
@@ -374,7 +371,7 @@ namespace GalviRia.ExceptionFileTable
                     rdflagTxt = localOnlineEditing.ReadRdflagTxt(rdflagPath);
                     if (!string.IsNullOrWhiteSpace(rdflagTxt))
                     {
-                        var rdflagJson = Client.Util.ToolUtils.getJsonObj(rdflagTxt);
+                        var rdflagJson = GalviRia.Util.ToolUtils.getJsonObj(rdflagTxt);
                         // If the rdflag JSON has no docVersionNumber, indexing returns null and
                         // ToString throws. The outer catch then aborts the whole open.
                         if (!string.IsNullOrEmpty(rdflagJson["docVersionNumber"].ToString()))
@@ -456,12 +453,12 @@ namespace GalviRia.ExceptionFileTable
                 model.insideFlag = Convert.ToInt32(fileJson["insideFlag"].ToString());
                 model.docId = Convert.ToInt32(docId);
                 model.fileId = Convert.ToInt32(fileId);
-                model.crmId = Convert.ToInt32(Client.Common.Global.loginout.data.userinfo.crmId);
+                model.crmId = Convert.ToInt32(GalviRia.Common.Global.loginout.data.userinfo.crmId);
                 model.orgId = Convert.ToInt32(userData.orgId);
                 model.projectId = Convert.ToInt32(userData.projectId);
                 model.source = source;
                 model.docName = fileJson["docName"].ToString();
-                Client.Common.Request request = new Client.Common.Request();
+                GalviRia.Common.Request request = new GalviRia.Common.Request();
                 var requestBody = request.HttpPost(ConstOperation.GetFileBuryPointUrl(),
                     JsonConvert.SerializeObject(new {
                         body = model,
@@ -598,7 +595,7 @@ namespace GalviRia.ExceptionFileTable
                     if (File.Exists(filePath))
                     {
                         Logger.Default.Debug("路径" + filePath + "存在，重新构建路径", LogCategory.RequestStatus);
-                        filePath = localOnlineEditing.FilePath(Client.Common.Global.loginout.data.userinfo.crmId,
+                        filePath = localOnlineEditing.FilePath(GalviRia.Common.Global.loginout.data.userinfo.crmId,
                             userData.userId, userData.orgId, userData.projectId, docId,
                             fileJson["docName"].ToString(),
                             time.Replace(":", "").Replace(" ", ""));
@@ -635,7 +632,7 @@ namespace GalviRia.ExceptionFileTable
                         rdflagJsonObject = localOnlineEditing.FlagCreateElement(rdflagJsonObject, "userId",
                             userData.userId);
                         //增加内容hash码
-                        var docHashCode = PririVio.Utils.HashFileUtil.HashFile(filePath,
+                        var docHashCode = GalviRia.Util.HashFileUtil.HashFile(filePath,
                             GalviRia.Util.HashFileUtil.Md5Type);
                         rdflagJsonObject = localOnlineEditing.FlagCreateElement(rdflagJsonObject, "docHashcode",
                             docHashCode);
@@ -653,7 +650,7 @@ namespace GalviRia.ExceptionFileTable
                         if (fileLockTypeInfo.getLockInfo() != string.Empty)
                         {
                             rdflagJsonObject = localOnlineEditing.FlagCreateElement(rdflagJsonObject, "lockType",
-                                Client.Util.ToolUtils.getJsonObj(fileLockTypeInfo.getLockInfo())["lockType"].ToString());
+                                GalviRia.Util.ToolUtils.getJsonObj(fileLockTypeInfo.getLockInfo())["lockType"].ToString());
                         }
                         else
                         {

@@ -1,6 +1,7 @@
 using System;
 using Alphaleonis.Win32.Filesystem;
 using Newtonsoft.Json;
+using GalviRia.Common;
 using GalviRia.model.fileinfo;
 using GalviRia.Util;
 using PririVio.Common;
@@ -64,7 +65,7 @@ namespace GalviRia.ExceptionFileTable
                 joFileInfo = localOnlineEditing.FlagCreateElement(joFileInfo, "orgId", userDataInfo.orgId);
                 joFileInfo = localOnlineEditing.FlagCreateElement(joFileInfo, "userId", userDataInfo.userId);
                 //通过hash文件获取docHashCode
-                string ffilePath = PririVio.Utils.HashFileUtil.HashFile(filePath, Util.HashFileUtil.Md5Type);
+                string ffilePath = Util.HashFileUtil.HashFile(filePath, Util.HashFileUtil.Md5Type);
                 joFileInfo = localOnlineEditing.FlagCreateElement(joFileInfo, "docHashcode", ffilePath);
                 FileInfo info = new FileInfo(filePath);
                 joFileInfo = localOnlineEditing.FlagCreateElement(joFileInfo, "localFirstModifyTime", info.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss"));

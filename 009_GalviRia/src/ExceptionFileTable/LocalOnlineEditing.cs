@@ -187,11 +187,11 @@ namespace GalviRia.ExceptionFileTable
         /// <param name="rsfid"></param>
         /// <param name="userData"></param>
         /// <param name="sourceType"></param>
-        public void previewFiles(string id, string doctype, string projectId, string docId, string rsfid, Model.UserDataInfo userData, string sourceType)
+        public void previewFiles(string id, string doctype, string projectId, string docId, string rsfid, PririVio.Model.UserDataInfo userData, string sourceType)
         {
             // Sends the preview parameters as AES-encrypted JSON appended to the URL, then opens
             // that URL in the built-in browser.
-            Model.ShowFileToWpsModel shotmodel = new Model.ShowFileToWpsModel();
+            PririVio.Model.ShowFileToWpsModel shotmodel = new PririVio.Model.ShowFileToWpsModel();
             string showUrl = Common.ConstOperation.DOC_URL + Common.ConstOperation.SHOW_FILE_TOWPS;
             shotmodel.id = id;
             shotmodel.docType = doctype;
@@ -212,7 +212,7 @@ namespace GalviRia.ExceptionFileTable
                 shotmodel.needRecordRightLog = true;
             }
             string shotstr = Newtonsoft.Json.JsonConvert.SerializeObject(shotmodel);
-            string shotEncrypt = Utils.ParameterEncrypt.EncryptByAES(shotstr);
+            string shotEncrypt = PririVio.Utils.ParameterEncrypt.EncryptByAES(shotstr);
             showUrl += shotEncrypt;
             Module.onlinebrowser.OnlineBrowser onlinerBro = new Module.onlinebrowser.OnlineBrowser();
             onlinerBro.StartBroswerOne(showUrl);
@@ -364,7 +364,7 @@ namespace GalviRia.ExceptionFileTable
             }
             catch (Exception ex)
             {
-                SeqNlog.Logger.Default.Error(ex.Message, ex);
+                PririVio.SeqNlog.Logger.Default.Error(ex.Message, ex);
             }
             // A cancelled or failed download deletes the partial file, so the existence check
             // below returns false.
@@ -376,7 +376,7 @@ namespace GalviRia.ExceptionFileTable
                 }
                 catch (Exception ex)
                 {
-                    SeqNlog.Logger.Default.Error(ex.Message, ex);
+                    PririVio.SeqNlog.Logger.Default.Error(ex.Message, ex);
                 }
             }
             IsCancel = showProcess.IsCancel;
@@ -602,13 +602,13 @@ namespace GalviRia.ExceptionFileTable
                 task.Wait();
                 task.GetAwaiter().OnCompleted(() =>
                 {
-                    SeqNlog.Logger.Default.Debug(joFileInfo.GetValue("docName").ToString()+"完成了编辑", Utils.LogCategory.Resource);
+                    PririVio.SeqNlog.Logger.Default.Debug(joFileInfo.GetValue("docName").ToString()+"完成了编辑", PririVio.Utils.LogCategory.Resource);
                 });
                 return task.Result;
             }
             catch (Exception ex)
             {
-                SeqNlog.Logger.Default.Error("OpenFileAndListen-" + ex.Message, ex);
+                PririVio.SeqNlog.Logger.Default.Error("OpenFileAndListen-" + ex.Message, ex);
                 return 3;
             }
         }
@@ -721,7 +721,7 @@ namespace GalviRia.ExceptionFileTable
             }
             catch (Exception ex)
             {
-                SeqNlog.Logger.Default.Debug("GetProcess" + ex.Message);
+                PririVio.SeqNlog.Logger.Default.Debug("GetProcess" + ex.Message);
                 return string.Empty;
             }
         }
@@ -744,7 +744,7 @@ namespace GalviRia.ExceptionFileTable
                 string statusValue = Util.ToolUtils.getJson(status, Common.ConstOperation.KeyOfStatus);
                 if (Common.ServerResultStatus.S200.Equals(statusValue))
                 {
-                    Common.ConstOperation.root = Newtonsoft.Json.JsonConvert.DeserializeObject<Model.PDFModel.Root>(status);
+                    Common.ConstOperation.root = Newtonsoft.Json.JsonConvert.DeserializeObject<PririVio.Model.PDFModel.Root>(status);
                     if (Common.ConstOperation.root.data.editableSoftware.Contains(processName))
                         return true;
                 }

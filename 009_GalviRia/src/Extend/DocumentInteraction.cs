@@ -4,7 +4,6 @@ using GalviRia.Common;
 using GalviRia.Forms;
 using GalviRia.model.filetrans;
 using GalviRia.Module.filetrans;
-using PririVio.Common.Forms;
 using PririVio.Model;
 using System.Collections.Generic;
 using System.Drawing;

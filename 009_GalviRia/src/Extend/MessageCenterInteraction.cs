@@ -1,6 +1,5 @@
 using GalviRia.Extend.CEF;
 using GalviRia.Forms;
-using GalviRia.Model.Enum;
 using GalviRia.Util;
 using PririVio.WPF.Common;
 using System;
@@ -205,7 +204,7 @@ namespace GalviRia.Extend
                 _SettingOpen = true;
                 // ShowDialog blocks until the dialog closes. The flag is only reset after that,
                 // which keeps a second dialog from opening.
-                new WPF.Windows.SystemSettingManage(new SystemSet.SystemSetManage()) { IsMessageCenter = true }.ShowDialog();//系统设置
+                new PririVio.WPF.Windows.SystemSettingManage(new SystemSet.SystemSetManage()) { IsMessageCenter = true }.ShowDialog();//系统设置
                 _SettingOpen = false;
             }));
         }

@@ -1,5 +1,3 @@
-using AntYun;
-using CSAPI_;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using GalviRia.Common;
@@ -15,10 +13,8 @@ using GalviRia.Module.msginfo;
 using GalviRia.Module.onlinebrowser;
 using GalviRia.UC;
 using GalviRia.Util;
-using PririVio.Common.Util;
 using PririVio.Model;
 using PririVio.Model.DataModels;
-using PririVio.Model.fileTransfer;
 using PririVio.SeqNlog;
 using PririVio.Utils;
 using System;

@@ -20,7 +20,7 @@ namespace GalviRia.Forms
     {
         public MessageBody inviteMsgInfo;
 
-        private Model.MsgCls.UserMsg usermsg;
+        private PririVio.Model.MsgCls.UserMsg usermsg;
 
         private bool isClosing = false;
 
@@ -44,11 +44,11 @@ namespace GalviRia.Forms
                 // Takes the first cached message with sessionType "8" whose IgnoreInvitation flag
                 // is still false; if none matches, the labels stay empty and the method still
                 // returns true.
-                inviteMsgInfo = Client.Module.msginfo.CachMessage.Instance.MessageList.Where(x => x.sessionType == "8" && x.IgnoreInvitation == false).FirstOrDefault();
+                inviteMsgInfo = GalviRia.Module.msginfo.CachMessage.Instance.MessageList.Where(x => x.sessionType == "8" && x.IgnoreInvitation == false).FirstOrDefault();
 
                 if (inviteMsgInfo != null && !string.IsNullOrEmpty(inviteMsgInfo.messageJson))
                 {
-                    usermsg = JsonConvert.DeserializeObject<Model.MsgCls.UserMsg>(inviteMsgInfo.messageJson);
+                    usermsg = JsonConvert.DeserializeObject<PririVio.Model.MsgCls.UserMsg>(inviteMsgInfo.messageJson);
                     // The text "null" deserializes to null, so this guard keeps the content
                     // lookups below from throwing.
                     if (usermsg == null)

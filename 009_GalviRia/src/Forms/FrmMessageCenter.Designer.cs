@@ -104,10 +104,10 @@ namespace GalviRia.Forms
 
                 this.Activated += (__s, __e) => this.Enabled = true;
             };
-            EventHelper.GetEvent<PubSubEvent<Model.EventModels.CEFMessageLifeEvent>>()
+            EventHelper.GetEvent<PubSubEvent<PririVio.Model.EventModels.CEFMessageLifeEvent>>()
                 .Subscribe(Show, ThreadOption.UIThread, true, x =>
                 {
-                    return x?.Message?.targetWindow == "messageCenter" && x?.Message?.functionName == "initData" && x?.State == Model.EventModels.CEFMessageLifeState.Sent;
+                    return x?.Message?.targetWindow == "messageCenter" && x?.Message?.functionName == "initData" && x?.State == PririVio.Model.EventModels.CEFMessageLifeState.Sent;
                 });
         }
 

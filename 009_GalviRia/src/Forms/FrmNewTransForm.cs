@@ -4,13 +4,10 @@ using Newtonsoft.Json.Linq;
 using Polly;
 using Prism.Events;
 using GalviRia.Common;
-using GalviRia.Common.CmEnum;
 using GalviRia.Common.RequestArgs;
 using GalviRia.Common.RequestArgs.inputArgs;
 using GalviRia.Common.RequestArgs.outputArgs;
-using GalviRia.Common.ServiceArgs;
 using GalviRia.Extend.CEF;
-using GalviRia.FrmManage;
 using GalviRia.Module;
 using GalviRia.Module.filetrans;
 using GalviRia.Module.filetrans.FileDowload;
@@ -18,26 +15,15 @@ using GalviRia.Module.filetrans.Model;
 using GalviRia.Properties;
 using GalviRia.Trasnfer;
 using GalviRia.Trasnfer.Controllers;
-using GalviRia.Trasnfer.Models;
 using GalviRia.Trasnfer.Services;
 using GalviRia.Util;
 using PririVio.Dapper;
 using PririVio.Model;
 using PririVio.Model.EventModels.Transfer;
-using PririVio.Model.Mode;
-using PririVio.Model.Requests.DownloadFileRequestArgs.inputArgs;
-using PririVio.Model.Requests.FileUploadRequestArgs.outputArgs;
-using PririVio.Model.Requests.GetOrSetSelfDesktopConnectUploadArgs.outputArgs;
 using PririVio.Repository;
 using PririVio.SeqNlog;
 using PririVio.Utils;
 using PririVio.Utils.Events;
-using PririVio.Utils.Exceptions;
-using PririVio.Utils.Extend;
-using PririVio.Utils.Wpf;
-using PririVioUtilsEx;
-using PririVioUtilsEx.FreeSQL;
-using PririVioUtilsEx.FreeSQL.Models;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -56,7 +42,6 @@ using FileInfo = Alphaleonis.Win32.Filesystem.FileInfo;
 using Path = Alphaleonis.Win32.Filesystem.Path;
 using ThreadTask = System.Threading.Tasks.Task;
 using GalviRia.UC;
-using GalviRia.BLL;
 
 namespace GalviRia.Forms
 {
@@ -285,14 +270,14 @@ namespace GalviRia.Forms
                         }
                         UploadFrontEndFileArgs uploadFrontEndFileArgs = afterInsertGridView_UploadQueueManager.GetUploadFrontEndFileArg();
                         AddFileToDataGridView(uploadFrontEndFileArgs);
-                        SeqNlog.Logger.Default.Debug($"上传任务加入队列{JsonConvert.SerializeObject(uploadFrontEndFileArgs)}", PririVio.Utils.LogCategory.UPLOADTASK);
+                        PririVio.SeqNlog.Logger.Default.Debug($"上传任务加入队列{JsonConvert.SerializeObject(uploadFrontEndFileArgs)}", PririVio.Utils.LogCategory.UPLOADTASK);
                         uploadQueueManager.AddUploadFrontEndFileArg(uploadFrontEndFileArgs);
                     }
                 }
             }
             catch (Exception e)
             {
-                SeqNlog.Logger.Default.Error($"检测是否出队操作出现异常{e.Message}", e);
+                PririVio.SeqNlog.Logger.Default.Error($"检测是否出队操作出现异常{e.Message}", e);
             }
             uploadtimer.Change(1000, 1000);
         }
@@ -340,11 +325,11 @@ namespace GalviRia.Forms
                 row.Tag = uploadFileInfoManager;
                 dictionary_Upload_DatagridViewRow_Guid.TryAdd(guid, row);
                 dgv_upload.Rows.Add(row);
-                SeqNlog.Logger.Default.Debug($"上传任务加入列表{uploadFileInfoManager.FilePath}", PririVio.Utils.LogCategory.UPLOADTASK);
+                PririVio.SeqNlog.Logger.Default.Debug($"上传任务加入列表{uploadFileInfoManager.FilePath}", PririVio.Utils.LogCategory.UPLOADTASK);
             }
             catch (Exception ex)
             {
-                SeqNlog.Logger.Default.Error(ex.Message, ex);
+                PririVio.SeqNlog.Logger.Default.Error(ex.Message, ex);
             }
         }
 
@@ -430,9 +415,9 @@ namespace GalviRia.Forms
                                     dictionary_Upload_DatagridViewRow_Guid.TryRemove(uploadFrontEndFileArg.Guid,out row);
                                     return;
                                 }
-                                SeqNlog.Logger.Default.Debug("开始上传 " + _uploadFileInfo?.UploadFrontEndFileArgs?.FileName, PririVio.Utils.LogCategory.UPLOADTASK);
+                                PririVio.SeqNlog.Logger.Default.Debug("开始上传 " + _uploadFileInfo?.UploadFrontEndFileArgs?.FileName, PririVio.Utils.LogCategory.UPLOADTASK);
                                 bool ret = _uploadFileInfo.UploadFile(uploadFrontEndFileArg.GlobalChat);//上传
-                                SeqNlog.Logger.Default.Debug("上传结束 " + _uploadFileInfo?.UploadFrontEndFileArgs?.FileName, PririVio.Utils.LogCategory.UPLOADTASK);
+                                PririVio.SeqNlog.Logger.Default.Debug("上传结束 " + _uploadFileInfo?.UploadFrontEndFileArgs?.FileName, PririVio.Utils.LogCategory.UPLOADTASK);
                                 if (!ret && !_uploadFileInfo.MutiPartUpload.IsCancel)
                                 {
                                     //上传失败
@@ -448,13 +433,13 @@ namespace GalviRia.Forms
                                 if (uploadFrontEndFileArg.GlobalChat == "GlobalChat")
                                 {
                                     UploadGlobalChat(_uploadFileInfo, uploadFrontEndFileArg);
-                                    SeqNlog.Logger.Default.Debug("全局聊天上传OSS成功", PririVio.Utils.LogCategory.UPLOADTASK);
+                                    PririVio.SeqNlog.Logger.Default.Debug("全局聊天上传OSS成功", PririVio.Utils.LogCategory.UPLOADTASK);
                                 }
                                 else
                                 {
                                     if (!(_uploadFileInfo.MutiPartUpload.IsCancel) && _uploadFileInfo.UploadStatus == FileUploadStatus.NoException && ret)
                                     {
-                                        SeqNlog.Logger.Default.Debug($"项目文档，底稿文档，个人网盘，上传OSS成功", PririVio.Utils.LogCategory.UPLOADTASK);
+                                        PririVio.SeqNlog.Logger.Default.Debug($"项目文档，底稿文档，个人网盘，上传OSS成功", PririVio.Utils.LogCategory.UPLOADTASK);
                                         OssUploadService.Result result = new OssUploadService.Result();
                                         result = _uploadFileInfo.InsertDataBase(_uploadFileInfo, uploadFrontEndFileArg);
                                         if (!(result.State))
@@ -504,7 +489,7 @@ namespace GalviRia.Forms
                         }
                         catch (Exception err)
                         {
-                            SeqNlog.Logger.Default.Error("上传出现异常" + err.Message + "  " + err.StackTrace, err);
+                            PririVio.SeqNlog.Logger.Default.Error("上传出现异常" + err.Message + "  " + err.StackTrace, err);
                         }
                     }
                 }
@@ -559,7 +544,7 @@ namespace GalviRia.Forms
                         if (dgv_upload.Rows.Contains(currentDgvr) && !_allCancel_Upload)
                         {
                             dgv_upload.Rows.Remove(currentDgvr);
-                            SeqNlog.Logger.Default.Debug("移除上传任务" + ((UploadFileInfoManager)currentDgvr.Tag).FilePath, PririVio.Utils.LogCategory.UPLOADTASK);
+                            PririVio.SeqNlog.Logger.Default.Debug("移除上传任务" + ((UploadFileInfoManager)currentDgvr.Tag).FilePath, PririVio.Utils.LogCategory.UPLOADTASK);
    
                             if (dgv_upload.Rows.Contains(currentDgvr))
                             {
@@ -577,7 +562,7 @@ namespace GalviRia.Forms
             }
             catch (Exception ex)
             {
-                SeqNlog.Logger.Default.Error("移除上传任务" + ex.Message, ex);
+                PririVio.SeqNlog.Logger.Default.Error("移除上传任务" + ex.Message, ex);
             }
         }
         #endregion
@@ -599,13 +584,13 @@ namespace GalviRia.Forms
                             EventHelper.GetEvent<TransferCountChangedEvent>().Publish(
                                 new TransferCountChangedMessage
                                 {
-                                    Type = Model.Emun.TaskType.All,
+                                    Type = PririVio.Model.Emun.TaskType.All,
                                     Activated = (dictionary_Download_DatagridViewRow_Guid.Count + dictionary_Upload_DatagridViewRow_Guid.Count),
                                     Freeze = 0,
                                     Allcount = (dictionary_Download_DatagridViewRow_Guid.Count + dictionary_Upload_DatagridViewRow_Guid.Count)
                                 });
                         }
-                        else { EventHelper.GetEvent<TransferCountChangedEvent>().Publish(new TransferCountChangedMessage { Type = Model.Emun.TaskType.All, Activated = 0, Freeze = 0, Allcount = 0 }); }
+                        else { EventHelper.GetEvent<TransferCountChangedEvent>().Publish(new TransferCountChangedMessage { Type = PririVio.Model.Emun.TaskType.All, Activated = 0, Freeze = 0, Allcount = 0 }); }
                     }
                     catch
                     {
@@ -685,7 +670,7 @@ namespace GalviRia.Forms
                     }
                     catch (Exception ex)
                     {
-                        SeqNlog.Logger.Default.Error($"添加或修改文件上传下载或传输记录到数据库 {fileUploadInfo+file_Trans_Log.ToString()} -----{ex.Message}------{ex.StackTrace}", ex);
+                        PririVio.SeqNlog.Logger.Default.Error($"添加或修改文件上传下载或传输记录到数据库 {fileUploadInfo+file_Trans_Log.ToString()} -----{ex.Message}------{ex.StackTrace}", ex);
                     }
                     fileUploadInfoOrDownloadInfoOrTransRecord = null;
                     file_Trans_Log = null;
@@ -730,7 +715,7 @@ namespace GalviRia.Forms
             }
             catch (Exception ex)
             {
-                SeqNlog.Logger.Default.Error("更新文件上传进度出现异常" + ex.Message + "  " + ex.StackTrace, ex);
+                PririVio.SeqNlog.Logger.Default.Error("更新文件上传进度出现异常" + ex.Message + "  " + ex.StackTrace, ex);
             }
         }
 
@@ -754,7 +739,7 @@ namespace GalviRia.Forms
             }
             catch (Exception ex)
             {
-                SeqNlog.Logger.Default.Error("更新文件上传速度出现异常" + ex.Message + "  " + ex.StackTrace, ex);
+                PririVio.SeqNlog.Logger.Default.Error("更新文件上传速度出现异常" + ex.Message + "  " + ex.StackTrace, ex);
             }
         }
 
@@ -877,7 +862,7 @@ namespace GalviRia.Forms
                     DownloadInfo downloadFileInfo = afterInsertGridView_DownloadQueueManager.GetInfo();
                     AddDownLoadFileToDataGridView(downloadFileInfo);
                     downloadQueueManager.AddInfoToQueue(downloadFileInfo);
-                    SeqNlog.Logger.Default.Info($"1.下载文件信息入队 {downloadFileInfo.FileName} FileId:{downloadFileInfo.FileId}", PririVio.Utils.LogCategory.DOWNLOADTASK);
+                    PririVio.SeqNlog.Logger.Default.Info($"1.下载文件信息入队 {downloadFileInfo.FileName} FileId:{downloadFileInfo.FileId}", PririVio.Utils.LogCategory.DOWNLOADTASK);
                 }
             }
             downloadTimer.Change(1000, 1000);
@@ -913,7 +898,7 @@ namespace GalviRia.Forms
                 }
                 if (!IsInsideFolder(downloadInfo.LocalFileFloder, localFilePath))
                 {
-                    SeqNlog.Logger.Default.Error($"下载路径不在本地目录内 {localFilePath}");
+                    PririVio.SeqNlog.Logger.Default.Error($"下载路径不在本地目录内 {localFilePath}");
                     return;
                 }
                 string fileId = downloadInfo.FileId.ToString();
@@ -958,7 +943,7 @@ namespace GalviRia.Forms
             }
             catch (Exception ex)
             {
-                SeqNlog.Logger.Default.Error(ex.Message, ex);
+                PririVio.SeqNlog.Logger.Default.Error(ex.Message, ex);
             }
         }
 
@@ -1005,7 +990,7 @@ namespace GalviRia.Forms
             }
             catch (Exception ex)
             {
-                SeqNlog.Logger.Default.Error("SetDownloadProgressAndSpeed" + ex.Message);
+                PririVio.SeqNlog.Logger.Default.Error("SetDownloadProgressAndSpeed" + ex.Message);
             }
         }
 
@@ -1056,7 +1041,7 @@ namespace GalviRia.Forms
             }
             catch (Exception ex)
             {
-                SeqNlog.Logger.Default.Error("更新文件下载速度出现异常" + ex.Message + "  " + ex.StackTrace, ex);
+                PririVio.SeqNlog.Logger.Default.Error("更新文件下载速度出现异常" + ex.Message + "  " + ex.StackTrace, ex);
             }
         }
         #endregion
@@ -1147,11 +1132,11 @@ namespace GalviRia.Forms
                                             OssExceptionHandler(TransFileInfoOssException.FileDownOther, _fileInfo.DownloadInfo.Guid);
                                             break;
                                         }
-                                        SeqNlog.Logger.Default.Debug("文件开始下载 " + _fileInfo.DownloadInfo.FileName);
+                                        PririVio.SeqNlog.Logger.Default.Debug("文件开始下载 " + _fileInfo.DownloadInfo.FileName);
                                         var saveFilePath = _fileInfo.SaveAsFilePath;
                                         //循环尝试3s下1次
                                         isdowning = _fileInfo.DownloadFile(_fileInfo.DownloadInfo, saveFilePath);
-                                        SeqNlog.Logger.Default.Debug($"文件下载 {_fileInfo.DownloadInfo.FileName} 结果{isdowning}");
+                                        PririVio.SeqNlog.Logger.Default.Debug($"文件下载 {_fileInfo.DownloadInfo.FileName} 结果{isdowning}");
                                         var seqid = _fileInfo.DownloadInfo.seqId;
                                         var fileinfo = _fileInfo.DownloadInfo as DownloadFrontEndFileArgs;
                                         if (fileinfo != null)
@@ -1194,7 +1179,7 @@ namespace GalviRia.Forms
                                 }
                                 catch (Exception ex)
                                 {
-                                    SeqNlog.Logger.Default.Error($"_downloadFileTaskFactory出现异常",ex);
+                                    PririVio.SeqNlog.Logger.Default.Error($"_downloadFileTaskFactory出现异常",ex);
                                 }
                                 finally
                                 {
@@ -1205,7 +1190,7 @@ namespace GalviRia.Forms
                                 }
                             }, t);
                         }
-                        catch (Exception ex) { SeqNlog.Logger.Default.Error("下载出现异常" + ex.Message + "  " + ex.StackTrace, ex); }
+                        catch (Exception ex) { PririVio.SeqNlog.Logger.Default.Error("下载出现异常" + ex.Message + "  " + ex.StackTrace, ex); }
                     }
                 }
             });
@@ -1267,7 +1252,7 @@ namespace GalviRia.Forms
             }
             catch (Exception ex)
             {
-                SeqNlog.Logger.Default.Error(ex.Message, ex);
+                PririVio.SeqNlog.Logger.Default.Error(ex.Message, ex);
             }
         }
         private static readonly object downloadObjlock = new object();
@@ -1346,7 +1331,7 @@ namespace GalviRia.Forms
                                 }
                                 catch (Exception ex)
                                 {
-                                    SeqNlog.Logger.Default.Error(ex.Message, ex);
+                                    PririVio.SeqNlog.Logger.Default.Error(ex.Message, ex);
                                 }
 
                             }
@@ -1364,7 +1349,7 @@ namespace GalviRia.Forms
                 }
                 catch (Exception ex)
                 {
-                    SeqNlog.Logger.Default.Error(ex.Message, ex);
+                    PririVio.SeqNlog.Logger.Default.Error(ex.Message, ex);
                 }
             }
             if (isPathTooLong)
@@ -1392,7 +1377,7 @@ namespace GalviRia.Forms
                 }
                 catch (Exception ex)
                 {
-                    SeqNlog.Logger.Default.Error(ex.Message, ex);
+                    PririVio.SeqNlog.Logger.Default.Error(ex.Message, ex);
                 }
             }
         }
@@ -1494,13 +1479,13 @@ namespace GalviRia.Forms
             }
             catch (PathTooLongException ex)
             {
-                SeqNlog.Logger.Default.Error(ex.Message, ex);
+                PririVio.SeqNlog.Logger.Default.Error(ex.Message, ex);
                 downloadFileDirProcessResult.pathTooLong = true;
                 return downloadFileDirProcessResult;
             }
             catch (Exception ex)
             {
-                SeqNlog.Logger.Default.Error(ex.Message, ex);
+                PririVio.SeqNlog.Logger.Default.Error(ex.Message, ex);
                 return downloadFileDirProcessResult;
             }
         }
@@ -1546,7 +1531,7 @@ namespace GalviRia.Forms
                         localDirName = Path.Combine(localPath, path);
                         if (!IsInsideFolder(localPath, localDirName))
                         {
-                            SeqNlog.Logger.Default.Error($"下载路径不在本地目录内 {localDirName}");
+                            PririVio.SeqNlog.Logger.Default.Error($"下载路径不在本地目录内 {localDirName}");
                             continue;
                         }
                         if (!Alphaleonis.Win32.Filesystem.Directory.Exists(localDirName) && !File.Exists(localDirName))
@@ -1636,7 +1621,7 @@ namespace GalviRia.Forms
             }
             catch (Exception ex)
             {
-                SeqNlog.Logger.Default.Error(ex.Message, ex);
+                PririVio.SeqNlog.Logger.Default.Error(ex.Message, ex);
                 return null;
             }
         }
@@ -1677,7 +1662,7 @@ namespace GalviRia.Forms
                         localDirName = Path.Combine(localPath, path);
                         if (!IsInsideFolder(localPath, localDirName))
                         {
-                            SeqNlog.Logger.Default.Error($"下载路径不在本地目录内 {localDirName}");
+                            PririVio.SeqNlog.Logger.Default.Error($"下载路径不在本地目录内 {localDirName}");
                             continue;
                         }
                         if (!Alphaleonis.Win32.Filesystem.Directory.Exists(localDirName) && !File.Exists(localDirName))
@@ -1770,7 +1755,7 @@ namespace GalviRia.Forms
             }
             catch (Exception ex)
             {
-                SeqNlog.Logger.Default.Error(ex.Message, ex);
+                PririVio.SeqNlog.Logger.Default.Error(ex.Message, ex);
                 return null;
             }
         }
@@ -1900,15 +1885,15 @@ namespace GalviRia.Forms
             catch (FileNotFoundException fe)
             {
                 GalviRia.UC.ExAlert.GetInstance().ShowAlert("文件不存在", FrmMain.GetInstance());
-                SeqNlog.Logger.Default.Error(fe.Message,fe);
+                PririVio.SeqNlog.Logger.Default.Error(fe.Message,fe);
             }
             catch(NullReferenceException nre)
             {
-                SeqNlog.Logger.Default.Error(nre.Message, nre);
+                PririVio.SeqNlog.Logger.Default.Error(nre.Message, nre);
             }
             catch(Exception ex)
             {
-                SeqNlog.Logger.Default.Error(ex.Message, ex);
+                PririVio.SeqNlog.Logger.Default.Error(ex.Message, ex);
             }
         }
 
@@ -2011,7 +1996,7 @@ namespace GalviRia.Forms
             }
             catch (Exception ex)
             {
-                SeqNlog.Logger.Default.Error(ex.Message, ex);
+                PririVio.SeqNlog.Logger.Default.Error(ex.Message, ex);
             }
             CancelAllUploadFile = false;
         }
@@ -2042,7 +2027,7 @@ namespace GalviRia.Forms
             }
             catch (Exception ex)
             {
-                SeqNlog.Logger.Default.Error(ex.Message, ex);
+                PririVio.SeqNlog.Logger.Default.Error(ex.Message, ex);
             }
             CancelAllDownloadFile = false;
         }
@@ -2113,7 +2098,7 @@ namespace GalviRia.Forms
             }
             catch (Exception ex)
             {
-                SeqNlog.Logger.Default.Error(ex.Message, ex);
+                PririVio.SeqNlog.Logger.Default.Error(ex.Message, ex);
             }
         }
 
@@ -2336,7 +2321,7 @@ namespace GalviRia.Forms
                     }
                     catch (Exception ex)
                     {
-                        SeqNlog.Logger.Default.Error(ex.Message, ex);
+                        PririVio.SeqNlog.Logger.Default.Error(ex.Message, ex);
                     }
                     finally
                     {
@@ -2394,11 +2379,11 @@ namespace GalviRia.Forms
                 }
                 catch (NullReferenceException nre)
                 {
-                    SeqNlog.Logger.Default.Error(nre.Message, nre);
+                    PririVio.SeqNlog.Logger.Default.Error(nre.Message, nre);
                 }
                 catch (Exception ex)
                 {
-                    SeqNlog.Logger.Default.Error(ex.Message, ex);
+                    PririVio.SeqNlog.Logger.Default.Error(ex.Message, ex);
                 }
             }
         }

@@ -1,4 +1,3 @@
-using SunnyUI;
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -7,7 +6,6 @@ using System.IO;
 using System.Windows.Forms;
 
 using GalviRia.Common;
-using PririVioModel;
 using Newtonsoft.Json;
 using System.Net.Http;
 using GalviRia.Common.RequestArgs.outputArgs;

@@ -35,7 +35,7 @@ namespace GalviRia.Hotupdate
                 hotHostHtml.InternalMsgHtml = hotUpdateMessageModel.packagePath + "/internalMsg.html";
                 hotHostHtml.ChatFreeWindowHtml = hotUpdateMessageModel.packagePath + "/chatFreeWindow.html";
                 hotHostHtml.DocFreeWindowHtml = hotUpdateMessageModel.packagePath + "/docFreeWindow.html";
-                FrmMain.Instance.Value.LoadChrome(isOpen: false);
+                FrmMain.Instance.Value.LoadChrome(reLagion: false);
             }
         }
 

@@ -10,7 +10,6 @@ using GalviRia.Extend;
 using GalviRia.Extend.CatchScreen;
 using GalviRia.Forms;
 using GalviRia.model.systemset;
-using GalviRia.Module.clientmanager;
 using GalviRia.Module.onlinebrowser;
 using GalviRia.UC;
 using GalviRia.Util;

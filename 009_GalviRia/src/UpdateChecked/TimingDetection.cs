@@ -4,6 +4,7 @@ using GalviRia.Common.RequestArgs.outputArgs;
 using GalviRia.Forms;
 using GalviRia.model.fileinfo;
 using GalviRia.UC;
+using GalviRia.Util;
 using PririVio.Model.UpdateModel;
 using PririVio.SeqNlog;
 using PririVio.Utils;

@@ -276,7 +276,7 @@ namespace GalviRia.Util
         /// <param name="FunctionName"></param>
         /// <param name="obj"></param>
         [Obsolete("手动拼接json，减少使用")]
-        public void addCSharpToJsEventHandler(string FunctionName, object[] obj)
+        public void addCSharpToJsEventHandler(string FunctionName, params object[] obj)
         {
             if (FunctionName == null || FunctionName.Length == 0)
             {

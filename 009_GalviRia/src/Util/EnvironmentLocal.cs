@@ -3,7 +3,6 @@ using PririVio.SeqNlog;
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.DirectoryServices.ActiveDirectory;
 using System.IO;
 using System.Management;
 using System.Net;
@@ -15,6 +14,7 @@ using System.Threading.Tasks;
 using System.Web;
 using System.Windows.Forms;
 using Microsoft.Win32;
+using System.DirectoryServices.ActiveDirectory;
 
 namespace GalviRia.Util
 {

@@ -4,7 +4,7 @@ using System.IO;
 
 namespace GalviRia.Util
 {
-    public class PictureHelper
+    public static class PictureHelper
     {
         #region image和Base64相互转化
 
@@ -12,7 +12,7 @@ namespace GalviRia.Util
         /// Keeps the image's own format; an image built in memory has no encoder for its RawFormat,
         /// and Save throws.
         /// </summary>
-        public static string ImageToBase64(Image file)
+        public static string ImageToBase64(this Image file)
         {
             using (MemoryStream ms = new MemoryStream())
             {
@@ -23,7 +23,7 @@ namespace GalviRia.Util
         }
 
         //把Bitmap 转换成 base 64 
-        public static string BitmapToBase64String(Bitmap bmp)
+        public static string BitmapToBase64String(this Bitmap bmp)
         {
             try
             {

@@ -164,7 +164,7 @@ namespace GalviRia.Util
                 {
 
                 }
-                Utils.SysConfig.WriteValue(newFile, jsonObj.ToString(), "System", "Config");
+                PririVio.Utils.SysConfig.WriteValue(newFile, jsonObj.ToString(), "System", "Config");
                 Alphaleonis.Win32.Filesystem.File.Delete(oldFile);
             }
             catch (Exception e)

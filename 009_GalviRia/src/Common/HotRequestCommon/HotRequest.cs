@@ -3,7 +3,6 @@ using GalviRia.Common.RequestArgs.inputArgs;
 using GalviRia.Hotupdate;
 using GalviRia.Util;
 using PririVio.Model.Emun;
-using PririVio.Model.Operation;
 using PririVio.Model.UpdateModel;
 using PririVio.SeqNlog;
 using System;

@@ -1,10 +1,8 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using GalviRia.Common.RequestArgs.inputArgs;
-using GalviRia.Module.DataBinding;
 using GalviRia.Module.filetrans;
 using GalviRia.Module.filetrans.FileDowload;
-using GalviRia.Module.subject;
 using GalviRia.UC;
 using GalviRia.Util;
 using PririVio.Model;
@@ -17,11 +15,8 @@ using System.Threading.Tasks;
 using System.Diagnostics;
 
 using AlphaFS = Alphaleonis.Win32.Filesystem;
-using PririVioEx;
 using GalviRia.Module.JavaScriptBiningNet;
 using GalviRia.Forms;
-using GalviRia.Common.DataUtil;
-using PririVio.Model.Operation;
 
 namespace GalviRia.Common.ProcessManager
 {

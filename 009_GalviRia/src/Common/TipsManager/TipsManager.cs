@@ -1,11 +1,9 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using GalviRia.Common;
-using GalviRia.Common.Notification;
 using GalviRia.Extend.CEF;
 using GalviRia.Extend.Frm;
 using GalviRia.Forms;
-using GalviRia.Module.workbench;
 using GalviRia.Properties;
 using PririVio.MessageCenter.Windows;
 using PririVio.Model;

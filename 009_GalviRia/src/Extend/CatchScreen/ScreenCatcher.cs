@@ -117,7 +117,7 @@ namespace GalviRia.Extend.CatchScreen
             }
             catch (Exception ex)
             {
-                SeqNlog.Logger.Default.Error(ex.Message, ex);
+                PririVio.SeqNlog.Logger.Default.Error(ex.Message, ex);
             }
             finally
             {

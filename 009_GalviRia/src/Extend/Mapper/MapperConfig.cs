@@ -1,11 +1,9 @@
 using System;
 using AutoMapper;
 using Newtonsoft.Json;
-using GalviRia.Module.wardwizard.DB;
 using GalviRia.Trasnfer;
 using GalviRia.Trasnfer.Args;
 using GalviRia.Trasnfer.Tasks;
-using PririVio.Common.Models;
 using PririVio.Model.DBModels;
 using PririVio.Model.Emun;
 using PririVio.Model.EventModels.Transfer;
@@ -60,7 +58,7 @@ namespace GalviRia.Extend.Mapper
                  // task carries only the paths and name that were saved; OriginalInfo is parsed
                  // back from the JSON written by the forward map, and stays null when none was
                  // saved.
-                 dest.OriginalInfo = JsonConvert.DeserializeObject<Client.Module.filetrans.FileDowload.DownloadInfo>(src.DownloadInfoJson);
+                 dest.OriginalInfo = JsonConvert.DeserializeObject<GalviRia.Module.filetrans.FileDowload.DownloadInfo>(src.DownloadInfoJson);
                  dest.Downloadargs = new DownLoadArgs
                  {
                      TempPath = src.TempPath,
@@ -107,7 +105,7 @@ namespace GalviRia.Extend.Mapper
                 dest.State = TransferState.Paused;
                 // The upload arguments are ignored by the member mapping and rebuilt here from the
                 // flat record columns, the reverse of the UploadItem map above.
-                dest.OriginalInfo = JsonConvert.DeserializeObject<Client.Module.filetrans.UploadFrontEndFileArgs>(src.InfoJson);
+                dest.OriginalInfo = JsonConvert.DeserializeObject<GalviRia.Module.filetrans.UploadFrontEndFileArgs>(src.InfoJson);
                 dest.UploadArgs = new UploadLocalFileArgs
                 {
                     LastWriteTime = src.LastWriteTime,

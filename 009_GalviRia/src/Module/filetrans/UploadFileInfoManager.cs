@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using GalviRia.Common;
 using GalviRia.Module.filetrans.Model;
 
-using GalviRia.Module.filetrans.UploadFilesBase;
 using GalviRia.Module.filetrans.FileUpload;
 using GalviRia.Trasnfer.Services;
 using Logger = PririVio.SeqNlog.Logger;

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using GalviRia.Extend.CEF;
-using GalviRia.Model.Config;
 using GalviRia.Trasnfer.Tasks;
 using GalviRia.Util;
 using PririVio.Model.DBModels;
@@ -10,7 +9,6 @@ using PririVio.Repository;
 using PririVio.SeqNlog;
 using PririVio.Utils;
 using PririVio.Utils.Events;
-using PririVio.Utils.FileHelper;
 using PririVio.WPF.Common;
 using PririVio.WPF.ViewModels;
 using System;
@@ -118,7 +116,7 @@ namespace GalviRia.Trasnfer.Controllers
                         main.Show();
                     }
                     main.BringToFront();
-                    if (model.fileType == FileType.Folder)
+                    if (model.fileType == PririVio.Model.Emun.FileType.Folder)
                     {
                         main.cw.getWebBrowser().ExecuteJavaScriptAsync($@"PC.$message.error('该类型文件不支持定位')");
                     }

@@ -1,22 +1,16 @@
 using AutoMapper;
 using GalviRia.Common;
-using GalviRia.Common.Utils;
 using GalviRia.Module.filetrans;
-using GalviRia.Module.file_record;
-using GalviRia.Trasnfer.Common;
 using GalviRia.Trasnfer.Tasks;
 using GalviRia.UC;
 using PririVio.Common;
-using PririVio.Common.Constants;
 using PririVio.Enums;
-using PririVio.MessageCenter.Bonuses;
 using PririVio.Model.DBModels;
 using PririVio.Model.EventModels.Transfer;
 using PririVio.Repository;
 using PririVio.SeqNlog;
 using PririVio.Utils;
 using PririVio.Utils.Events;
-using PririVio.Utils.File;
 using PririVio.WPF.Common;
 using System;
 using System.Collections.Generic;
@@ -24,7 +18,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using GalviRia.Common;
 using static GalviRia.Common.Global;
-using GalviRia.Module.file_record;
 
 namespace GalviRia.Trasnfer.Controllers
 {
@@ -36,7 +29,7 @@ namespace GalviRia.Trasnfer.Controllers
     {
         private UploadController()
         {
-            Type = Model.Emun.TaskType.Upload;
+            Type = PririVio.Model.Emun.TaskType.Upload;
         }
 
         /// <summary>
@@ -267,7 +260,7 @@ namespace GalviRia.Trasnfer.Controllers
         public void Cancel(Guid taskId)
         {
             // Published for upload cancellation as well; listeners receive only the task id.
-            EventHelper.GetEvent<Model.EventModels.Transfer.CancelDownloadItemEvent>().Publish(new CancelDownloadItemMessage(taskId));
+            EventHelper.GetEvent<PririVio.Model.EventModels.Transfer.CancelDownloadItemEvent>().Publish(new CancelDownloadItemMessage(taskId));
             var i = TransfeFileDBExtension.GetRepository<UploadItem>().Delete(x => x.TaskId == taskId);
             // Zero deleted rows means the record was already removed, which this treats as a
             // finished task.

@@ -7,8 +7,6 @@ using Alphaleonis.Win32.Filesystem;
 using Newtonsoft.Json;
 using GalviRia.Common;
 using GalviRia.Common.RequestArgs.inputArgs;
-using GalviRia.Controllers;
-using GalviRia.Module.approve;
 using GalviRia.Module.filetrans;
 using GalviRia.Module.filetrans.FileDowload;
 using GalviRia.Module.filetrans.FileDownload;

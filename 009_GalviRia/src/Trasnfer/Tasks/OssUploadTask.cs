@@ -1,6 +1,5 @@
 using Polly;
 using GalviRia.Common;
-using GalviRia.Module.Commons;
 using GalviRia.Module.filetrans;
 using GalviRia.Trasnfer.Args;
 using GalviRia.Trasnfer.Exceptions;
@@ -66,7 +65,7 @@ namespace GalviRia.Trasnfer.Tasks
 			Logger.Default.Debug("创建上传任务" + info.FileName + ",From " + info.FilePath);
 			var task = new OssUploadTask(true)
 			{
-				fileType = (Model.Emun.FileType)System.Convert.ToInt32(info.DocSource),
+				fileType = (PririVio.Model.Emun.FileType)System.Convert.ToInt32(info.DocSource),
 				OriginalInfo = info ?? throw new ArgumentNullException(nameof(info)),
 				State = TransferState.None,
 				UploadArgs = new UploadLocalFileArgs(),
@@ -235,11 +234,11 @@ namespace GalviRia.Trasnfer.Tasks
 		private void ReportProgress(long transferd)
 		{
 			this.TransferdSize = transferd;
-			State = Model.Emun.TransferState.Begin;
+			State = PririVio.Model.Emun.TransferState.Begin;
 			if (reportProgress && ((DateTime.Now - lastPublishTime > UIUpdateSpan) || transferd == TotalSize))
 			{
 				lastPublishTime = DateTime.Now;
-				EventHelper.GetEvent<UploadProgressEvent>().Publish(new Model.EventModels.Transfer.TransferMessage(this.TaskId, this.TransferdSize, this.TotalSize, this.State));
+				EventHelper.GetEvent<UploadProgressEvent>().Publish(new PririVio.Model.EventModels.Transfer.TransferMessage(this.TaskId, this.TransferdSize, this.TotalSize, this.State));
 			}
 			if (reportProgress && ((DateTime.Now - lastRecordTime > DBUpdateSpan) || transferd == TotalSize))
 			{
@@ -266,7 +265,7 @@ namespace GalviRia.Trasnfer.Tasks
 		{
 			if (reportProgress)
 			{
-				EventHelper.GetEvent<UploadProgressEvent>().Publish(new Model.EventModels.Transfer.TransferMessage(this.TaskId, this.TransferdSize, this.TotalSize, this.State, desc1, desc2));
+				EventHelper.GetEvent<UploadProgressEvent>().Publish(new PririVio.Model.EventModels.Transfer.TransferMessage(this.TaskId, this.TransferdSize, this.TotalSize, this.State, desc1, desc2));
 			}
 		}
 

@@ -36,7 +36,7 @@ namespace GalviRia.Trasnfer.Tasks
 
 		public Guid TaskId { get; set; }
 
-		public Model.Emun.FileType fileType { get; set; }
+		public PririVio.Model.Emun.FileType fileType { get; set; }
 
 		public bool IsTransfering
 		{

@@ -188,7 +188,7 @@ namespace GalviRia.model.fileinfo
         {
             if (hasLock())
             {
-                JObject looj = Tools.getJsonObj(lockInfo);
+                JObject looj = ToolUtils.getJsonObj(lockInfo);
                 // This throws if the lock JSON has no userId. The comparison is ordinal and
                 // case-sensitive.
                 String id = looj["userId"].ToString();
@@ -209,7 +209,7 @@ namespace GalviRia.model.fileinfo
         {
             if (hasLock())
             {
-                JObject looj = Tools.getJsonObj(lockInfo);
+                JObject looj = ToolUtils.getJsonObj(lockInfo);
                 // Only the exact string "1" marks an exception lock. A missing exceptionFlag
                 // throws.
                 String id = looj["exceptionFlag"].ToString();
@@ -233,7 +233,7 @@ namespace GalviRia.model.fileinfo
             // files and for failed requests.
             if (!"".Equals(fileInfo))
             {
-                json = Tools.getJsonObj(fileInfo);
+                json = ToolUtils.getJsonObj(fileInfo);
             }
             return json;
         }

@@ -6,13 +6,11 @@ using GalviRia.Common;
 using GalviRia.Common.FileListenerManger;
 using GalviRia.Common.ProcessManager;
 using GalviRia.Module.filetrans.OnlineEditing;
-using GalviRia.Module.HptaForm;
 using GalviRia.Module.JavaScriptBiningNet;
 using GalviRia.Util;
 using PririVio.Common;
 using PririVio.SeqNlog;
 using PririVio.Utils;
-using PririVioUtilsEx.model;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -50,7 +48,7 @@ namespace GalviRia.model.fileinfo
         public JObject joFileInfo;
         public string filepath;
         public DateTime oldModifyTime;
-        public Model.UserDataInfo UserData;
+        public PririVio.Model.UserDataInfo UserData;
 
         public string editor = string.Empty;
 

@@ -5,7 +5,6 @@ using GalviRia.Common;
 using GalviRia.Module.JavaScriptBiningNet;
 using GalviRia.Util;
 using PririVio.Model;
-using PririVioUtilsEx;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -120,7 +119,7 @@ namespace GalviRia.model.fileinfo
                             fileinfo.Refresh();
                             newModifyTime = fileinfo.LastWriteTime;
                             count++;
-                            hashcode = GalviRia.Util.HashFileUtil.HashFile(filepath, Client.Util.HashFileUtil.Md5Type);
+                            hashcode = GalviRia.Util.HashFileUtil.HashFile(filepath, GalviRia.Util.HashFileUtil.Md5Type);
                             // oldhashcode comes from the server record, not from the local file
                             // when listening began. So a local copy that already differed counts
                             // as changed.
@@ -188,7 +187,7 @@ namespace GalviRia.model.fileinfo
                             datas.Add("logType", "1");
 
 
-                            ProcessManager.ShowProcessModel model = new ProcessManager.ShowProcessModel()
+                            Common.ProcessManager.ShowProcessModel model = new Common.ProcessManager.ShowProcessModel()
                             {
                                 source = source,
                                 orgid = UserData.orgId,
@@ -197,11 +196,11 @@ namespace GalviRia.model.fileinfo
                                 path = hashcode,
                                 filePath = filepath,
                                 UpdateInfo = datas,
-                                OperateType = ProcessManager.OperateType.Upload,
+                                OperateType = Common.ProcessManager.OperateType.Upload,
                             };
-                            ProcessManager.ShowProcess sp = new ProcessManager.ShowProcess(model);
+                            Common.ProcessManager.ShowProcess sp = new Common.ProcessManager.ShowProcess(model);
                             sp.UserData = UserData;
-                            sp.onReportInfo += new ProcessManager.ReportInfo(r =>
+                            sp.onReportInfo += new Common.ProcessManager.ReportInfo(r =>
                             {
                                 ProgressAsyncToJsModel pam = new ProgressAsyncToJsModel();
                                 pam.orgId = UserData.orgId;

@@ -4,40 +4,18 @@ using Newtonsoft.Json.Linq;
 using GalviRia.Common;
 using GalviRia.Common.FileListenerManger;
 using GalviRia.Common.ProcessManager;
-using GalviRia.Common.ProVersionUpdate;
 using GalviRia.Forms;
-using GalviRia.Helper.OSSHelper;
 using GalviRia.Module;
-using GalviRia.Module.FileTransServices;
-using GalviRia.Module.filetrans.Down;
-using GalviRia.Module.filetrans.NewVersion;
 using GalviRia.Module.filetrans.OnlineEditing;
-using GalviRia.Module.FileTransServices.OnlineBrowser;
-using GalviRia.Module.FileTransTransportLayer.Down.PersonalPanDown;
 using GalviRia.Module.JavaScriptBiningNet;
-using GalviRia.Module.JavaScriptBiningNet.ContextMenu;
 using GalviRia.Module.onlinebrowser;
-using GalviRia.Module.tundraProject;
-using GalviRia.Module.whhc.Common;
 using GalviRia.UC;
 using GalviRia.Util;
-using GalviRia.Util.CSJsBinNetModel;
-using GalviRia.Util.DapperHelper;
-using GalviRia.Util.DataAccess;
-using GalviRia.WindowsMain.manuscriptmanage;
 using PririVio.Dapper;
 using PririVio.Enums;
 using PririVio.Model;
-using PririVio.Model.FileFolderTree;
-using PririVio.Model.global;
-using PririVio.Model.ImportingByAttachments;
-using PririVio.Model.NewVersionUpdateModel;
-using PririVio.Model.onlineBrowser;
-using PririVio.Model.tundraProject;
-using PririVio.Repository.FileFolder;
 using PririVio.SeqNlog;
 using PririVio.Utils;
-using PririVioUtilsEx;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -144,14 +122,14 @@ namespace GalviRia.model.fileinfo
             catch (Exception exc)
             {
                 ExAlert.GetInstance().ShowAlert("文件只读出现异常!", Global.GetCurrentForm(userData.orgId, userData.projectId));
-                SeqNlog.Logger.Default.Error(exc.Message, exc);
+                PririVio.SeqNlog.Logger.Default.Error(exc.Message, exc);
                 if (null != modifyJsonObject)
-                    SeqNlog.Logger.Default.Error(JsonConvert.SerializeObject(modifyJsonObject));
+                    PririVio.SeqNlog.Logger.Default.Error(JsonConvert.SerializeObject(modifyJsonObject));
                 if (null != responsejson)
-                    SeqNlog.Logger.Default.Error(JsonConvert.SerializeObject(responsejson));
+                    PririVio.SeqNlog.Logger.Default.Error(JsonConvert.SerializeObject(responsejson));
                 if (null != userData)
-                    SeqNlog.Logger.Default.Error(JsonConvert.SerializeObject(userData));
-                SeqNlog.Logger.Default.Error("[modifyProjectPaperFile]_openFile Error：", exc);
+                    PririVio.SeqNlog.Logger.Default.Error(JsonConvert.SerializeObject(userData));
+                PririVio.SeqNlog.Logger.Default.Error("[modifyProjectPaperFile]_openFile Error：", exc);
             }
         }
 
@@ -176,10 +154,10 @@ namespace GalviRia.model.fileinfo
             {
                 ExAlert.GetInstance().ShowAlert("文件只读出现异常!", Global.GetCurrentForm(userData.orgId, userData.projectId));
                 if (null != modifyJsonObject)
-                    SeqNlog.Logger.Default.Error(JsonConvert.SerializeObject(modifyJsonObject));
+                    PririVio.SeqNlog.Logger.Default.Error(JsonConvert.SerializeObject(modifyJsonObject));
                 if (null != userData)
-                    SeqNlog.Logger.Default.Error(JsonConvert.SerializeObject(userData));
-                SeqNlog.Logger.Default.Error("[modifyProjectPaperFile]_openFile Error：", exc);
+                    PririVio.SeqNlog.Logger.Default.Error(JsonConvert.SerializeObject(userData));
+                PririVio.SeqNlog.Logger.Default.Error("[modifyProjectPaperFile]_openFile Error：", exc);
             }
         }
 
@@ -245,7 +223,7 @@ namespace GalviRia.model.fileinfo
                     //磁盘空间大小判断
                     if (!checkDiskIsOK(size, filePath, Global.GetCurrentForm(orgId, projectId)))
                     {
-                        SeqNlog.Logger.Default.Info("磁盘空间不够 checkDiskIsOK");
+                        PririVio.SeqNlog.Logger.Default.Info("磁盘空间不够 checkDiskIsOK");
                         return;
                     }
 
@@ -294,7 +272,7 @@ namespace GalviRia.model.fileinfo
                     }
                     catch (Exception exc)
                     {
-                        SeqNlog.Logger.Default.Error(exc.Message, exc);
+                        PririVio.SeqNlog.Logger.Default.Error(exc.Message, exc);
                     }
 
                     if (sp.IsCancel || !string.IsNullOrEmpty(sp.Result.ErrorMessage))
@@ -306,7 +284,7 @@ namespace GalviRia.model.fileinfo
                         }
                         catch (Exception e)
                         {
-                            SeqNlog.Logger.Default.Error(e.Message, e);
+                            PririVio.SeqNlog.Logger.Default.Error(e.Message, e);
                         }
 
                         return;
@@ -332,7 +310,7 @@ namespace GalviRia.model.fileinfo
             }
             catch (Exception exc)
             {
-                SeqNlog.Logger.Default.Error(exc.Message, exc);
+                PririVio.SeqNlog.Logger.Default.Error(exc.Message, exc);
             }
         }
 
@@ -393,7 +371,7 @@ namespace GalviRia.model.fileinfo
                     //磁盘空间大小判断
                     if (!checkDiskIsOK(size, filePath, Global.GetCurrentForm(orgId, projectId)))
                     {
-                        SeqNlog.Logger.Default.Info("磁盘空间不够 checkDiskIsOK");
+                        PririVio.SeqNlog.Logger.Default.Info("磁盘空间不够 checkDiskIsOK");
                         return;
                     }
 
@@ -438,7 +416,7 @@ namespace GalviRia.model.fileinfo
                     }
                     catch (Exception exc)
                     {
-                        SeqNlog.Logger.Default.Error(exc.Message, exc);
+                        PririVio.SeqNlog.Logger.Default.Error(exc.Message, exc);
                     }
 
                     if (sp.IsCancel || !string.IsNullOrEmpty(sp.Result.ErrorMessage))
@@ -450,7 +428,7 @@ namespace GalviRia.model.fileinfo
                         }
                         catch (Exception e)
                         {
-                            SeqNlog.Logger.Default.Error(e.Message, e);
+                            PririVio.SeqNlog.Logger.Default.Error(e.Message, e);
                         }
                         return;
                     }
@@ -476,7 +454,7 @@ namespace GalviRia.model.fileinfo
             }
             catch (Exception exc)
             {
-                SeqNlog.Logger.Default.Error(exc.Message, exc);
+                PririVio.SeqNlog.Logger.Default.Error(exc.Message, exc);
             }
         }
 
@@ -688,14 +666,14 @@ namespace GalviRia.model.fileinfo
             catch (Exception exc)
             {
                 ExAlert.GetInstance().ShowAlert("文件编辑出现异常!", FrmMain.GetInstance());
-                SeqNlog.Logger.Default.Error(exc.Message, exc);
+                PririVio.SeqNlog.Logger.Default.Error(exc.Message, exc);
                 if (null != modifyJsonObject)
-                    SeqNlog.Logger.Default.Error(JsonConvert.SerializeObject(modifyJsonObject));
+                    PririVio.SeqNlog.Logger.Default.Error(JsonConvert.SerializeObject(modifyJsonObject));
                 if (null != responsejson)
-                    SeqNlog.Logger.Default.Error(JsonConvert.SerializeObject(responsejson));
+                    PririVio.SeqNlog.Logger.Default.Error(JsonConvert.SerializeObject(responsejson));
                 if (null != userData)
-                    SeqNlog.Logger.Default.Error(JsonConvert.SerializeObject(userData));
-                SeqNlog.Logger.Default.Error("[modifyProjectPaperFile]_openFile Error：", exc);
+                    PririVio.SeqNlog.Logger.Default.Error(JsonConvert.SerializeObject(userData));
+                PririVio.SeqNlog.Logger.Default.Error("[modifyProjectPaperFile]_openFile Error：", exc);
                 //刷新文件树：退出变化中状态
                 tempDir = string.Empty;
             }
@@ -894,14 +872,14 @@ namespace GalviRia.model.fileinfo
             catch (Exception exc)
             {
                 ExAlert.GetInstance().ShowAlert("文件编辑出现异常!", FrmMain.GetInstance());
-                SeqNlog.Logger.Default.Error(exc.Message, exc);
+                PririVio.SeqNlog.Logger.Default.Error(exc.Message, exc);
                 if (null != modifyJsonObject)
-                    SeqNlog.Logger.Default.Error("参数"+JsonConvert.SerializeObject(modifyJsonObject));
+                    PririVio.SeqNlog.Logger.Default.Error("参数"+JsonConvert.SerializeObject(modifyJsonObject));
                 if (null != responsejson)
-                    SeqNlog.Logger.Default.Error("参数" + JsonConvert.SerializeObject(responsejson));
+                    PririVio.SeqNlog.Logger.Default.Error("参数" + JsonConvert.SerializeObject(responsejson));
                 if (null != userData)
-                    SeqNlog.Logger.Default.Error("参数" + JsonConvert.SerializeObject(userData));
-                SeqNlog.Logger.Default.Error("[modifyProjectPaperFile]_openFile Error：", exc);
+                    PririVio.SeqNlog.Logger.Default.Error("参数" + JsonConvert.SerializeObject(userData));
+                PririVio.SeqNlog.Logger.Default.Error("[modifyProjectPaperFile]_openFile Error：", exc);
                 //刷新文件树：退出变化中状态
                 tempDir = string.Empty;
             }
@@ -950,14 +928,14 @@ namespace GalviRia.model.fileinfo
             catch (Exception exc)
             {
                 ExAlert.GetInstance().ShowAlert("文件编辑出现异常!", FrmMain.GetInstance());
-                SeqNlog.Logger.Default.Error(exc.Message, exc);
+                PririVio.SeqNlog.Logger.Default.Error(exc.Message, exc);
                 if (null != modifyJsonObject)
-                    SeqNlog.Logger.Default.Error(JsonConvert.SerializeObject(modifyJsonObject));
+                    PririVio.SeqNlog.Logger.Default.Error(JsonConvert.SerializeObject(modifyJsonObject));
                 if (null != fileInfo)
-                    SeqNlog.Logger.Default.Error(JsonConvert.SerializeObject(fileInfo));
+                    PririVio.SeqNlog.Logger.Default.Error(JsonConvert.SerializeObject(fileInfo));
                 if (null != userData)
-                    SeqNlog.Logger.Default.Error(JsonConvert.SerializeObject(userData));
-                SeqNlog.Logger.Default.Error("[modifyProjectPaperFile]_openFile Error：", exc);
+                    PririVio.SeqNlog.Logger.Default.Error(JsonConvert.SerializeObject(userData));
+                PririVio.SeqNlog.Logger.Default.Error("[modifyProjectPaperFile]_openFile Error：", exc);
                 //刷新文件树：退出变化中状态
                 tempDir = string.Empty;
             }
@@ -1075,14 +1053,14 @@ namespace GalviRia.model.fileinfo
                         Alphaleonis.Win32.Filesystem.FileInfo outputFile = new Alphaleonis.Win32.Filesystem.FileInfo(outputFileName);
                         if (!outputFile.Exists)
                         {
-                            SeqNlog.Logger.Default.Info("文件备份：" + outputFileName);
+                            PririVio.SeqNlog.Logger.Default.Info("文件备份：" + outputFileName);
                             fi.CopyTo(outputFileName);
                         }
                     }
                 }
                 catch (Exception e)
                 {
-                    SeqNlog.Logger.Default.Info("文件备份失败，请修改云端文件名称：", e);
+                    PririVio.SeqNlog.Logger.Default.Info("文件备份失败，请修改云端文件名称：", e);
                     ExAlert.GetInstance().ShowAlert("文件备份失败!", FrmMain.GetInstance());
                 }
 
@@ -1094,7 +1072,7 @@ namespace GalviRia.model.fileinfo
                     //磁盘空间大小判断
                     if (!checkDiskIsOK(size, filePath, FrmMain.GetInstance()))
                     {
-                        SeqNlog.Logger.Default.Info("磁盘空间不够 checkDiskIsOK");
+                        PririVio.SeqNlog.Logger.Default.Info("磁盘空间不够 checkDiskIsOK");
                         return;
                     }
 
@@ -1136,7 +1114,7 @@ namespace GalviRia.model.fileinfo
                     }
                     catch (Exception exc)
                     {
-                        SeqNlog.Logger.Default.Error("[previewFiles]_openserverFile3 ：" + exc);
+                        PririVio.SeqNlog.Logger.Default.Error("[previewFiles]_openserverFile3 ：" + exc);
                     }
 
                     if (sp.IsCancel || !string.IsNullOrEmpty(sp.Result.ErrorMessage))
@@ -1147,7 +1125,7 @@ namespace GalviRia.model.fileinfo
                         }
                         catch (Exception e)
                         {
-                            SeqNlog.Logger.Default.Error("[previewFiles]_openserverFile4：" + e);
+                            PririVio.SeqNlog.Logger.Default.Error("[previewFiles]_openserverFile4：" + e);
                         }
                         return;
                     }
@@ -1178,7 +1156,7 @@ namespace GalviRia.model.fileinfo
                         }
                         catch (Exception e)
                         {
-                            SeqNlog.Logger.Default.Error("获取本地文件参数失败", e);
+                            PririVio.SeqNlog.Logger.Default.Error("获取本地文件参数失败", e);
                             ExAlert.GetInstance().ShowAlert("获取本地文件参数失败!", FrmMain.GetInstance());
                             return;
                         }
@@ -1203,7 +1181,7 @@ namespace GalviRia.model.fileinfo
                 }
                 catch (Exception e)
                 {
-                    SeqNlog.Logger.Default.Error("[OpenFileAndCheckModify HashFile]" + filePath, e);
+                    PririVio.SeqNlog.Logger.Default.Error("[OpenFileAndCheckModify HashFile]" + filePath, e);
                     ExAlert.GetInstance().ShowAlert("文件计算失败!", FrmMain.GetInstance());
                     return;
                 }
@@ -1291,7 +1269,7 @@ namespace GalviRia.model.fileinfo
             }
             catch (Exception exc)
             {
-                SeqNlog.Logger.Default.Error("[previewFiles]_openserverFile5 ：" + exc);
+                PririVio.SeqNlog.Logger.Default.Error("[previewFiles]_openserverFile5 ：" + exc);
             }
 
         }
@@ -1401,14 +1379,14 @@ namespace GalviRia.model.fileinfo
                         Alphaleonis.Win32.Filesystem.FileInfo outputFile = new Alphaleonis.Win32.Filesystem.FileInfo(outputFileName);
                         if (!outputFile.Exists)
                         {
-                            SeqNlog.Logger.Default.Info("文件备份：" + outputFileName);
+                            PririVio.SeqNlog.Logger.Default.Info("文件备份：" + outputFileName);
                             fi.CopyTo(outputFileName);
                         }
                     }
                 }
                 catch (Exception e)
                 {
-                    SeqNlog.Logger.Default.Info("文件备份失败，请修改云端文件名称：", e);
+                    PririVio.SeqNlog.Logger.Default.Info("文件备份失败，请修改云端文件名称：", e);
                     ExAlert.GetInstance().ShowAlert("文件备份失败!", FrmMain.GetInstance());
                 }
 
@@ -1420,7 +1398,7 @@ namespace GalviRia.model.fileinfo
                     //磁盘空间大小判断
                     if (!checkDiskIsOK(size, filePath, FrmMain.GetInstance()))
                     {
-                        SeqNlog.Logger.Default.Info("磁盘空间不够 checkDiskIsOK");
+                        PririVio.SeqNlog.Logger.Default.Info("磁盘空间不够 checkDiskIsOK");
                         return;
                     }
 
@@ -1466,7 +1444,7 @@ namespace GalviRia.model.fileinfo
                     }
                     catch (Exception exc)
                     {
-                        SeqNlog.Logger.Default.Error("[previewFiles]_openserverFile3 ：" + exc);
+                        PririVio.SeqNlog.Logger.Default.Error("[previewFiles]_openserverFile3 ：" + exc);
                     }
 
                     if (sp.IsCancel || !string.IsNullOrEmpty(sp.Result.ErrorMessage))
@@ -1477,7 +1455,7 @@ namespace GalviRia.model.fileinfo
                         }
                         catch (Exception e)
                         {
-                            SeqNlog.Logger.Default.Error("[previewFiles]_openserverFile4：" + e);
+                            PririVio.SeqNlog.Logger.Default.Error("[previewFiles]_openserverFile4：" + e);
                         }
                         return;
                     }
@@ -1509,7 +1487,7 @@ namespace GalviRia.model.fileinfo
                         }
                         catch (Exception e)
                         {
-                            SeqNlog.Logger.Default.Error("获取本地文件参数失败", e);
+                            PririVio.SeqNlog.Logger.Default.Error("获取本地文件参数失败", e);
                             ExAlert.GetInstance().ShowAlert("获取本地文件参数失败!", FrmMain.GetInstance());
                             return;
                         }
@@ -1534,7 +1512,7 @@ namespace GalviRia.model.fileinfo
                 }
                 catch (Exception e)
                 {
-                    SeqNlog.Logger.Default.Error("[OpenFileAndCheckModify HashFile]" + filePath, e);
+                    PririVio.SeqNlog.Logger.Default.Error("[OpenFileAndCheckModify HashFile]" + filePath, e);
                     ExAlert.GetInstance().ShowAlert("文件计算失败!", FrmMain.GetInstance());
                     return;
                 }
@@ -1622,7 +1600,7 @@ namespace GalviRia.model.fileinfo
             }
             catch (Exception exc)
             {
-                SeqNlog.Logger.Default.Error("[previewFiles]_openserverFile5 ：" + exc);
+                PririVio.SeqNlog.Logger.Default.Error("[previewFiles]_openserverFile5 ：" + exc);
             }
 
         }
@@ -1757,14 +1735,14 @@ namespace GalviRia.model.fileinfo
                         Alphaleonis.Win32.Filesystem.FileInfo outputFile = new Alphaleonis.Win32.Filesystem.FileInfo(outputFileName);
                         if (!outputFile.Exists)
                         {
-                            SeqNlog.Logger.Default.Info("文件备份：" + outputFileName);
+                            PririVio.SeqNlog.Logger.Default.Info("文件备份：" + outputFileName);
                             fi.CopyTo(outputFileName);
                         }
                     }
                 }
                 catch (Exception e)
                 {
-                    SeqNlog.Logger.Default.Error("文件备份失败，请修改云端文件名称：", e);
+                    PririVio.SeqNlog.Logger.Default.Error("文件备份失败，请修改云端文件名称：", e);
                     ExAlert.GetInstance().ShowAlert("文件备份失败!", FrmMain.GetInstance());
                 }
 
@@ -1776,7 +1754,7 @@ namespace GalviRia.model.fileinfo
                     //磁盘空间大小判断
                     if (!checkDiskIsOK(size, filePath, FrmMain.GetInstance()))
                     {
-                        SeqNlog.Logger.Default.Info("磁盘空间不够 checkDiskIsOK");
+                        PririVio.SeqNlog.Logger.Default.Info("磁盘空间不够 checkDiskIsOK");
                         return;
                     }
 
@@ -1821,7 +1799,7 @@ namespace GalviRia.model.fileinfo
                     }
                     catch (Exception exc)
                     {
-                        SeqNlog.Logger.Default.Error("[previewFiles]_openserverFile3 ：" + exc);
+                        PririVio.SeqNlog.Logger.Default.Error("[previewFiles]_openserverFile3 ：" + exc);
                     }
 
                     if (sp.IsCancel || !string.IsNullOrEmpty(sp.Result.ErrorMessage))
@@ -1832,7 +1810,7 @@ namespace GalviRia.model.fileinfo
                         }
                         catch (Exception e)
                         {
-                            SeqNlog.Logger.Default.Error("[previewFiles]_openserverFile4：" + e);
+                            PririVio.SeqNlog.Logger.Default.Error("[previewFiles]_openserverFile4：" + e);
                         }
                         return;
                     }
@@ -1864,7 +1842,7 @@ namespace GalviRia.model.fileinfo
                         }
                         catch (Exception e)
                         {
-                            SeqNlog.Logger.Default.Error("获取本地文件参数失败", e);
+                            PririVio.SeqNlog.Logger.Default.Error("获取本地文件参数失败", e);
                             ExAlert.GetInstance().ShowAlert("获取本地文件参数失败!", FrmMain.GetInstance());
                             return;
                         }
@@ -1889,7 +1867,7 @@ namespace GalviRia.model.fileinfo
                 }
                 catch (Exception e)
                 {
-                    SeqNlog.Logger.Default.Error("[OpenFileAndCheckModify HashFile]" + filePath, e);
+                    PririVio.SeqNlog.Logger.Default.Error("[OpenFileAndCheckModify HashFile]" + filePath, e);
                     ExAlert.GetInstance().ShowAlert("文件计算失败!", FrmMain.GetInstance());
                     return;
                 }
@@ -1913,7 +1891,7 @@ namespace GalviRia.model.fileinfo
 
                 openedtask.Wait();
                 openedtask.GetAwaiter().OnCompleted(()=> {
-                    SeqNlog.Logger.Default.Debug("[本地编辑]个人网盘打开文件完成" + localWinFileObj.FullName);
+                    PririVio.SeqNlog.Logger.Default.Debug("[本地编辑]个人网盘打开文件完成" + localWinFileObj.FullName);
                 });
 
                 //特殊文件存在时:工作中文件不刷新（用户可能正在编辑，没有保存，若刷新可能会刷新文档状态，状态也会变化）
@@ -1936,7 +1914,7 @@ namespace GalviRia.model.fileinfo
                 var isWpsOpened = Doc.localFileIsLocked(filePath, DateTime.Now);
                 if (!isWpsOpened)
                 {
-                    SeqNlog.Logger.Default.Info("[previewFiles]_openserverFile NoLock 文件没有被锁定 ：" + filePath);
+                    PririVio.SeqNlog.Logger.Default.Info("[previewFiles]_openserverFile NoLock 文件没有被锁定 ：" + filePath);
                     FrmAlert.ShowWarning(FrmMain.GetInstance(), "文件无法锁定，请下载编辑或另存为，手动上传！");
                     return;
                 }
@@ -1983,7 +1961,7 @@ namespace GalviRia.model.fileinfo
                 xc.Wait();
 
                 openedtask.GetAwaiter().OnCompleted(() => {
-                    SeqNlog.Logger.Default.Debug("[本地编辑]个人网盘编辑完成" + localWinFileObj.FullName);
+                    PririVio.SeqNlog.Logger.Default.Debug("[本地编辑]个人网盘编辑完成" + localWinFileObj.FullName);
                 });
 
                 #endregion
@@ -1991,7 +1969,7 @@ namespace GalviRia.model.fileinfo
             }
             catch (Exception exc)
             {
-                SeqNlog.Logger.Default.Error("[previewFiles]_openserverFile5 ：" + exc);
+                PririVio.SeqNlog.Logger.Default.Error("[previewFiles]_openserverFile5 ：" + exc);
             }
 
         }

@@ -22,7 +22,6 @@ using PririVio.Dapper;
 using PririVio.Enums;
 using PririVio.Model.DBModels;
 using PririVio.Model.Emun;
-using PririVio.MutiSelectForm;
 using PririVio.Repository;
 using PririVio.SeqNlog;
 using PririVio.TransferBoard;

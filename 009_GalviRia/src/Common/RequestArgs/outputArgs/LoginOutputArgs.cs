@@ -1,4 +1,3 @@
-using GalviRia.Common.RequestArgs.OutputArgs;
 using System.Collections.Generic;
 
 namespace GalviRia.Common.RequestArgs.outputArgs

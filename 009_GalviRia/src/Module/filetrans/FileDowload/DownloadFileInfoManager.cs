@@ -10,7 +10,7 @@ namespace GalviRia.Module.filetrans.FileDowload
     using PririVio.Model;
     using Common;
     using UC;
-    using SeqNlog;
+    using PririVio.SeqNlog;
     using GalviRia.Module.filetrans.FileDownload;
 
     /// <summary>

@@ -1,7 +1,6 @@
 using Alphaleonis.Win32.Filesystem;
 using Aliyun.OSS;
 using Aliyun.OSS.Common;
-using OssOperation;
 using GalviRia.Common;
 using Newtonsoft.Json.Linq;
 using System;
@@ -16,11 +15,9 @@ using GalviRia.Trasnfer.Services;
 using GalviRia.Util;
 using PririVio.Utils;
 using PririVio.Model;
-using GalviRia.Module.filetrans.Model.OutParam;
 using COSXML.CosException;
 using COSXML;
 using PririVio.Model.FileChecked;
-using GalviRia.Module.filetrans.Model.InParam;
 using FileInfo = Alphaleonis.Win32.Filesystem.FileInfo;
 using DirectoryInfo = Alphaleonis.Win32.Filesystem.DirectoryInfo;
 using File = Alphaleonis.Win32.Filesystem.File;
@@ -30,6 +27,7 @@ using System.Diagnostics;
 using GalviRia.Module.filetrans.FileDowload;
 using GalviRia.Module.filetrans.FileDownload;
 using PririVio.Enums;
+using PririVio.ConsoleExportDocument.Enums;
 
 namespace GalviRia.Module.filetrans.FileDowload
 {

@@ -1,7 +1,7 @@
 using GalviRia.Common.RequestArgs.inputArgs;
 using Newtonsoft.Json;
 using GalviRia.Common;
-using GalviRia.Common.Global;
+using static GalviRia.Common.Global;
 
 namespace GalviRia.Module.filetrans.FileUpload
 {
