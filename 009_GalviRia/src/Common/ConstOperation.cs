@@ -28,7 +28,7 @@ namespace GalviRia.Common
         /// <summary>
         /// 唤醒协议头
         /// </summary>
-        public static string Protocol = "galviria://";
+        public static string Protocol = "rdcloud://";
         #endregion
 
         #region JSON 键
