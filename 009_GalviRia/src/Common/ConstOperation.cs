@@ -39,7 +39,7 @@ namespace GalviRia.Common
         public static string KeyOfType = "type";
         public static string KeyOfResult = "result";
         public static string SuccessCode = "0";
-        public static string loginType = "loginType";
+        public static string loginType = "pc";
         public static string loginTypeValue = "pc";
         public static string ParaModelName = "modelName";
         public static string ParaModelMethod = "method";

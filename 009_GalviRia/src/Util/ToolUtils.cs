@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using GalviRia.Common;
 using GalviRia.Common.RequestArgs.outputArgs;
 using GalviRia.Module.ComputerModel;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using PririVio.SeqNlog;
 using PririVio.Utils;
@@ -34,12 +35,12 @@ namespace GalviRia.Util
         {
             try
             {
-                JToken token = JObject.Parse(json)[key];
+                JToken token = Parse(json)[key];
                 if (token == null || token.Type == JTokenType.Null)
                 {
                     return string.Empty;
                 }
-                return token.Type == JTokenType.Object || token.Type == JTokenType.Array ? token.ToString(Newtonsoft.Json.Formatting.None) : token.ToString();
+                return token.Type == JTokenType.Object || token.Type == JTokenType.Array ? token.ToString(Formatting.None) : token.ToString();
             }
             catch (Exception)
             {
@@ -54,11 +55,22 @@ namespace GalviRia.Util
         {
             try
             {
-                return string.IsNullOrEmpty(json) ? new JObject() : JObject.Parse(json);
+                return string.IsNullOrEmpty(json) ? new JObject() : Parse(json);
             }
             catch (Exception)
             {
                 return new JObject();
+            }
+        }
+
+        /// <summary>
+        /// 解析时保留日期等字符串原样
+        /// </summary>
+        private static JObject Parse(string json)
+        {
+            using (JsonTextReader reader = new JsonTextReader(new StringReader(json)) { DateParseHandling = DateParseHandling.None })
+            {
+                return JObject.Load(reader);
             }
         }
 
@@ -125,7 +137,7 @@ namespace GalviRia.Util
             {
                 using (File.Create(path)) { }
             }
-            SysConfig.WriteValue(path, jo.ToString(Newtonsoft.Json.Formatting.None), "System", "Config");
+            SysConfig.WriteValue(path, jo.ToString(Formatting.None), "System", "Config");
         }
 
         /// <summary>
@@ -177,7 +189,7 @@ namespace GalviRia.Util
         {
             JObject list = ReadConfig(LoginListPath());
             JObject users = list["users"] as JObject ?? new JObject();
-            bool remember = "true".Equals(isRemember, StringComparison.OrdinalIgnoreCase);
+            bool remember = "true".Equals(isRemember, StringComparison.OrdinalIgnoreCase) || "true".Equals(autoLogin, StringComparison.OrdinalIgnoreCase);
             string[] values = { loginName, remember && !string.IsNullOrEmpty(password) ? ParameterEncrypt.Encrypt(password) : string.Empty, isRemember, autoLogin, isUserRemember, autoLoginType, firstLoginTime, token, userId };
             JObject record = new JObject();
             for (int i = 0; i < LoginFields.Length; i++)
@@ -476,7 +488,7 @@ namespace GalviRia.Util
         {
             try
             {
-                File.AppendAllText(Path.Combine(Global.getPath(ConstOperation.log), "intf.log"), args.ToString(Newtonsoft.Json.Formatting.None) + Environment.NewLine);
+                File.AppendAllText(Path.Combine(Global.getPath(ConstOperation.log), "intf.log"), args.ToString(Formatting.None) + Environment.NewLine);
             }
             catch (Exception ex)
             {
