@@ -94,6 +94,9 @@ BOOL FlashWindowEx(void *info) { return 1; }
 BOOL RegisterHotKey(void *hwnd, int id, unsigned modifiers, unsigned vk) { return 1; }
 BOOL UnregisterHotKey(void *hwnd, int id) { return 1; }
 BOOL ChangeWindowMessageFilter(unsigned msg, int flags) { return 1; }
+BOOL AddClipboardFormatListener(void *hwnd) { return 1; }
+BOOL RemoveClipboardFormatListener(void *hwnd) { return 1; }
+void SwitchToThisWindow(void *hwnd, BOOL altTab) { }
 void keybd_event(unsigned char vk, unsigned char scan, unsigned flags, uintptr_t extra) { }
 unsigned GetDpiForWindow(void *hwnd) { return 96; }
 
