@@ -161,19 +161,45 @@ namespace GalviRia.Util
         private static readonly string[] LoginFields = { "loginName", "password", "isRemember", "autoLogin", "isUserRemember", "autoLoginType", "firstLoginTime", "token", "userId" };
 
         /// <summary>
+        /// login.ini：[System] Config 记最近一次登录的账号（"0"）与账号列表（"users"），[Users] 下每个账号一条记录
+        /// </summary>
+        private static JObject ReadRecord(string loginName)
+        {
+            string path = LoginListPath();
+            return File.Exists(path) ? getJsonObj(SysConfig.ReadValue(path, "Users", loginName)) : new JObject();
+        }
+
+        private static void WriteRecord(string loginName, JObject record)
+        {
+            SysConfig.WriteValue(LoginListPath(), record.ToString(Formatting.None), "Users", loginName);
+        }
+
+        private static void UpdateRecords(string userId, string field, string value)
+        {
+            JArray users = ReadConfig(LoginListPath())["users"] as JArray ?? new JArray();
+            foreach (string name in users.Select(u => u.ToString()))
+            {
+                JObject record = ReadRecord(name);
+                if (userId == record["userId"]?.ToString())
+                {
+                    record[field] = value;
+                    WriteRecord(name, record);
+                }
+            }
+        }
+
+        /// <summary>
         /// 读取保存的登录记录：0 账号，1 密码，2 记住密码，3 自动登录，4 记住账号，5 自动登录方式，6 首次登录时间，7 token。
         /// loginName 为空时取最近一次登录的账号；没有记录返回 null
         /// </summary>
         public static string[] getLoginInfo(string loginName)
         {
-            JObject list = ReadConfig(LoginListPath());
             if (string.IsNullOrEmpty(loginName))
             {
-                loginName = list["0"]?.ToString();
+                loginName = ReadConfig(LoginListPath())["0"]?.ToString();
             }
-            JObject users = list["users"] as JObject;
-            JObject record = string.IsNullOrEmpty(loginName) || users == null ? null : users[loginName] as JObject;
-            if (record == null)
+            JObject record = string.IsNullOrEmpty(loginName) ? new JObject() : ReadRecord(loginName);
+            if (record["loginName"] == null)
             {
                 return null;
             }
@@ -183,12 +209,10 @@ namespace GalviRia.Util
         }
 
         /// <summary>
-        /// 保存登录记录，并把该账号记为最近一次登录
+        /// 保存登录记录，并把该账号记为最近一次登录；记住密码或自动登录时保存（加密的）密码
         /// </summary>
         public static void saveLoginInfo(string loginName, string password, string isRemember, string isUserRemember, string autoLogin, string userId, string token, string autoLoginType, string firstLoginTime)
         {
-            JObject list = ReadConfig(LoginListPath());
-            JObject users = list["users"] as JObject ?? new JObject();
             bool remember = "true".Equals(isRemember, StringComparison.OrdinalIgnoreCase) || "true".Equals(autoLogin, StringComparison.OrdinalIgnoreCase);
             string[] values = { loginName, remember && !string.IsNullOrEmpty(password) ? ParameterEncrypt.Encrypt(password) : string.Empty, isRemember, autoLogin, isUserRemember, autoLoginType, firstLoginTime, token, userId };
             JObject record = new JObject();
@@ -196,10 +220,16 @@ namespace GalviRia.Util
             {
                 record[LoginFields[i]] = values[i] ?? string.Empty;
             }
-            users[loginName] = record;
+            JObject list = ReadConfig(LoginListPath());
+            JArray users = list["users"] as JArray ?? new JArray();
+            if (!users.Any(u => u.ToString() == loginName))
+            {
+                users.Add(loginName);
+            }
             list["users"] = users;
             list["0"] = loginName;
             WriteConfig(LoginListPath(), list);
+            WriteRecord(loginName, record);
         }
 
         /// <summary>
@@ -207,20 +237,7 @@ namespace GalviRia.Util
         /// </summary>
         public static void changeAutoLogin(string userId)
         {
-            JObject list = ReadConfig(LoginListPath());
-            JObject users = list["users"] as JObject;
-            if (users == null)
-            {
-                return;
-            }
-            foreach (JProperty user in users.Properties())
-            {
-                if (userId == user.Value["userId"]?.ToString())
-                {
-                    user.Value["autoLogin"] = "false";
-                }
-            }
-            WriteConfig(LoginListPath(), list);
+            UpdateRecords(userId, "autoLogin", "false");
         }
 
         /// <summary>
@@ -228,20 +245,7 @@ namespace GalviRia.Util
         /// </summary>
         public static void clearSessionInfo(string userId)
         {
-            JObject list = ReadConfig(LoginListPath());
-            JObject users = list["users"] as JObject;
-            if (users == null)
-            {
-                return;
-            }
-            foreach (JProperty user in users.Properties())
-            {
-                if (userId == user.Value["userId"]?.ToString())
-                {
-                    user.Value["token"] = string.Empty;
-                }
-            }
-            WriteConfig(LoginListPath(), list);
+            UpdateRecords(userId, "token", string.Empty);
         }
 
         /// <summary>
