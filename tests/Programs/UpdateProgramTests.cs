@@ -74,11 +74,12 @@ namespace PririVio.Tests.Programs
         [Fact]
         public void SendClient_GetSystemUpdateVersion_PostsToTheVersionPathOfItsEnvironment()
         {
-            new SendClient();
+            // the constructor reads sys_url and UpdateType from config/UserConfigSettings.config beside the tests
+            var client = new SendClient();
             SendClient.BaseUrl = baseUrl;
             SendClient.Environment = "test";
 
-            var version = new SendClient().GetSystemUpdateVersion("/global/pc/selectPcVersion/");
+            var version = client.GetSystemUpdateVersion("/global/pc/selectPcVersion/");
 
             Assert.Equal("POST /global/pc/selectPcVersion/test", lastRequest);
             Assert.Equal("0", version.code);
