@@ -35,6 +35,7 @@ namespace PririVio.Tests.GalviRiaForms
         // The login record is written beside the running program (the test runner): kept and put back.
         private readonly string loginIni = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "config", "login.ini");
         private readonly string savedLoginIni;
+        private readonly string savedSysUrl = ConstOperation.SYS_URL;
         private string smsCode;
         private int qrPolls;
 
@@ -63,6 +64,7 @@ namespace PririVio.Tests.GalviRiaForms
         {
             if (savedLoginIni != null) File.WriteAllText(loginIni, savedLoginIni);
             else if (File.Exists(loginIni)) File.Delete(loginIni);
+            ConstOperation.SYS_URL = savedSysUrl;
             listener.Close();
             form.Dispose();
         }
