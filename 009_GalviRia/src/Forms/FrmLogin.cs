@@ -4,7 +4,6 @@ using GalviRia.Common.RequestArgs.outputArgs;
 using GalviRia.Util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using PririVio.SeqNlog;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -70,9 +69,10 @@ namespace GalviRia.Forms
             // 区号列表：data 为 [{ "name": "中国", "internationalAreaCode": "86" }, ...]
             cmb_area.Items.Clear();
             string areaJson = ServerOperation.GetAreaCodeConfig();
-            if (IsSuccess(areaJson, false))
+            string areas = ToolUtils.getJson(areaJson, ConstOperation.KeyOfDatas);
+            if (IsSuccess(areaJson, false) && areas.StartsWith("["))
             {
-                foreach (JToken item in JArray.Parse(ToolUtils.getJson(areaJson, ConstOperation.KeyOfDatas)))
+                foreach (JToken item in JArray.Parse(areas))
                 {
                     cmb_area.Items.Add(item["internationalAreaCode"]?.ToString());
                 }
@@ -95,17 +95,8 @@ namespace GalviRia.Forms
         /// </summary>
         private bool IsSuccess(string json, bool show = true)
         {
-            string code = "";
-            string msg = "";
-            try
-            {
-                code = ToolUtils.getJson(json, ConstOperation.KeyOfCode);
-                msg = ToolUtils.getJson(json, ConstOperation.KeyOfMsg);
-            }
-            catch (Exception ex)
-            {
-                Logger.Default.Error("登录接口返回异常:" + json, ex);
-            }
+            string code = ToolUtils.getJson(json, ConstOperation.KeyOfCode);
+            string msg = ToolUtils.getJson(json, ConstOperation.KeyOfMsg);
             if (ServerResultCodes.C0.Equals(code))
             {
                 return true;
