@@ -41,6 +41,11 @@ namespace GalviRia.UC
         }
 
         /// <summary>
+        /// 提示不抢走当前窗口的焦点
+        /// </summary>
+        protected override bool ShowWithoutActivation => true;
+
+        /// <summary>
         /// 显示提示；owner 为空时显示在屏幕中间。可在任意线程调用。
         /// </summary>
         public void ShowAlert(string message, Form owner = null)
