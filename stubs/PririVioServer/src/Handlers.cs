@@ -320,7 +320,7 @@ namespace PririVioServer
                 ["userdata"] = c.Body["userdata"] ?? new JObject()
             };
             Table("wakeUps")[id] = new JObject { ["id"] = id, ["crmId"] = Str(user, "crmId"), ["created"] = Now(), ["text"] = text.ToString(Formatting.None) };
-            return new JObject { ["id"] = id, ["link"] = "galviria://download?crmId=" + Str(user, "crmId") + "&id=" + id };
+            return new JObject { ["id"] = id, ["link"] = "rdcloud://download?crmId=" + Str(user, "crmId") + "&id=" + id };
         }
 
         private static JToken WakeUpArgs(Call c)

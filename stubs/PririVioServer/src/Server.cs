@@ -262,7 +262,7 @@ namespace PririVioServer
 
         internal static string Str(JToken token, string key)
         {
-            return token?[key]?.ToString() ?? "";
+            return (token as JObject)?[key]?.ToString() ?? "";
         }
 
         internal static JObject UserBy(string key, string value)
