@@ -1,0 +1,274 @@
+using GalviRia;
+using GalviRia.Common;
+using GalviRia.Common.RequestArgs.inputArgs;
+using GalviRia.Forms;
+using GalviRia.Util;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Configuration;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace PririVio.Tests.Start
+{
+    using Global = GalviRia.Common.Global;
+
+    /// <summary>
+    /// GalviRia's start (Program's entrances) against the server stand-in started on a free port:
+    /// each start runs its message loop until the first window is up, then the test reads it.
+    /// </summary>
+    [Collection("GalviRia statics")]
+    public class StartTests : IDisposable
+    {
+        private readonly Process server;
+        private readonly string data = Path.Combine(Path.GetTempPath(), "startTests" + Guid.NewGuid().ToString("N"));
+        private readonly string url;
+        // The login record lies beside the running program (the test runner): kept and put back.
+        private readonly string loginIni = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "config", "login.ini");
+        private readonly string savedLoginIni;
+        private readonly KeyValueConfigurationCollection settings = ((Configuration)typeof(UserLocalConfigSettings)
+            .GetField("configuration", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UserLocalConfigSettings.Instance)).AppSettings.Settings;
+        private readonly string savedSysUrl = ConstOperation.SYS_URL;
+        private readonly Form[] before = Application.OpenForms.Cast<Form>().ToArray();
+
+        public StartTests()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            url = "http://127.0.0.1:" + port;
+            server = Process.Start(new ProcessStartInfo("mono", $"PririVioServer.exe {port} \"{data}\"")
+            {
+                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            });
+            string line;
+            while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening on")) { }
+            new Thread(() => server.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
+
+            // The shipped config names the usual port: this run's server goes in its place.
+            foreach (string key in new[] { "sys_url", "doc_url", "info_url", "Openplatform" })
+            {
+                settings[key].Value = url;
+            }
+            ConstOperation.SYS_URL = ConstOperation.DOC_URL = ConstOperation.INFO_URL = url;
+            savedLoginIni = File.Exists(loginIni) ? File.ReadAllText(loginIni) : null;
+            File.Delete(loginIni);
+            Global.loginout = null;
+            Global.WakeUpArgs = null;
+            Global.WakeUpDownloadFiles = null;
+            Fresh<FrmMain>();
+            Application.ThreadException += IgnoreThreadException;
+        }
+
+        public void Dispose()
+        {
+            Application.ThreadException -= IgnoreThreadException;
+            // The start's own windows; the main window's helper windows are singletons the next start reuses.
+            foreach (Form form in Application.OpenForms.Cast<Form>().Except(before).Where(f => f is FrmMain || f is FrmLogin).ToList())
+            {
+                form.Dispose();
+            }
+            if (savedLoginIni != null) File.WriteAllText(loginIni, savedLoginIni);
+            else File.Delete(loginIni);
+            foreach (string key in new[] { "sys_url", "doc_url", "info_url", "Openplatform" })
+            {
+                settings[key].Value = savedSysUrl;
+            }
+            ConstOperation.SYS_URL = ConstOperation.DOC_URL = ConstOperation.INFO_URL = savedSysUrl;
+            server.Kill();
+            server.WaitForExit();
+            Directory.Delete(data, true);
+        }
+
+        // Program.Main hands UI-thread exceptions to its logger; under Mono the main window's Load
+        // handler is one of them (it names the WPF transfer window).
+        private static void IgnoreThreadException(object sender, ThreadExceptionEventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// Runs one of Program's entrances; when its first window is up, act on it, then end the loop.
+        /// Gives the window that is visible at the end.
+        /// </summary>
+        private Form Start(string entrance, object[] args, Action<Form> act = null)
+        {
+            Form shown = null;
+            EventHandler idle = null;
+            idle = (s, e) =>
+            {
+                Application.Idle -= idle;
+                act?.Invoke(Visible());
+                shown = Visible();
+                Application.ExitThread();
+            };
+            Application.Idle += idle;
+            try
+            {
+                typeof(FrmMain).Assembly.GetType("GalviRia.Program").GetMethod(entrance, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+            }
+            catch (TargetInvocationException ex)
+            {
+                throw ex.InnerException;
+            }
+            return shown;
+        }
+
+        // Only the windows this test's start opened (earlier tests may leave theirs open).
+        private Form Visible() => Application.OpenForms.Cast<Form>().Except(before).Last(f => f.Visible && (f is FrmMain || f is FrmLogin));
+
+        // A new main window, and new helper windows for its Shown handler (ending a start's loop closes the last ones).
+        private static void Fresh<T>() where T : Form
+        {
+            typeof(T).GetField("Instance").SetValue(null, new Lazy<T>(() => (T)Activator.CreateInstance(typeof(T), true)));
+            if (typeof(T) == typeof(FrmMain))
+            {
+                Fresh<FrmPicturePreview>();
+                Fresh<FrmMessageCenter>();
+            }
+        }
+
+        private static T Get<T>(Form form, string field) => (T)form.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+
+        private static void Click(Form form, string handler) =>
+            form.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
+
+        private string Post(string path, JObject body)
+        {
+            using (var client = new WebClient())
+            {
+                client.Headers[HttpRequestHeader.ContentType] = "application/json";
+                return Encoding.UTF8.GetString(client.UploadData(url + path, Encoding.UTF8.GetBytes(body.ToString())));
+            }
+        }
+
+        private static void Remember(string password, string firstLoginTime, string autoLoginType = "1", string token = "")
+        {
+            ToolUtils.saveLoginInfo("tester", password, "true", "true", "true", "10001", token, autoLoginType, firstLoginTime);
+        }
+
+        private static string TokenWorks(string token) =>
+            ToolUtils.getJson(ServerOperation.GetUserInfoByToken(token), ConstOperation.KeyOfCode);
+
+        [Fact]
+        public void FirstStart_PasswordLoginOpensTheMainWindow()
+        {
+            Form shown = Start("initEnterance", new object[0], login =>
+            {
+                Assert.IsType<FrmLogin>(login);
+                Get<TextBox>(login, "txt_user").Text = "tester";
+                Get<TextBox>(login, "txt_pwd").Text = "Test@1234";
+                Get<CheckBox>(login, "cb_autologin").Checked = true;
+                Click(login, "btn_login_Click");
+            });
+
+            Assert.IsType<FrmMain>(shown);
+            Assert.Equal("10001", ((FrmMain)shown).main_userId);
+            Assert.Equal(ServerResultCodes.C0, TokenWorks(ConstOperation.ParaTokenValue));
+            string[] saved = ToolUtils.getLoginInfo(null);
+            Assert.Equal(new[] { "tester", "Test@1234", "true", "true" }, saved.Take(4));
+        }
+
+        [Fact]
+        public void AutoLogin_OpensTheMainWindowUntilThirtyDaysAfterTheFirstLogin()
+        {
+            string tenDaysAgo = ((long)(DateTime.UtcNow.AddDays(-10) - new DateTime(1970, 1, 1)).TotalMilliseconds).ToString();
+            Remember("Test@1234", tenDaysAgo);
+            Form shown = Start("initEnterance", new object[0]);
+            Assert.IsType<FrmMain>(shown);
+            Assert.Equal(ServerResultCodes.C0, TokenWorks(Global.loginout.data.token));
+            Assert.Equal(tenDaysAgo, ToolUtils.getLoginInfo("tester")[6]);
+            shown.Dispose();
+
+            Fresh<FrmMain>();
+            Global.loginout = null;
+            string daysAgo31 = ((long)(DateTime.UtcNow.AddDays(-31) - new DateTime(1970, 1, 1)).TotalMilliseconds).ToString();
+            Remember("Test@1234", daysAgo31);
+            shown = Start("initEnterance", new object[0]);
+            FrmLogin login = Assert.IsType<FrmLogin>(shown);
+            Assert.Equal("tester", Get<TextBox>(login, "txt_user").Text);
+            Assert.Equal("Test@1234", Get<TextBox>(login, "txt_pwd").Text);
+            Assert.False(Get<CheckBox>(login, "cb_autologin").Checked);
+            Assert.Null(Global.loginout);
+        }
+
+        [Fact]
+        public void TokenLogin_StoredTypeTwoLogsInWithTheStoredToken()
+        {
+            // A token the server issued earlier (as an SMS or QR login leaves it), no password kept.
+            string key = ToolUtils.getJson(ServerOperation.GetRAS(null), ConstOperation.KeyOfDatas);
+            string loginJson = ServerOperation.Login(new LoginInputArgs { data = new LoginInfo { username = "tester", password = RSAEnDecrypy.Encrypt("Test@1234", key), publicKey = key } });
+            string token = ToolUtils.getJson(ToolUtils.getJson(loginJson, ConstOperation.KeyOfDatas), "token");
+            Remember("", "", "2", token);
+
+            Form shown = Start("initEnterance", new object[0]);
+
+            Assert.IsType<FrmMain>(shown);
+            Assert.Equal(token, Global.loginout.data.token);
+            Assert.Equal(token, ToolUtils.getLoginInfo("tester")[7]);
+        }
+
+        [Fact]
+        public void RefusedLogin_StoredPasswordRefusedGivesTheLoginWindowAndItsMessage()
+        {
+            Remember("Wrong@1234", "");
+            Form shown = Start("initEnterance", new object[0], login =>
+            {
+                Assert.IsType<FrmLogin>(login);
+                Get<TextBox>(login, "txt_user").Text = "tester";
+                Get<TextBox>(login, "txt_pwd").Text = "Wrong@1234";
+                Click(login, "btn_login_Click");
+            });
+
+            FrmLogin refused = Assert.IsType<FrmLogin>(shown);
+            Assert.Equal("账号或密码错误", Get<Label>(refused, "lb_msg").Text);
+            Assert.Null(Global.loginout);
+        }
+
+        [Fact]
+        public void WakeUpStart_LogsInTheLinkUserAndKeepsTheFilesItNames()
+        {
+            Remember("Test@1234", "");
+            JObject wakeUp = (JObject)JObject.Parse(Post("/_stub/wakeUp", new JObject
+            {
+                ["loginName"] = "tester",
+                ["source"] = "0",
+                ["datas"] = new JArray(new JObject { ["id"] = 1, ["type"] = 0, ["name"] = "招股说明书.docx" }),
+                ["userdata"] = new JObject()
+            }))["data"];
+            string link = wakeUp["link"].ToString();
+            Assert.StartsWith(ConstOperation.Protocol, link);
+
+            Form shown = Start("WakeUpLogin", new object[] { link });
+
+            Assert.IsType<FrmMain>(shown);
+            Assert.Equal(link, Global.WakeUpArgs);
+            Assert.Equal("招股说明书.docx", JObject.Parse(Global.WakeUpDownloadFiles)["datas"][0]["name"].ToString());
+            Assert.Equal("10001", Global.loginout.data.userinfo.crmId);
+        }
+
+        [Fact]
+        public void Logout_MakesTheTokenInvalid()
+        {
+            Remember("Test@1234", "");
+            Start("initEnterance", new object[0]);
+            string token = ConstOperation.ParaTokenValue;
+            Assert.Equal(ServerResultCodes.C0, TokenWorks(token));
+
+            // What relogin (logout / switch account) sends first.
+            ServerOperation.logOut(new LogOutInputArgs());
+
+            Assert.NotEqual(ServerResultCodes.C0, TokenWorks(token));
+        }
+    }
+}
