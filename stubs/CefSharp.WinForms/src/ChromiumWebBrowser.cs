@@ -17,7 +17,7 @@
 //                    the JSON arguments converted to the parameter types; a Task is awaited and
 //                    its result logged as the return value.
 // A page given as a file path or file: URL that does not exist fails with FileNotFound; any
-// other address loads. EvaluateScriptAsync answers Success false: no script is run.
+// other address loads. EvaluateScriptAsync answers a null Result: no script is run.
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -38,6 +38,7 @@ namespace CefSharp.WinForms
     {
         private readonly StandInBrowser browser;
         private readonly object loadLock = new object();
+        private bool isBrowserInitialized;
 
         public ChromiumWebBrowser(string address)
         {
@@ -46,7 +47,6 @@ namespace CefSharp.WinForms
         }
 
         public string Address { get; private set; }
-        public bool IsBrowserInitialized { get; private set; }
         public IKeyboardHandler KeyboardHandler { get; set; }
         public IContextMenuHandler MenuHandler { get; set; }
         public IRequestHandler RequestHandler { get; set; }
@@ -71,7 +71,7 @@ namespace CefSharp.WinForms
         public void Load(string url)
         {
             Address = url;
-            if (IsBrowserInitialized)
+            if (isBrowserInitialized)
             {
                 Task.Run(() => LoadPage(url));
             }
@@ -80,9 +80,9 @@ namespace CefSharp.WinForms
         protected override void OnHandleCreated(EventArgs e)
         {
             base.OnHandleCreated(e);
-            if (!IsBrowserInitialized)
+            if (!isBrowserInitialized)
             {
-                IsBrowserInitialized = true;
+                isBrowserInitialized = true;
                 Task.Run(() =>
                 {
                     Raise(() => IsBrowserInitializedChanged?.Invoke(this, EventArgs.Empty));
@@ -115,19 +115,19 @@ namespace CefSharp.WinForms
             {
                 Address = url;
                 PageLog.Write("load", url, url);
-                Raise(() => AddressChanged?.Invoke(this, new AddressChangedEventArgs(browser, url)));
-                Raise(() => LoadingStateChanged?.Invoke(this, new LoadingStateChangedEventArgs(browser, true)));
+                Raise(() => AddressChanged?.Invoke(this, new AddressChangedEventArgs(url)));
+                Raise(() => LoadingStateChanged?.Invoke(this, new LoadingStateChangedEventArgs(true)));
                 string missing = MissingFile(url);
                 if (missing != null)
                 {
                     PageLog.Write("error", url, "file not found: " + missing);
-                    Raise(() => LoadError?.Invoke(this, new LoadErrorEventArgs(browser, browser, CefErrorCode.FileNotFound, "file not found", url)));
+                    Raise(() => LoadError?.Invoke(this, new LoadErrorEventArgs(browser, CefErrorCode.FileNotFound)));
                 }
                 else
                 {
-                    Raise(() => FrameLoadEnd?.Invoke(this, new FrameLoadEndEventArgs(browser, browser, url)));
+                    Raise(() => FrameLoadEnd?.Invoke(this, new FrameLoadEndEventArgs()));
                 }
-                Raise(() => LoadingStateChanged?.Invoke(this, new LoadingStateChangedEventArgs(browser, false)));
+                Raise(() => LoadingStateChanged?.Invoke(this, new LoadingStateChangedEventArgs(false)));
                 if (missing == null)
                 {
                     PageCalls.Replay(this);
@@ -231,7 +231,7 @@ namespace CefSharp.WinForms
             public Task<JavascriptResponse> EvaluateScriptAsync(string script)
             {
                 PageLog.Write("eval", owner.Address, script);
-                return Task.FromResult(new JavascriptResponse { Success = false, Message = "no page engine: the script was not run" });
+                return Task.FromResult(new JavascriptResponse());
             }
 
             public void LoadUrl(string url)

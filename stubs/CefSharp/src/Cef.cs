@@ -1,5 +1,5 @@
 // Stands in for CefSharp's global entry points (Cef) and the per-browser object repository.
-// Cef only records that it was started; the repository keeps the objects registered on
+// Cef's calls do nothing here; the repository keeps the objects registered on
 // one browser by name, which the WinForms stand-in calls when it replays page calls.
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -8,13 +8,10 @@ namespace CefSharp
 {
     public static class Cef
     {
-        public static bool IsInitialized { get; private set; }
-
         public static TaskFactory UIThreadTaskFactory { get; } = new TaskFactory(TaskScheduler.Default);
 
         public static bool Initialize(CefSettingsBase settings)
         {
-            IsInitialized = true;
             return true;
         }
 
@@ -24,7 +21,6 @@ namespace CefSharp
 
         public static void Shutdown()
         {
-            IsInitialized = false;
         }
     }
 

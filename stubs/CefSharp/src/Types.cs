@@ -1,6 +1,6 @@
 // Stands in for CefSharp (the Chromium host library, namespaces CefSharp and CefSharp.Handler):
 // the interfaces, enums, settings and event arguments that this repository's callers name.
-// There is no page engine: see BrowserCore.cs for what a load, a script and a page call do here.
+// There is no page engine: see CefSharp.WinForms' ChromiumWebBrowser.cs for what a load, a script and a page call do here.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -70,8 +70,6 @@ namespace CefSharp
 
     public class JavascriptResponse
     {
-        public bool Success { get; set; }
-        public string Message { get; set; }
         public object Result { get; set; }
     }
 
@@ -110,58 +108,38 @@ namespace CefSharp
 
     public class LoadingStateChangedEventArgs : EventArgs
     {
-        public LoadingStateChangedEventArgs(IBrowser browser, bool isLoading)
+        public LoadingStateChangedEventArgs(bool isLoading)
         {
-            Browser = browser;
             IsLoading = isLoading;
         }
 
-        public IBrowser Browser { get; }
         public bool IsLoading { get; }
     }
 
     public class AddressChangedEventArgs : EventArgs
     {
-        public AddressChangedEventArgs(IBrowser browser, string address)
+        public AddressChangedEventArgs(string address)
         {
-            Browser = browser;
             Address = address;
         }
 
-        public IBrowser Browser { get; }
         public string Address { get; }
     }
 
     public class LoadErrorEventArgs : EventArgs
     {
-        public LoadErrorEventArgs(IBrowser browser, IFrame frame, CefErrorCode errorCode, string errorText, string failedUrl)
+        public LoadErrorEventArgs(IBrowser browser, CefErrorCode errorCode)
         {
             Browser = browser;
-            Frame = frame;
             ErrorCode = errorCode;
-            ErrorText = errorText;
-            FailedUrl = failedUrl;
         }
 
         public IBrowser Browser { get; }
-        public IFrame Frame { get; }
         public CefErrorCode ErrorCode { get; }
-        public string ErrorText { get; }
-        public string FailedUrl { get; }
     }
 
     public class FrameLoadEndEventArgs : EventArgs
     {
-        public FrameLoadEndEventArgs(IBrowser browser, IFrame frame, string url)
-        {
-            Browser = browser;
-            Frame = frame;
-            Url = url;
-        }
-
-        public IBrowser Browser { get; }
-        public IFrame Frame { get; }
-        public string Url { get; }
     }
 
     public interface IKeyboardHandler
@@ -188,9 +166,8 @@ namespace CefSharp
         void Continue(string downloadPath, bool showDialog);
     }
 
-    public interface IDownloadItemCallback : IDisposable
+    public interface IDownloadItemCallback
     {
-        bool IsDisposed { get; }
     }
 
     /// <summary>
