@@ -26,14 +26,10 @@ namespace Hardcodet.Wpf.TaskbarNotification
 
         public bool TrayPopupCanShow { get; set; }
 
-        public bool IsPopupOpen { get; private set; }
-
         /// <summary>
         /// The tray menu (a WPF ContextMenu), kept untyped.
         /// </summary>
         public dynamic ContextMenu { get; set; }
-
-        public bool IsDisposed { get; private set; }
 
         public event TrayMouseEventHandler TrayMouseDoubleClick
         {
@@ -47,14 +43,15 @@ namespace Hardcodet.Wpf.TaskbarNotification
             }
         }
 
+        /// <summary>
+        /// No popup is ever shown here, so there is none to close.
+        /// </summary>
         public void ClosePop()
         {
-            IsPopupOpen = false;
         }
 
         public void Dispose()
         {
-            IsDisposed = true;
             trayMouseDoubleClick = null;
         }
     }
