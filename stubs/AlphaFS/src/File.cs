@@ -13,8 +13,6 @@ namespace Alphaleonis.Win32.Filesystem
 
         public static void Delete(string path, bool ignoreReadOnly) { if (ignoreReadOnly && System.IO.File.Exists(path)) System.IO.File.SetAttributes(path, FileAttributes.Normal); System.IO.File.Delete(path); }
 
-        public static FileStream Open(string path, FileMode mode) => System.IO.File.Open(path, mode);
-
         public static FileStream Open(string path, FileMode mode, FileAccess access) => System.IO.File.Open(path, mode, access);
 
         public static FileStream Open(string path, FileMode mode, FileAccess access, FileShare share) => System.IO.File.Open(path, mode, access, share);
@@ -25,19 +23,13 @@ namespace Alphaleonis.Win32.Filesystem
 
         public static StreamWriter CreateText(string path) => System.IO.File.CreateText(path);
 
-        public static string ReadAllText(string path) => System.IO.File.ReadAllText(path);
-
         public static string ReadAllText(string path, Encoding encoding) => System.IO.File.ReadAllText(path, encoding);
-
-        public static void WriteAllText(string path, string contents) => System.IO.File.WriteAllText(path, contents);
 
         public static void WriteAllText(string path, string contents, Encoding encoding) => System.IO.File.WriteAllText(path, contents, encoding);
 
         public static void AppendAllText(string path, string contents) => System.IO.File.AppendAllText(path, contents);
 
         public static void Move(string sourceFileName, string destFileName) => System.IO.File.Move(sourceFileName, destFileName);
-
-        public static void Copy(string sourceFileName, string destFileName) => System.IO.File.Copy(sourceFileName, destFileName);
 
         public static void Copy(string sourceFileName, string destFileName, bool overwrite) => System.IO.File.Copy(sourceFileName, destFileName, overwrite);
 
@@ -66,8 +58,6 @@ namespace Alphaleonis.Win32.Filesystem
 
         public static string[] GetFiles(string path) => System.IO.Directory.GetFiles(path);
 
-        public static string[] GetFiles(string path, string searchPattern) => System.IO.Directory.GetFiles(path, searchPattern);
-
         public static string[] GetFiles(string path, string searchPattern, SearchOption searchOption) => System.IO.Directory.GetFiles(path, searchPattern, searchOption);
 
         public static string[] GetDirectories(string path) => System.IO.Directory.GetDirectories(path);
@@ -79,10 +69,6 @@ namespace Alphaleonis.Win32.Filesystem
 
     public static class Path
     {
-        public static readonly char DirectorySeparatorChar = System.IO.Path.DirectorySeparatorChar;
-
-        public static readonly char AltDirectorySeparatorChar = System.IO.Path.AltDirectorySeparatorChar;
-
         public static string Combine(params string[] paths) => System.IO.Path.Combine(paths);
 
         public static string GetDirectoryName(string path) => System.IO.Path.GetDirectoryName(path);
@@ -94,7 +80,5 @@ namespace Alphaleonis.Win32.Filesystem
         public static string GetFileNameWithoutExtension(string path) => System.IO.Path.GetFileNameWithoutExtension(path);
 
         public static string GetFullPath(string path) => System.IO.Path.GetFullPath(path);
-
-        public static char[] GetInvalidFileNameChars() => System.IO.Path.GetInvalidFileNameChars();
     }
 }
