@@ -144,7 +144,7 @@ namespace COSXML
             return Call(() =>
             {
                 ObjectMeta meta = store.Head(request.bucket, request.key);
-                return new HeadObjectResult { size = meta.Length, eTag = meta.ETag };
+                return new HeadObjectResult { size = meta.Length };
             });
         }
 

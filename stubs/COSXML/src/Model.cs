@@ -72,7 +72,6 @@ namespace COSXML.Model.Object
     public class HeadObjectResult : CosResult
     {
         public long size;
-        public string eTag;
     }
 
     public class UploadPartRequest : ObjectRequest
