@@ -7,7 +7,7 @@
 // beside the exe.
 // Layout:
 //   <store>/<bucket>/<key>                   content ('/' in the key makes sub folders)
-//   <store>/.meta/<bucket>/<key>.json        {"etag","contentType","length","modified"}; when it is
+//   <store>/.meta/<bucket>/<key>.json        {"etag","length","modified"}; when it is
 //                                            missing or does not fit the content it is made anew
 //   <store>/.uploads/<uploadId>/upload.json  {"bucket","key"} of an open multipart upload
 //   <store>/.uploads/<uploadId>/<n>.part     part n, with <n>.json {"number","etag","size","crc64"}
@@ -44,7 +44,6 @@ namespace LocalObjectStorage
     internal class ObjectMeta
     {
         [DataMember(Name = "etag")] internal string ETag;
-        [DataMember(Name = "contentType")] internal string ContentType;
         [DataMember(Name = "length")] internal long Length;
         [DataMember(Name = "modified")] internal long Modified;
     }
@@ -117,10 +116,9 @@ namespace LocalObjectStorage
             ObjectMeta meta = ReadJson<ObjectMeta>(MetaPath(bucket, key));
             if (meta == null || meta.Length != info.Length || meta.Modified != info.LastWriteTimeUtc.Ticks)
             {
-                string contentType = meta?.ContentType ?? "application/octet-stream";
                 using (FileStream fs = File.OpenRead(path))
                 {
-                    meta = new ObjectMeta { ETag = Hex(MD5.Create().ComputeHash(fs)), ContentType = contentType, Length = info.Length, Modified = info.LastWriteTimeUtc.Ticks };
+                    meta = new ObjectMeta { ETag = Hex(MD5.Create().ComputeHash(fs)), Length = info.Length, Modified = info.LastWriteTimeUtc.Ticks };
                 }
                 WriteJson(MetaPath(bucket, key), meta);
             }
@@ -311,7 +309,7 @@ namespace LocalObjectStorage
             File.Delete(path);
             File.Move(tmp, path);
             FileInfo info = new FileInfo(path);
-            ObjectMeta meta = new ObjectMeta { ETag = etag, ContentType = "application/octet-stream", Length = info.Length, Modified = info.LastWriteTimeUtc.Ticks };
+            ObjectMeta meta = new ObjectMeta { ETag = etag, Length = info.Length, Modified = info.LastWriteTimeUtc.Ticks };
             WriteJson(MetaPath(bucket, key), meta);
             return meta;
         }
