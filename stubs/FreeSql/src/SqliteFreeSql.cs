@@ -447,13 +447,13 @@ namespace FreeSql
         }
     }
 
+    /// <summary>
+    /// Nothing here is written: the one caller builds the update and never executes it.
+    /// </summary>
     internal class Update<T> : IUpdate<T> where T : class
     {
-        private readonly List<Expression<Func<T, bool>>> wheres = new List<Expression<Func<T, bool>>>();
-
         public IUpdate<T> Where(Expression<Func<T, bool>> exp)
         {
-            wheres.Add(exp);
             return this;
         }
     }
