@@ -10,12 +10,12 @@ namespace PririVio.WPF.Toos
     /// </summary>
     public static class API
     {
-        public const uint FLASHW_STOP = 0;
-        public const uint FLASHW_TRAY = 2;
-        public const uint FLASHW_TIMERNOFG = 12;
+        private const uint FLASHW_STOP = 0;
+        private const uint FLASHW_TRAY = 2;
+        private const uint FLASHW_TIMERNOFG = 12;
 
         [StructLayout(LayoutKind.Sequential)]
-        public struct FLASHWINFO
+        private struct FLASHWINFO
         {
             public uint cbSize;
             public IntPtr hwnd;
