@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Xunit;
@@ -17,16 +15,12 @@ namespace PririVio.Tests.Programs
     public class PririVioLauncherTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "pririvio-" + Guid.NewGuid().ToString("N"));
-        private readonly HttpListener listener = new HttpListener();
-        private readonly int port;
+        private readonly LocalHttpServer server;
         private byte[] zip;
 
         public PririVioLauncherTests()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            server = new LocalHttpServer(Answer);
 
             Directory.CreateDirectory(dir);
             var bin = AppDomain.CurrentDomain.BaseDirectory;
@@ -38,53 +32,28 @@ namespace PririVio.Tests.Programs
             Directory.CreateDirectory(Path.Combine(dir, "config"));
             File.WriteAllText(Path.Combine(dir, "config", "UserConfigSettings.config"),
                 "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><appSettings>" +
-                $"<add key=\"sys_url\" value=\"http://127.0.0.1:{port}\" /><add key=\"UpdateType\" value=\"test\" />" +
+                $"<add key=\"sys_url\" value=\"{server.BaseUrl}\" /><add key=\"UpdateType\" value=\"test\" />" +
                 "</appSettings></configuration>");
             Directory.CreateDirectory(Path.Combine(dir, "webapp", "Html"));
             File.WriteAllText(Path.Combine(dir, "webapp", "Html", "old.html"), "old");
             File.WriteAllText(Path.Combine(dir, "GalviRia.exe"), "#!/bin/sh\necho old > started.txt\n");
             Process.Start("chmod", "755 \"" + Path.Combine(dir, "GalviRia.exe") + "\"").WaitForExit();
-
-            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-            listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
         }
 
         public void Dispose()
         {
-            listener.Close();
+            server.Dispose();
             Directory.Delete(dir, true);
         }
 
         /// <summary>Answers the version query and hands out the update package when there is one.</summary>
-        private void Serve()
+        private byte[] Answer(string path)
         {
-            while (true)
-            {
-                try
-                {
-                    var context = listener.GetContext();
-                    var path = context.Request.Url.AbsolutePath;
-                    byte[] body = null;
-                    if (zip != null && path == "/global/pc/selectPcVersion/test")
-                        body = Encoding.UTF8.GetBytes("{\"code\":\"0\",\"msg\":\"\",\"data\":{\"version\":\"2.0.0\",\"type\":\"GX\",\"url\":\"http://127.0.0.1:" + port + "/rdupdate.zip\"}}");
-                    else if (zip != null && path == "/rdupdate.zip")
-                        body = zip;
-                    if (body == null)
-                        context.Response.StatusCode = 404;
-                    else
-                    {
-                        context.Response.ContentLength64 = body.Length;
-                        context.Response.OutputStream.Write(body, 0, body.Length);
-                    }
-                    context.Response.Close();
-                }
-                catch (Exception)
-                {
-                    // the listener was closed by Dispose
-                    return;
-                }
-            }
+            if (zip != null && path == "/global/pc/selectPcVersion/test")
+                return Encoding.UTF8.GetBytes("{\"code\":\"0\",\"msg\":\"\",\"data\":{\"version\":\"2.0.0\",\"type\":\"GX\",\"url\":\"" + server.BaseUrl + "/rdupdate.zip\"}}");
+            if (zip != null && path == "/rdupdate.zip")
+                return zip;
+            return null;
         }
 
         private void RunLauncher()

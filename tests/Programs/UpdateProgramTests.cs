@@ -6,9 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using Xunit;
 
 namespace PririVio.Tests.Programs
@@ -19,56 +17,23 @@ namespace PririVio.Tests.Programs
     /// </summary>
     public class UpdateProgramTests : IDisposable
     {
-        private readonly HttpListener listener = new HttpListener();
+        private readonly LocalHttpServer server;
         private readonly string baseUrl;
         private readonly byte[] package = new byte[10000];
-        private string lastRequest;
 
         public UpdateProgramTests()
         {
             new Random(7).NextBytes(package);
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            baseUrl = $"http://127.0.0.1:{port}";
-            listener.Prefixes.Add(baseUrl + "/");
-            listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
+            server = new LocalHttpServer(path =>
+                path == "/global/pc/selectPcVersion/test" ? Encoding.UTF8.GetBytes("{\"code\":\"0\",\"msg\":\"\",\"data\":{\"version\":\"2.1.0\",\"url\":\"" + baseUrl + "/rdupdate.zip\"}}")
+                : path == "/rdupdate.zip" ? package
+                : null);
+            baseUrl = server.BaseUrl;
         }
 
         public void Dispose()
         {
-            listener.Close();
-        }
-
-        private void Serve()
-        {
-            while (true)
-            {
-                try
-                {
-                    var context = listener.GetContext();
-                    lastRequest = context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath;
-                    byte[] body = null;
-                    if (context.Request.Url.AbsolutePath == "/global/pc/selectPcVersion/test")
-                        body = Encoding.UTF8.GetBytes("{\"code\":\"0\",\"msg\":\"\",\"data\":{\"version\":\"2.1.0\",\"url\":\"" + baseUrl + "/rdupdate.zip\"}}");
-                    else if (context.Request.Url.AbsolutePath == "/rdupdate.zip")
-                        body = package;
-                    if (body == null)
-                        context.Response.StatusCode = 404;
-                    else
-                    {
-                        context.Response.ContentLength64 = body.Length;
-                        context.Response.OutputStream.Write(body, 0, body.Length);
-                    }
-                    context.Response.Close();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-            }
+            server.Dispose();
         }
 
         [Fact]
@@ -81,7 +46,7 @@ namespace PririVio.Tests.Programs
 
             var version = client.GetSystemUpdateVersion("/global/pc/selectPcVersion/");
 
-            Assert.Equal("POST /global/pc/selectPcVersion/test", lastRequest);
+            Assert.Equal("POST /global/pc/selectPcVersion/test", server.LastRequest);
             Assert.Equal("0", version.code);
             Assert.Equal("2.1.0", version.data.version);
             Assert.Equal(baseUrl + "/rdupdate.zip", version.data.url);
