@@ -79,6 +79,7 @@ namespace PririVio.Tests.Start
             {
                 form.Dispose();
             }
+            Fresh<FrmMain>();
             if (savedLoginIni != null) File.WriteAllText(loginIni, savedLoginIni);
             else File.Delete(loginIni);
             foreach (string key in new[] { "sys_url", "doc_url", "info_url", "Openplatform" })
