@@ -36,7 +36,9 @@ namespace PririVio.Tests.Start
         private readonly string savedLoginIni;
         private readonly KeyValueConfigurationCollection settings = ((Configuration)typeof(UserLocalConfigSettings)
             .GetField("configuration", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UserLocalConfigSettings.Instance)).AppSettings.Settings;
-        private readonly string savedSysUrl = ConstOperation.SYS_URL;
+        private readonly string[] urlKeys = { "sys_url", "doc_url", "info_url", "Openplatform" };
+        private readonly string[] savedUrls = { ConstOperation.SYS_URL, ConstOperation.DOC_URL, ConstOperation.INFO_URL };
+        private readonly string[] savedSettings;
         private readonly Form[] before = Application.OpenForms.Cast<Form>().ToArray();
 
         public StartTests()
@@ -57,7 +59,8 @@ namespace PririVio.Tests.Start
             new Thread(() => server.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
 
             // The shipped config names the usual port: this run's server goes in its place.
-            foreach (string key in new[] { "sys_url", "doc_url", "info_url", "Openplatform" })
+            savedSettings = urlKeys.Select(key => settings[key].Value).ToArray();
+            foreach (string key in urlKeys)
             {
                 settings[key].Value = url;
             }
@@ -82,11 +85,13 @@ namespace PririVio.Tests.Start
             Fresh<FrmMain>();
             if (savedLoginIni != null) File.WriteAllText(loginIni, savedLoginIni);
             else File.Delete(loginIni);
-            foreach (string key in new[] { "sys_url", "doc_url", "info_url", "Openplatform" })
+            for (int i = 0; i < urlKeys.Length; i++)
             {
-                settings[key].Value = savedSysUrl;
+                settings[urlKeys[i]].Value = savedSettings[i];
             }
-            ConstOperation.SYS_URL = ConstOperation.DOC_URL = ConstOperation.INFO_URL = savedSysUrl;
+            ConstOperation.SYS_URL = savedUrls[0];
+            ConstOperation.DOC_URL = savedUrls[1];
+            ConstOperation.INFO_URL = savedUrls[2];
             server.Kill();
             server.WaitForExit();
             Directory.Delete(data, true);
