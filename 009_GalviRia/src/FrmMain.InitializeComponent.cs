@@ -142,7 +142,6 @@ namespace GalviRia
             //
             // 标题栏：左边标题，客户状态，右边图标
             //
-            this.label14.Text = "智慧云";
             this.label14.Dock = DockStyle.Fill;
             this.label14.TextAlign = ContentAlignment.MiddleLeft;
             this.label14.Font = new Font("微软雅黑", 12F);
@@ -390,7 +389,6 @@ namespace GalviRia
             this.FormBorderStyle = FormBorderStyle.None;
             this.Icon = Resources.normal;
             this.StartPosition = FormStartPosition.CenterScreen;
-            this.Text = "智慧云";
             this.Controls.Add(this.panel_center);
             this.Controls.Add(this.tlptitle);
             this.Controls.Add(this.pnlFrmHSizeChange);

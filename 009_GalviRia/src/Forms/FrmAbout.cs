@@ -13,7 +13,7 @@ namespace GalviRia.Forms
         {
             Label lb_version = new Label()
             {
-                Text = "智慧云\r\n\r\n版本：" + Application.ProductVersion + (string.IsNullOrEmpty(ConstOperation.SysVersion) ? "" : "\r\n系统版本：" + ConstOperation.SysVersion),
+                Text = "版本：" + Application.ProductVersion + (string.IsNullOrEmpty(ConstOperation.SysVersion) ? "" : "\r\n系统版本：" + ConstOperation.SysVersion),
                 Bounds = new Rectangle(20, 20, 280, 90),
                 TextAlign = ContentAlignment.MiddleCenter
             };

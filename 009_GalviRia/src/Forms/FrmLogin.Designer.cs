@@ -162,7 +162,7 @@ namespace GalviRia.Forms
             this.MaximizeBox = false;
             this.Icon = Properties.Resources.normal;
             this.StartPosition = FormStartPosition.CenterScreen;
-            this.Text = "智慧云";
+            this.Text = "登录";
             this.Controls.AddRange(new Control[] { this.pb_logo, this.lk_pwd, this.lk_sms, this.lk_qr, this.pnlPassword, this.pnlSms, this.pnlQr, this.lb_msg, this.proxy });
             this.Load += new System.EventHandler(this.FrmLogin_Load);
             this.ResumeLayout(false);
