@@ -60,7 +60,6 @@ namespace GalviRia.Common
         public static string loginConfig = "login.ini";
         public static string proxyconfig = "proxy.ini";
         public static string needDelFiles = "needDelFiles.ini";
-        public static string synconfig = "synconfig.ini";
         public static string userconfig = "userconfig.ini";
 
         public static string getInstallPath()
