@@ -11,7 +11,6 @@ namespace GalviRia.Util
         None = 0,
         Alt = 1,
         Ctrl = 2,
-        Shift = 4,
-        WindowsKey = 8
+        Shift = 4
     }
 }

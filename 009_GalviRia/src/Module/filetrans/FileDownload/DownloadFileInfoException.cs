@@ -7,8 +7,6 @@ namespace GalviRia.Module.filetrans.FileDownload
     /// </summary>
     public enum DownloadFileInfoException
     {
-        [Description("")]
-        None,
         [Description("文件不存在")]
         NotExistException,
         [Description("获取文件信息失败")]
