@@ -1,13 +1,9 @@
 using GalviRia.Common;
 using GalviRia.Util;
 using Newtonsoft.Json.Linq;
+using PririVio.Tests.Programs;
 using System;
-using System.Collections.Specialized;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using Xunit;
 
 namespace PririVio.Tests.GalviRiaCommon
@@ -19,59 +15,21 @@ namespace PririVio.Tests.GalviRiaCommon
     [Collection("GalviRia statics")]
     public class ServerRequestTests : IDisposable
     {
-        private readonly HttpListener listener = new HttpListener();
-        private readonly string baseUrl;
+        private readonly LocalHttpServer server;
         private readonly string oldSysUrl = ConstOperation.SYS_URL;
         private readonly string oldDocUrl = ConstOperation.DOC_URL;
-        private string method, path, body;
-        private NameValueCollection headers;
         private string answer = "{\"code\":\"0\",\"msg\":\"ok\",\"data\":{\"name\":\"seed\"}}";
 
         public ServerRequestTests()
         {
-            baseUrl = "http://127.0.0.1:" + FreePort();
-            listener.Prefixes.Add(baseUrl + "/");
-            listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
-            ConstOperation.SYS_URL = baseUrl;
-            ConstOperation.DOC_URL = baseUrl;
-        }
-
-        private static int FreePort()
-        {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
-        }
-
-        private void Serve()
-        {
-            while (listener.IsListening)
-            {
-                try
-                {
-                    HttpListenerContext context = listener.GetContext();
-                    method = context.Request.HttpMethod;
-                    path = context.Request.Url.AbsolutePath;
-                    headers = context.Request.Headers;
-                    body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
-                    byte[] data = Encoding.UTF8.GetBytes(answer);
-                    context.Response.ContentType = "application/json";
-                    context.Response.OutputStream.Write(data, 0, data.Length);
-                    context.Response.Close();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-            }
+            server = new LocalHttpServer(path => Encoding.UTF8.GetBytes(answer));
+            ConstOperation.SYS_URL = server.BaseUrl;
+            ConstOperation.DOC_URL = server.BaseUrl;
         }
 
         public void Dispose()
         {
-            listener.Close();
+            server.Dispose();
             ConstOperation.SYS_URL = oldSysUrl;
             ConstOperation.DOC_URL = oldDocUrl;
             ConstOperation.ParaTokenValue = "";
@@ -86,12 +44,11 @@ namespace PririVio.Tests.GalviRiaCommon
 
             string result = ServerOperation.getOrgListByUserId();
 
-            Assert.Equal("POST", method);
-            Assert.Equal("/global/org/getOrgListByUserId", path);
-            Assert.Equal("token-1", headers["token"]);
-            Assert.Equal("user-7", headers["userId"]);
-            Assert.Equal("pc", headers["loginType"]);
-            Assert.Equal(JTokenType.Object, JToken.Parse(body).Type);
+            Assert.Equal("POST /global/org/getOrgListByUserId", server.LastRequest);
+            Assert.Equal("token-1", server.LastHeaders["token"]);
+            Assert.Equal("user-7", server.LastHeaders["userId"]);
+            Assert.Equal("pc", server.LastHeaders["loginType"]);
+            Assert.Equal(JTokenType.Object, JToken.Parse(server.LastBody).Type);
             Assert.Equal("0", ToolUtils.getJson(result, ConstOperation.KeyOfCode));
             Assert.Equal("seed", ToolUtils.getJson(ToolUtils.getJson(result, ConstOperation.KeyOfDatas), "name"));
         }
@@ -103,15 +60,15 @@ namespace PririVio.Tests.GalviRiaCommon
 
             ServerOperation.GetUserInfoByToken("stored-token");
 
-            Assert.Equal("/global/login/loginByToken", path);
-            Assert.Equal("stored-token", headers["token"]);
-            Assert.Equal("stored-token", (string)JObject.Parse(body)["data"]);
+            Assert.EndsWith(" /global/login/loginByToken", server.LastRequest);
+            Assert.Equal("stored-token", server.LastHeaders["token"]);
+            Assert.Equal("stored-token", (string)JObject.Parse(server.LastBody)["data"]);
         }
 
         [Fact]
         public void NetworkFailureAnswersTheTextCallersTestFor()
         {
-            ConstOperation.SYS_URL = "http://127.0.0.1:" + FreePort();
+            ConstOperation.SYS_URL = "http://127.0.0.1:" + LocalHttpServer.FreePort();
 
             string result = ServerOperation.GetRAS(null);
 
@@ -127,7 +84,7 @@ namespace PririVio.Tests.GalviRiaCommon
             answer = "{\"code\":\"0\",\"msg\":\"ok\",\"data\":{\"enable\":true}}";
 
             Assert.True(ConstOperation.NewTransform);
-            Assert.Equal("/global/pc/newtransform", path);
+            Assert.EndsWith(" /global/pc/newtransform", server.LastRequest);
         }
     }
 }

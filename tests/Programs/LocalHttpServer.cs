@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Specialized;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 
 namespace PririVio.Tests.Programs
@@ -17,13 +20,20 @@ namespace PririVio.Tests.Programs
         public LocalHttpServer(Func<string, byte[]> answer)
         {
             this.answer = answer;
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            Port = FreePort();
             listener.Prefixes.Add(BaseUrl + "/");
             listener.Start();
             new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        /// <summary>A port on 127.0.0.1 that nothing listens on now.</summary>
+        public static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
         }
 
         public int Port { get; }
@@ -32,6 +42,11 @@ namespace PririVio.Tests.Programs
 
         /// <summary>Method and path of the last request, e.g. "POST /a/b".</summary>
         public string LastRequest { get; private set; }
+
+        /// <summary>Headers and body of the last request.</summary>
+        public NameValueCollection LastHeaders { get; private set; }
+
+        public string LastBody { get; private set; }
 
         public void Dispose()
         {
@@ -46,6 +61,8 @@ namespace PririVio.Tests.Programs
                 {
                     var context = listener.GetContext();
                     LastRequest = context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath;
+                    LastHeaders = context.Request.Headers;
+                    LastBody = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
                     byte[] body = answer(context.Request.Url.AbsolutePath);
                     if (body == null)
                         context.Response.StatusCode = 404;
