@@ -4,13 +4,13 @@ using GalviRia.Common.RequestArgs.inputArgs;
 using GalviRia.Forms;
 using GalviRia.Util;
 using Newtonsoft.Json.Linq;
+using PririVio.Tests.Programs;
 using System;
 using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -43,10 +43,7 @@ namespace PririVio.Tests.Start
 
         public StartTests()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = LocalHttpServer.FreePort();
             url = "http://127.0.0.1:" + port;
             server = Process.Start(new ProcessStartInfo("mono", $"PririVioServer.exe {port} \"{data}\"")
             {
@@ -105,17 +102,25 @@ namespace PririVio.Tests.Start
 
         /// <summary>
         /// Runs one of Program's entrances; when its first window is up, act on it, then end the loop.
-        /// Gives the window that is visible at the end.
+        /// Gives the window that is visible at the end; a failure inside act is thrown after the loop.
         /// </summary>
         private Form Start(string entrance, object[] args, Action<Form> act = null)
         {
             Form shown = null;
+            Exception failure = null;
             EventHandler idle = null;
             idle = (s, e) =>
             {
                 Application.Idle -= idle;
-                act?.Invoke(Visible());
-                shown = Visible();
+                try
+                {
+                    act?.Invoke(Visible());
+                    shown = Visible();
+                }
+                catch (Exception ex)
+                {
+                    failure = ex;
+                }
                 Application.ExitThread();
             };
             Application.Idle += idle;
@@ -126,6 +131,10 @@ namespace PririVio.Tests.Start
             catch (TargetInvocationException ex)
             {
                 throw ex.InnerException;
+            }
+            if (failure != null)
+            {
+                throw failure;
             }
             return shown;
         }
@@ -183,6 +192,58 @@ namespace PririVio.Tests.Start
             Assert.Equal(ServerResultCodes.C0, TokenWorks(ConstOperation.ParaTokenValue));
             string[] saved = ToolUtils.getLoginInfo(null);
             Assert.Equal(new[] { "tester", "Test@1234", "true", "true" }, saved.Take(4));
+            Assert.Equal("1", saved[5]);
+        }
+
+        [Fact]
+        public void SmsLogin_TheCodeTheServerSentLogsIn()
+        {
+            string[] areaCodes = null;
+            string sentMessage = null, wrongCodeMessage = null;
+            Form shown = Start("initEnterance", new object[0], login =>
+            {
+                areaCodes = Get<ComboBox>(login, "cmb_area").Items.Cast<string>().ToArray();
+                Click(login, "lk_sms_Click");
+                Get<TextBox>(login, "txt_mobile").Text = "13800000000";
+                Click(login, "btn_getcode_Click");
+                sentMessage = Get<Label>(login, "lb_msg").Text;
+                string code = (string)JObject.Parse(Post("/_stub/smsCode", new JObject { ["mobile"] = "13800000000" }))["data"];
+                Get<TextBox>(login, "txt_code").Text = code == "000000" ? "111111" : "000000";
+                Click(login, "btn_smslogin_Click");
+                wrongCodeMessage = Get<Label>(login, "lb_msg").Text;
+                Get<TextBox>(login, "txt_code").Text = code;
+                Click(login, "btn_smslogin_Click");
+            });
+
+            Assert.Equal(new[] { "86", "852", "853", "886" }, areaCodes);
+            Assert.Equal("验证码已发送", sentMessage);
+            Assert.Equal("验证码错误或已过期", wrongCodeMessage);
+            Assert.IsType<FrmMain>(shown);
+            Assert.Equal("10001", Global.LoginUserId);
+            Assert.Equal(ServerResultCodes.C0, TokenWorks(ConstOperation.ParaTokenValue));
+            Assert.Equal("2", ToolUtils.getLoginInfo("13800000000")[5]);
+        }
+
+        [Fact]
+        public void QrLogin_LogsInOnceAPhoneConfirmsTheCode()
+        {
+            bool codeShown = false, waitingBeforeConfirm = false;
+            Form shown = Start("initEnterance", new object[0], login =>
+            {
+                Click(login, "lk_qr_Click");
+                codeShown = Get<PictureBox>(login, "pb_qr").Image != null;
+                Click(login, "timer_qr_Tick");
+                waitingBeforeConfirm = Global.loginout == null;
+                Post("/_stub/confirmQr", new JObject { ["unique"] = Get<string>(login, "qrUnique"), ["loginName"] = "tester" });
+                Click(login, "timer_qr_Tick");
+            });
+
+            Assert.True(codeShown);
+            Assert.True(waitingBeforeConfirm);
+            Assert.IsType<FrmMain>(shown);
+            Assert.Equal(ConstOperation.ParaTokenValue, Global.loginout.data.token);
+            Assert.Equal(ServerResultCodes.C0, TokenWorks(ConstOperation.ParaTokenValue));
+            Assert.Equal("2", ToolUtils.getLoginInfo("10001")[5]);
         }
 
         [Fact]
@@ -228,14 +289,27 @@ namespace PririVio.Tests.Start
         public void RefusedLogin_StoredPasswordRefusedGivesTheLoginWindowAndItsMessage()
         {
             Remember("Wrong@1234", "");
+            var messages = new System.Collections.Generic.List<string>();
             Form shown = Start("initEnterance", new object[0], login =>
             {
                 Assert.IsType<FrmLogin>(login);
+                // the window's own checks, then the server out of reach, then the server's refusal
+                Get<TextBox>(login, "txt_user").Text = "";
+                Click(login, "btn_login_Click");
+                messages.Add(Get<Label>(login, "lb_msg").Text);
                 Get<TextBox>(login, "txt_user").Text = "tester";
+                Get<TextBox>(login, "txt_pwd").Text = "";
+                Click(login, "btn_login_Click");
+                messages.Add(Get<Label>(login, "lb_msg").Text);
                 Get<TextBox>(login, "txt_pwd").Text = "Wrong@1234";
+                ConstOperation.SYS_URL = "http://127.0.0.1:" + LocalHttpServer.FreePort();
+                Click(login, "btn_login_Click");
+                messages.Add(Get<Label>(login, "lb_msg").Text);
+                ConstOperation.SYS_URL = url;
                 Click(login, "btn_login_Click");
             });
 
+            Assert.Equal(new[] { "请输入账号", "请输入密码", Request.NetworkError }, messages);
             FrmLogin refused = Assert.IsType<FrmLogin>(shown);
             Assert.Equal("账号或密码错误", Get<Label>(refused, "lb_msg").Text);
             Assert.Null(Global.loginout);
