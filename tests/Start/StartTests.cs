@@ -200,6 +200,7 @@ namespace PririVio.Tests.Start
         {
             string[] areaCodes = null;
             string sentMessage = null, wrongCodeMessage = null;
+            bool sendAgainEnabled = true;
             Form shown = Start("initEnterance", new object[0], login =>
             {
                 areaCodes = Get<ComboBox>(login, "cmb_area").Items.Cast<string>().ToArray();
@@ -207,6 +208,7 @@ namespace PririVio.Tests.Start
                 Get<TextBox>(login, "txt_mobile").Text = "13800000000";
                 Click(login, "btn_getcode_Click");
                 sentMessage = Get<Label>(login, "lb_msg").Text;
+                sendAgainEnabled = Get<Button>(login, "btn_getcode").Enabled;
                 string code = (string)JObject.Parse(Post("/_stub/smsCode", new JObject { ["mobile"] = "13800000000" }))["data"];
                 Get<TextBox>(login, "txt_code").Text = code == "000000" ? "111111" : "000000";
                 Click(login, "btn_smslogin_Click");
@@ -217,6 +219,7 @@ namespace PririVio.Tests.Start
 
             Assert.Equal(new[] { "86", "852", "853", "886" }, areaCodes);
             Assert.Equal("验证码已发送", sentMessage);
+            Assert.False(sendAgainEnabled);
             Assert.Equal("验证码错误或已过期", wrongCodeMessage);
             Assert.IsType<FrmMain>(shown);
             Assert.Equal("10001", Global.LoginUserId);
@@ -311,6 +314,11 @@ namespace PririVio.Tests.Start
 
             Assert.Equal(new[] { "请输入账号", "请输入密码", Request.NetworkError }, messages);
             FrmLogin refused = Assert.IsType<FrmLogin>(shown);
+            // the pre-check's refusal stops the window before the login call
+            using (var log = new StreamReader(new FileStream(Path.Combine(data, "server.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+            {
+                Assert.DoesNotContain(" /global/login/login ->", log.ReadToEnd());
+            }
             Assert.Equal("账号或密码错误", Get<Label>(refused, "lb_msg").Text);
             Assert.Null(Global.loginout);
         }
