@@ -125,8 +125,6 @@ namespace PririVioServer
                 },
                 ["projectId"] = Str(user, "defaultProjectId"),
                 ["token"] = token,
-                ["versionHint"] = "",
-                ["grayscaleList"] = new JArray(),
                 ["info"] = new JObject
                 {
                     ["id"] = int.Parse(Str(user, "id")),
@@ -135,8 +133,7 @@ namespace PririVioServer
                     ["userImg"] = userImg,
                     ["userPhone"] = Str(user, "mobile"),
                     ["userCompany"] = Str(user, "company")
-                },
-                ["isNewUser"] = "0"
+                }
             };
         }
 
@@ -249,7 +246,6 @@ namespace PririVioServer
                 ["uniqueCode"] = unique,
                 ["buildTime"] = now.ToString(),
                 ["expiredTime"] = (now + (long)State["qrLifetimeSeconds"] * 1000L).ToString(),
-                ["loginType"] = "pc",
                 ["status"] = 0
             };
             Table("qrCodes")[unique] = qr;
@@ -355,7 +351,7 @@ namespace PririVioServer
         private static JToken DocPath(Call c)
         {
             JToken doc = List("docs").FirstOrDefault(d => Str(d, "id") == c.Query["docId"]) ?? throw new Fail(NotFound, "文件不存在");
-            return new JObject { ["path"] = Str(doc, "path"), ["url"] = "" };
+            return new JObject { ["path"] = Str(doc, "path") };
         }
 
         /// <summary>
@@ -413,8 +409,7 @@ namespace PririVioServer
                     ["userImg"] = UserImg(c, u),
                     ["pcOnline"] = online ? "1" : "0",
                     ["isOnline"] = online ? 1 : 0,
-                    ["onlineStatus"] = int.Parse(Str(u, "customerStatus")),
-                    ["userIdentity"] = 1
+                    ["onlineStatus"] = int.Parse(Str(u, "customerStatus"))
                 };
             }));
         }
