@@ -5,8 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Media;
 using System.Net.NetworkInformation;
-using System.Security.Cryptography;
-using System.Text;
 using System.Windows.Forms;
 using GalviRia.Common;
 using GalviRia.Common.RequestArgs.outputArgs;
@@ -98,11 +96,7 @@ namespace GalviRia.Util
 
         public static string MD5Encode(string text)
         {
-            using (MD5 md5 = MD5.Create())
-            {
-                byte[] hash = md5.ComputeHash(Encoding.UTF8.GetBytes(text ?? string.Empty));
-                return string.Concat(hash.Select(b => b.ToString("x2")));
-            }
+            return PririVio.Common.HashUtils.GetStrMd5(text ?? string.Empty).ToLower();
         }
         #endregion
 
