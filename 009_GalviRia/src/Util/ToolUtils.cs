@@ -340,12 +340,12 @@ namespace GalviRia.Util
                     data = new CompMsg
                     {
                         systemType = Environment.Is64BitOperatingSystem ? "64" : "32",
-                        systemName = Environment.MachineName,
+                        systemName = EnvironmentLocal.GetHostName(),
                         systemId = Environment.OSVersion.Version.ToString(),
                         loginTerminal = ConstOperation.loginTypeValue,
                         ipv6 = ipv6 ?? string.Empty,
-                        terminalSystem = Environment.OSVersion.VersionString,
-                        macAddr = nic?.GetPhysicalAddress().ToString() ?? string.Empty
+                        terminalSystem = EnvironmentLocal.GetOSystem(),
+                        macAddr = EnvironmentLocal.GetMacAddress() ?? string.Empty
                     }
                 };
             }
