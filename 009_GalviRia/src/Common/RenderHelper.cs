@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using GalviRia.Extend.Frm;
 
 namespace GalviRia.Common
 {
@@ -7,17 +8,12 @@ namespace GalviRia.Common
     /// </summary>
     public class RenderHelper
     {
-        private const int WM_SYSCOMMAND = 0x0112;
-        private const int SC_MOVE = 0xF010;
-        private const int HTCAPTION = 0x0002;
-
         /// <summary>
-        /// 按住鼠标时调用，交给系统移动窗体
+        /// 按住鼠标时调用，交给系统移动窗体（FormExtend.DragMoveOn）
         /// </summary>
         public static void MoveWindow(Form form)
         {
-            Win32.ReleaseCapture();
-            Win32.SendMessage(form.Handle, WM_SYSCOMMAND, SC_MOVE + HTCAPTION, 0);
+            form.DragMoveOn();
         }
     }
 }
