@@ -191,7 +191,7 @@ namespace GalviRia
         {
             if (ConstOperation.NewTransform == true)//新
             {
-                TransferWindow.Instance.ExShow(2);//打开下载界面
+                FrmMain.ShowTransferWindow(2);//打开下载界面
             }
             else
             {

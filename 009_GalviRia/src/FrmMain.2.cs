@@ -520,7 +520,7 @@ namespace GalviRia
             {
                 UpdownFileReading = true;
                 DownOther.AddFileToDownQueueAsync(sortedList.ToList());
-                TransferWindow.Instance.ExShow(1);
+                ShowTransferWindow(1);
                 UpdownFileReading = false;
             }//下载老传输
             else

@@ -337,7 +337,7 @@ namespace GalviRia
 
                         UpdownFileReading = true;
                         DownloadController.Instance.BatchAddDownloadTaskAsync(allDocs.downloadFileInfos);
-                        TransferWindow.Instance.ExShow(1);
+                        ShowTransferWindow(1);
                         UpdownFileReading = false;
                     }
                     else

@@ -91,8 +91,7 @@ namespace GalviRia
                     PririVio.WPF.Common.ControllerProxy.DownloadCmdExecutor = Trasnfer.Controllers.DownloadController.Instance;
                     PririVio.WPF.Common.ControllerProxy.FinishedItemCmdExecutor = Trasnfer.Controllers.FinishedController.Instance;
 
-                    TransferWindow transferWindow = TransferWindow.Instance;
-                    transferWindow.WakeupAction = Common.WakeupHelper.Wakeup;
+                    SetTransferWindowWakeup();
                 }
                 else {
                     var tf = Forms.FrmNewTransForm.GetInstance_Trans();
@@ -101,7 +100,6 @@ namespace GalviRia
                 }
                 picCustomerlog.Visible = IsCustomer;
                 labLinestate.Visible = IsCustomer;
-                GalviRia.FrmMain.GetInstance().CreateTuoPan();
                 timer_update.Stop();
                 timer_update.Start();
                 Task.Run(async () =>
@@ -109,6 +107,7 @@ namespace GalviRia
                         await Task.Delay(200);
                         cw.addCSharpToJsEventHandler("PC.CefSharpReady", new object[] { IsSelfUpdate });
                     });
+                GalviRia.FrmMain.GetInstance().CreateTuoPan();
 
                 return;
             }
@@ -127,6 +126,30 @@ namespace GalviRia
                     }
                 });
             }
+        }
+        /// <summary>
+        /// 新传输窗口（WPF）收到唤醒消息时交给WakeupHelper
+        /// </summary>
+        private void SetTransferWindowWakeup()
+        {
+            TransferWindow transferWindow = TransferWindow.Instance;
+            transferWindow.WakeupAction = Common.WakeupHelper.Wakeup;
+        }
+
+        /// <summary>
+        /// 打开新传输窗口（WPF）
+        /// </summary>
+        public static void ShowTransferWindow(int? pageNo)
+        {
+            TransferWindow.Instance.ExShow(pageNo);
+        }
+
+        /// <summary>
+        /// 关闭新传输窗口（WPF）
+        /// </summary>
+        private void CloseTransferWindow()
+        {
+            PririVio.TransferBoard.TransferWindow.Instance.Close();
         }
         /// <summary>
         /// 右键菜单弹出位置

@@ -458,7 +458,7 @@ namespace GalviRia
                 if (ConstOperation.NewTransform == true)
 
                 {
-                    TransferWindow.Instance.ExShow(null);
+                    ShowTransferWindow(null);
                 }
                 else
                 {

@@ -569,7 +569,7 @@ namespace GalviRia
             {
                 try
                 {
-                    PririVio.TransferBoard.TransferWindow.Instance.Close();
+                    CloseTransferWindow();
                 }
                 catch (Exception ex)
                 {

@@ -82,6 +82,8 @@ namespace PririVio.Tests.GalviRiaCommon
         {
             ConstOperation.ParaTokenValue = "token-2";
             answer = "{\"code\":\"0\",\"msg\":\"ok\",\"data\":{\"enable\":true}}";
+            // the switch is read once per process: an earlier start may have read it already
+            typeof(ConstOperation).Assembly.GetType("GalviRia.Trasnfer.Services.NewTransFormEnableService").TypeInitializer.Invoke(null, null);
 
             Assert.True(ConstOperation.NewTransform);
             Assert.EndsWith(" /global/pc/newtransform", server.LastRequest);

@@ -59,14 +59,19 @@ namespace PririVio.WPF.Common
     /// </summary>
     public static class FileCheckedDialog
     {
-        public static event UploadChecked.ChangeTextDelegete changeBoxTextEvent
-        {
-            add { UploadChecked.changeBoxTextEvent += value; }
-            remove { UploadChecked.changeBoxTextEvent -= value; }
-        }
+        /// <summary>
+        /// UploadChecked.changeBoxTextEvent的消息：事件类型不是WPF窗口里的委托，订阅时不加载WPF，打开窗口时才转接
+        /// </summary>
+        public static event System.Action<string> changeBoxTextEvent;
+        private static bool handedOn;
 
         public static List<FileCheckedViewModel> FileCheckedConfrimDialog(List<DataItemViewModel> dataItemViewList, string isShowTips)
         {
+            if (!handedOn)
+            {
+                UploadChecked.changeBoxTextEvent += message => changeBoxTextEvent?.Invoke(message);
+                handedOn = true;
+            }
             return new UploadChecked().Show(dataItemViewList, isShowTips).Result;
         }
     }

@@ -1108,7 +1108,7 @@ namespace GalviRia.model.filetrans
                         if (ConstOperation.NewTransform == true)
                         {
                             await FrmNewTransForm.GetInstance_Trans().AddFileToQueueAsync(UploadfileList);
-                            TransferWindow.Instance.ExShow(0);
+                            FrmMain.ShowTransferWindow(0);
                         }
                         else
                         {
@@ -1211,7 +1211,7 @@ namespace GalviRia.model.filetrans
                     if (ConstOperation.NewTransform == true)
                     {
                         await FrmNewTransForm.GetInstance_Trans().AddFileToQueueAsync(allFileUploadInfos);
-                        TransferWindow.Instance.ExShow(0);
+                        FrmMain.ShowTransferWindow(0);
                         main.UploadFileReading = false;
                     }
                     else
@@ -1853,7 +1853,7 @@ namespace GalviRia.model.filetrans
                         if (ConstOperation.NewTransform == true)
                         {
                             await FrmNewTransForm.GetInstance_Trans().AddFileToQueueAsync(uploadFileBusinessArgs);
-                            TransferWindow.Instance.ExShow(0);
+                            FrmMain.ShowTransferWindow(0);
                             main.UploadFileReading = false;
                         }
                         else
@@ -2265,7 +2265,7 @@ namespace GalviRia.model.filetrans
                             if (ConstOperation.NewTransform == true)
                             {
                                 await FrmNewTransForm.GetInstance_Trans().AddFileToQueueAsync(UploadfileList);
-                                TransferWindow.Instance.ExShow(0);
+                                FrmMain.ShowTransferWindow(0);
                             }
                             else
                             {
