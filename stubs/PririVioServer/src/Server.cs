@@ -46,11 +46,14 @@ namespace PririVioServer
         internal JObject Body;
         internal string Token;
         internal string Host;
+        internal System.Collections.Specialized.NameValueCollection Headers;
         internal JObject User;
         /// <summary>fields put beside code/msg/data (the login answer has some)</summary>
         internal JObject Extra = new JObject();
 
         internal JToken Data => Body["data"];
+
+        internal string Header(string name) => Headers?[name] ?? "";
     }
 
     internal static partial class Server
@@ -147,6 +150,7 @@ namespace PririVioServer
                     Query = request.QueryString,
                     Body = text.TrimStart().StartsWith("{") ? JObject.Parse(text) : new JObject(),
                     Token = request.Headers["token"],
+                    Headers = request.Headers,
                     Host = request.Url.Authority
                 };
                 JObject answer = new JObject { ["code"] = "0", ["msg"] = "success", ["data"] = null };
