@@ -58,6 +58,25 @@ namespace PririVioServer
             Route("/disk/queryFolderIsExist", c => FolderExists(c, "8"));
             Route("/doc/getSpaceSize", SpaceLeft);
             Route("/disk/queryDiskFileByCondition", DiskSpace);
+            // 上传：秒传校验、存储路径、文件记录与放入文件夹、新版本、空文件夹、个人文件、聊天文件
+            Route("/rfs/isExistByHash/", c => StoredKey(c.Tail));
+            Route("/rfs/getStsUploadPath", UploadPath);
+            Route("/im/chat/file/queryChatFileByHash", ChatFileByHash);
+            Route("/doc/project/insertFileInfo", c => Stored(c, "0"));
+            Route("/doc/paper/insertFileInfo", c => Stored(c, "1"));
+            Route("/doc/project/insertDir", c => Place(c, "0"));
+            Route("/doc/paper/insertDir", c => Place(c, "1"));
+            Route("/doc/crm/insertFileInfo", c => Place(c, "2"));
+            Route("/doc/project/batchInsert", c => NewFolders(c, "0"));
+            Route("/doc/paper/batchInsert", c => NewFolders(c, "1"));
+            Route("/disk/batchUpload", c => NewFolders(c, "8"));
+            Route("/disk/upload", DiskUpload);
+            Route("/disk/addVersion", c => NewVersion(c, Doc(Str(c.Data, "id")), Str(c.Data, "docPath"), false));
+            foreach (string place in new[] { "project", "paper", "crm" })
+            {
+                Route("/doc/" + place + "/addVersion", c => NewVersion(c, Doc(Str(c.Data, "docId")), Str(c.Data, "docRfs"), false));
+                Route("/doc/" + place + "/addVersionAndUnlock", c => NewVersion(c, Doc(Str(c.Data, "docId")), Str(c.Data, "docRfs"), true));
+            }
         }
 
         private static void CopyMissing(string from, string to)
@@ -257,6 +276,308 @@ namespace PririVioServer
         {
             long used = Docs("8").Where(d => Owned(d, "8", c)).Sum(d => (long)d["docSize"]);
             return new JObject { ["totalSpace"] = (long?)c.User["diskSpace"] ?? 0, ["nowSpace"] = used };
+        }
+        #endregion
+
+        #region 上传
+        /// <summary>
+        /// Where an object lies in the store; its size, -1 when it is not there
+        /// </summary>
+        internal static long ObjectSize(string key)
+        {
+            string file = Path.Combine(StoreDir, Str(State["storage"], "bucketName"), key.Replace('/', Path.DirectorySeparatorChar));
+            return key != "" && File.Exists(file) ? new FileInfo(file).Length : -1;
+        }
+
+        /// <summary>
+        /// Every stored object the tree knows: the documents' versions and the chat files
+        /// </summary>
+        internal static IEnumerable<JObject> StoredObjects()
+        {
+            return List("docs").SelectMany(d => d["versions"] as JArray ?? new JArray()).Concat(List("chatFiles")).OfType<JObject>();
+        }
+
+        /// <summary>
+        /// The object key of a stored object with this MD5 that is still in the store, else ""
+        /// (then the client sends the bytes)
+        /// </summary>
+        private static JToken StoredKey(string hash)
+        {
+            JObject known = StoredObjects().FirstOrDefault(o => string.Equals(Str(o, "hash"), hash, StringComparison.OrdinalIgnoreCase) && ObjectSize(Str(o, "path")) >= 0);
+            return known == null ? "" : Str(known, "path");
+        }
+
+        /// <summary>
+        /// A new object key for an upload of the file type asked (?fileType=): the caller's prefix,
+        /// the date and a new name
+        /// </summary>
+        private static JToken UploadPath(Call c)
+        {
+            string type = c.Query["fileType"] ?? "";
+            return new JObject { ["path"] = KeyPrefix(c) + DateTime.Now.ToString("yyyy-MM/dd/") + Guid.NewGuid().ToString("N") + (type == "" ? "" : "." + type) };
+        }
+
+        internal static string KeyPrefix(Call c) => "rfs/" + Str(c.User, "crmId") + "/";
+
+        private static JToken ChatFileByHash(Call c)
+        {
+            string key = StoredKey(Str(c.Data, "hashCode")).ToString();
+            return key == "" ? null : new JObject { ["ossUrl"] = key };
+        }
+
+        /// <summary>
+        /// An object's record: the key must lie in the store with the size given
+        /// </summary>
+        private static JObject NewObject(Call c, string key, string size, string hash)
+        {
+            long stored = ObjectSize(key);
+            if (stored < 0 || size != "" && long.Parse(size) != stored)
+            {
+                throw new Fail("-515", "文件尚未上传到对象存储服务器");
+            }
+            return new JObject
+            {
+                ["rfsId"] = NextId(),
+                ["docSize"] = stored,
+                ["hash"] = hash != "" ? hash.ToLower() : StoredObjects().Select(o => Str(o, "path") == key ? Str(o, "hash") : null).FirstOrDefault(h => h != null) ?? "",
+                ["path"] = key,
+                ["uploader"] = Str(c.User, "crmId"),
+                ["time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")
+            };
+        }
+
+        /// <summary>
+        /// insertFileInfo: the uploaded object becomes a document not yet in a folder (dirId null);
+        /// insertDir (Place) or addVersion takes it on. Gives docId and rfsId.
+        /// </summary>
+        private static JToken Stored(Call c, string source)
+        {
+            JObject version = NewObject(c, Str(c.Data, "docPath"), Str(c.Data, "docSize"), Str(c.Data, "docHashcode"));
+            JObject doc = NewDoc(c, source == "8" ? Str(c.Data, "docSource") : source, Str(c.Data, "docName"), version);
+            doc["projectId"] = Str(c.Data, "projId");
+            doc["dirId"] = null;
+            List("docs").Add(doc);
+            return new JObject { ["docId"] = doc["id"], ["rfsId"] = version["rfsId"], ["docName"] = doc["docName"], ["suffix"] = Path.GetExtension(Str(doc, "docName")).TrimStart('.'), ["validateName"] = false };
+        }
+
+        private static JObject NewDoc(Call c, string source, string name, JObject version)
+        {
+            version["version"] = 1;
+            string now = Str(version, "time");
+            return new JObject
+            {
+                ["id"] = NextId(), ["source"] = source, ["projectId"] = "0", ["dirId"] = null, ["docName"] = name,
+                ["docSize"] = version["docSize"], ["path"] = version["path"], ["hash"] = version["hash"], ["rfsId"] = version["rfsId"], ["version"] = 1,
+                ["createBy"] = Str(c.User, "crmId"), ["createTime"] = now, ["updateTime"] = now, ["lockBy"] = "", ["lockTime"] = "",
+                ["versions"] = new JArray(version)
+            };
+        }
+
+        /// <summary>
+        /// The folder at the relative path ("a/b") under a folder, made where missing; created
+        /// gives the first folder made
+        /// </summary>
+        private static string FolderAt(Call c, string source, string scope, string parentId, string path, ref JObject created)
+        {
+            foreach (string name in (path ?? "").Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                JObject dir = Children(c, source, parentId).FirstOrDefault(n => Str(n, "dirName") == name);
+                if (dir == null)
+                {
+                    dir = new JObject
+                    {
+                        ["id"] = NextId(), ["source"] = source, ["projectId"] = source == "0" || source == "1" ? scope : "0",
+                        ["parentId"] = long.Parse(parentId == "" ? "0" : parentId), ["dirName"] = name,
+                        ["createBy"] = Str(c.User, "crmId"), ["createTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")
+                    };
+                    if (source == "2" || source == "8")
+                    {
+                        dir["crmId"] = source == "8" ? Str(c.User, "crmId") : scope;
+                    }
+                    List("dirs").Add(dir);
+                    created = created ?? dir;
+                }
+                parentId = Str(dir, "id");
+            }
+            return parentId == "" ? "0" : parentId;
+        }
+
+        /// <summary>
+        /// A new version of a document from an object's record (its size, hash, key); the
+        /// document's newest fields follow it
+        /// </summary>
+        private static void AddVersion(JObject doc, JObject version)
+        {
+            version["version"] = (int)doc["version"] + 1;
+            ((JArray)doc["versions"]).Add(version);
+            foreach (string field in new[] { "docSize", "hash", "rfsId", "path", "version" })
+            {
+                doc[field] = version[field];
+            }
+            doc["updateTime"] = version["time"];
+        }
+
+        /// <summary>
+        /// The answer after a document was placed or got a version: its node, the upload way
+        /// taken, whether nothing had to be stored (uploadWayIsSuccess: skipped), the lock refusal,
+        /// and the first folder made on the way (uploadDirYes, parentInfo)
+        /// </summary>
+        private static JObject Placed(JObject doc, string way, bool skipped, bool locked, JObject created, string orgId)
+        {
+            JObject view = NodeView(doc);
+            view["uploadWay"] = way;
+            view["uploadWayIsSuccess"] = skipped ? "true" : "false";
+            view["insertVersionIsLock"] = locked ? "true" : "false";
+            view["uploadDirYes"] = created != null ? "true" : "false";
+            view["parentInfo"] = created == null ? null : NodeView(created).ToString(Newtonsoft.Json.Formatting.None);
+            view["orgId"] = orgId;
+            return view;
+        }
+
+        /// <summary>
+        /// insertDir (project, paper) and crm/insertFileInfo: the stored document (data.docId) goes
+        /// into the folder data.parentId, below it at data.filePath ("a/b", folders made where
+        /// missing). Where the folder holds a document of that name: uploadWay "2" (or none) makes
+        /// it a new version of that document (refused while another user holds its lock), "3"
+        /// skips, "1" keeps both under "name(n).ext".
+        /// </summary>
+        private static JToken Place(Call c, string source)
+        {
+            JObject doc = Doc(Str(c.Data, "docId")) ?? throw new Fail(NotFound, "文件不存在");
+            if (doc["dirId"]?.Type == JTokenType.Integer)
+            {
+                throw new Fail("-50000", "文件已放入文件夹");
+            }
+            string parentId = Str(c.Data, "parentId");
+            string scope = source == "2" ? Str(c.Data, "crmId") : Scope(c);
+            if (parentId != "0" && parentId != "" && Dir(parentId) == null)
+            {
+                throw new Fail("-50020", "目标文件夹已经被删除");
+            }
+            JObject created = null;
+            string folder = FolderAt(c, source, scope, parentId, Str(c.Data, "filePath"), ref created);
+            string name = Str(c.Data, "docName") != "" ? Str(c.Data, "docName") : Str(doc, "docName");
+            string way = Str(c.Data, "uploadWay");
+            string orgId = source == "2" ? Str(List("crmRecords").FirstOrDefault(r => Str(r, "id") == scope), "orgId")
+                : Str(List("projects").FirstOrDefault(p => Str(p, "id") == scope), "orgId");
+            JObject same = Children(c, source, folder).FirstOrDefault(n => n["dirName"] == null && Str(n, "docName") == name);
+            if (same != null && (way == "2" || way == "" || way == "3"))
+            {
+                List("docs").Remove(doc);
+                if (way == "3")
+                {
+                    return Placed(same, way, true, false, created, orgId);
+                }
+                bool locked = Str(same, "lockBy") != "" && Str(same, "lockBy") != Str(c.User, "crmId");
+                if (!locked)
+                {
+                    AddVersion(same, (JObject)doc["versions"][0]);
+                }
+                return Placed(same, "2", false, locked, created, orgId);
+            }
+            string stem = Path.GetFileNameWithoutExtension(name), ext = Path.GetExtension(name);
+            for (int i = 1; same != null; i++)
+            {
+                name = stem + "(" + i + ")" + ext;
+                same = Children(c, source, folder).FirstOrDefault(n => n["dirName"] == null && Str(n, "docName") == name);
+            }
+            doc["docName"] = name;
+            doc["source"] = source;
+            doc["dirId"] = long.Parse(folder);
+            doc["projectId"] = source == "2" ? "0" : scope;
+            if (source == "2")
+            {
+                doc["crmId"] = scope;
+            }
+            return Placed(doc, way == "" ? "1" : way, false, false, created, orgId);
+        }
+
+        /// <summary>
+        /// Empty folders of a folder upload: each {docName, filePath, parentId}; for the disk
+        /// filePath ends in the folder's own name, else it is the path of its parent
+        /// </summary>
+        private static JToken NewFolders(Call c, string source)
+        {
+            var made = new JArray();
+            foreach (JToken item in c.Data as JArray ?? new JArray())
+            {
+                string path = Str(item, "filePath");
+                if (source != "8")
+                {
+                    path = path + "/" + Str(item, "docName");
+                }
+                JObject created = null;
+                string id = FolderAt(c, source, source == "8" ? "" : Str(item, "projectId") != "" ? Str(item, "projectId") : Scope(c), Str(item, "parentId"), path, ref created);
+                made.Add(NodeView(created ?? Dir(id)));
+            }
+            return made;
+        }
+
+        /// <summary>
+        /// A personal-disk upload (data: docName, parentId, filePath "a/b/name", docPath, docSize,
+        /// hashcode, uploadWay); the disk's space is checked. The one-step insert some callers make
+        /// for other sources (data.docSource) is an insertFileInfo.
+        /// </summary>
+        private static JToken DiskUpload(Call c)
+        {
+            if (c.Data?["docSource"] != null)
+            {
+                return Stored(c, "8");
+            }
+            JObject version = NewObject(c, Str(c.Data, "docPath"), Str(c.Data, "docSize"), Str(c.Data, "hashcode"));
+            JObject space = (JObject)DiskSpace(c);
+            if ((long)space["nowSpace"] + (long)version["docSize"] > (long)space["totalSpace"])
+            {
+                throw new Fail("-21022", "可用空间不足");
+            }
+            JObject doc = NewDoc(c, "8", Str(c.Data, "docName"), version);
+            doc["crmId"] = Str(c.User, "crmId");
+            List("docs").Add(doc);
+            string path = Str(c.Data, "filePath");
+            int cut = path.LastIndexOf('/');
+            JObject place = new JObject
+            {
+                ["docId"] = doc["id"], ["docName"] = doc["docName"], ["parentId"] = Str(c.Data, "parentId"),
+                ["filePath"] = cut < 0 ? "" : path.Substring(0, cut), ["uploadWay"] = Str(c.Data, "uploadWay")
+            };
+            JObject placed = (JObject)Place(new Call { Body = new JObject { ["data"] = place }, User = c.User, Headers = c.Headers, Extra = c.Extra }, "8");
+            placed["docId"] = placed["id"];
+            return placed;
+        }
+
+        /// <summary>
+        /// addVersion: the document gets the object (data.docRfs the rfsId an insertFileInfo gave,
+        /// or, for the disk, data.docPath) as its newest version; refused while another user
+        /// holds the lock. AndUnlock releases the caller's lock after it.
+        /// </summary>
+        private static JToken NewVersion(Call c, JObject doc, string from, bool unlock)
+        {
+            if (doc == null)
+            {
+                throw new Fail(NotFound, "文件不存在");
+            }
+            if (Str(doc, "lockBy") != "" && Str(doc, "lockBy") != Str(c.User, "crmId"))
+            {
+                throw new Fail("-50019", "文件已被他人锁定");
+            }
+            JObject stored = List("docs").OfType<JObject>().FirstOrDefault(d => d["dirId"]?.Type != JTokenType.Integer && Str(d, "rfsId") == from);
+            JObject version;
+            if (stored != null)
+            {
+                List("docs").Remove(stored);
+                version = (JObject)stored["versions"][0];
+            }
+            else
+            {
+                version = NewObject(c, from, Str(c.Data, "docSize"), Str(c.Data, "hashcode"));
+            }
+            AddVersion(doc, version);
+            if (unlock)
+            {
+                doc["lockBy"] = "";
+                doc["lockTime"] = "";
+            }
+            return NodeView(doc);
         }
         #endregion
     }

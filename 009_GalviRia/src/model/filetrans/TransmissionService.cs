@@ -1442,13 +1442,13 @@ namespace GalviRia.model.filetrans
                 uploadDir = folderName;
                 fileInfo = new FileInfo(localFilePath);
 
-                // localFilePath becomes the parent folder with a trailing "\". A drive root
+                // localFilePath becomes the parent folder with a trailing separator. A drive root
                 // already ends in "\", so it gets no second one. replacePath is then the selected
                 // name relative to that parent.
                 if (fileInfo.Directory.Root.Name == fileInfo.DirectoryName)
                     localFilePath = fileInfo.DirectoryName;
                 else
-                    localFilePath = fileInfo.DirectoryName + "\\";
+                    localFilePath = fileInfo.DirectoryName + System.IO.Path.DirectorySeparatorChar;
                 string replacePath = files[i].Replace(localFilePath, "");
                 //文件
                 if (Alphaleonis.Win32.Filesystem.File.Exists(files[i]) && fileInfo.Attributes.ToString().Contains("Hidden") == false)
