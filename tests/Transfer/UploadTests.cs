@@ -69,6 +69,10 @@ namespace PririVio.Tests.Transfer
             savedLoginIni = File.Exists(loginIni) ? File.ReadAllText(loginIni) : null;
             ToolUtils.saveLoginInfo("tester", "Test@1234", "true", "true", "true", "10001", "", "1", "");
             Global.loginout = null;
+            RereadSwitch();
+            // the page's browser went with an earlier start's main window: this start gets its own
+            typeof(ChromWeb).GetField("_lazyInstance", BindingFlags.Static | BindingFlags.NonPublic)
+                .SetValue(null, new Lazy<ChromWeb>(() => (ChromWeb)Activator.CreateInstance(typeof(ChromWeb), true)));
             Fresh<FrmMain>();
             Application.ThreadException += IgnoreThreadException;
         }
@@ -81,6 +85,11 @@ namespace PririVio.Tests.Transfer
                 form.Dispose();
             }
             Fresh<FrmMain>();
+            // the main window's helpers of this start go with it: the next start makes its own
+            FieldInfo trans = typeof(FrmNewTransForm).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic);
+            (trans.GetValue(null) as Form)?.Dispose();
+            trans.SetValue(null, null);
+            Transmission().GetType().GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             if (savedLoginIni != null) File.WriteAllText(loginIni, savedLoginIni);
             else File.Delete(loginIni);
             for (int i = 0; i < urlKeys.Length; i++)
@@ -90,12 +99,20 @@ namespace PririVio.Tests.Transfer
             ConstOperation.SYS_URL = savedUrls[0];
             ConstOperation.DOC_URL = savedUrls[1];
             ConstOperation.INFO_URL = savedUrls[2];
+            RereadSwitch();
             Environment.SetEnvironmentVariable("PRIRIVIO_OBJECT_STORE", null);
             Environment.SetEnvironmentVariable("CEF_STUB_LOG", null);
             server.Kill();
             server.WaitForExit();
             Directory.Delete(data, true);
         }
+
+        // the transfer-engine switch is read once per process: this run's server is asked anew
+        private static void RereadSwitch() =>
+            typeof(ConstOperation).Assembly.GetType("GalviRia.Trasnfer.Services.NewTransFormEnableService").TypeInitializer.Invoke(null, null);
+
+        private static object Transmission() =>
+            typeof(FrmMain).Assembly.GetType("GalviRia.model.filetrans.TransmissionService").GetMethod("GetInstance").Invoke(null, null);
 
         private static void IgnoreThreadException(object sender, ThreadExceptionEventArgs e)
         {
@@ -201,7 +218,102 @@ namespace PririVio.Tests.Transfer
             Assert.Equal(3001, (long)sub["parentId"]);
             Assert.Equal("明细内容", System.Text.Encoding.UTF8.GetString(Stored(Doc("明细.txt", (long)sub["id"]))));
             Assert.Equal((long)sub["id"], (long)Dir("空的")["parentId"]);
-            Assert.Contains("PC.", ScriptLog());
+            Assert.Contains("PC.insertUploadedFile", ScriptLog());
+            Assert.Contains("报告.txt", LogRows());
+        }
+
+        /// <summary>The finished transfers of the local log (file_trans_log of the user's database)</summary>
+        private static string LogRows()
+        {
+            string file = Path.Combine(Application.StartupPath, ConstOperation.config, "userInfos", "10001", "10001.db");
+            using (var db = new PririVio.Dapper.DbBase($"Data Source={file};Initial Catalog=main;Integrated Security=True;Max Pool Size=10"))
+            {
+                return string.Join("\n", PririVio.Dapper.SqlMapper.Query<string>(db.DbConnecttion, "select filename from file_trans_log"));
+            }
+        }
+
+        [Fact]
+        public void OldEngine_EmptyHiddenAndTemporaryFilesAreRefused()
+        {
+            string hidden = Local("._隐藏.txt", "x");
+            string temp = Local("~$草稿.docx", "x");
+            string visible = Local("可见.txt", "可见内容");
+            string alert = null;
+
+            Run(() =>
+            {
+                Paste("0", "3001");
+                Paste("0", "3001", hidden);
+                Application.DoEvents();
+                alert = ((Label)typeof(GalviRia.UC.ExAlert).GetField("lb_msg", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GalviRia.UC.ExAlert.GetInstance())).Text;
+                Paste("0", "3001", temp, visible);
+            }, () => Doc("可见.txt", 3001) != null);
+
+            Assert.Equal("隐藏文件（文件夹）不可上传，请修改文件（文件夹）属性为显示后再上传!", alert);
+            Assert.NotNull(Doc("可见.txt", 3001));
+            Assert.Null(Doc("~$草稿.docx", 3001));
+            Assert.Null(Doc("._隐藏.txt", 3001));
+            Assert.Equal(2, State()["docs"].Count(d => (long?)d["dirId"] == 3001));
+        }
+
+        [Fact]
+        public void OldEngine_NewVersionBecomesTheDocumentsNewestVersion()
+        {
+            string file = Local("函证回函.pdf", "%PDF-1.4 回函");
+            object service = Transmission();
+            service.GetType().GetField("UploadNewVersionFileArgs").SetValue(service, new GalviRia.Module.filetrans.UploadNewVersionFileArgs
+            {
+                Token = "",
+                userdata = new PririVio.Model.UserDataInfo { orgId = "1001", projectId = "2001", userId = "1" },
+                UploadData = new GalviRia.Module.filetrans.UploadNewVersionDatas { DocId = 4002, Id = "4002", DocName = "银行函证.pdf", DocSource = 0, ProjectId = 2001, FileType = "pdf" }
+            });
+
+            // below the file dialog: the worker gets the chosen file
+            Run(() => System.Threading.Tasks.Task.Run(() => service.GetType().GetMethod("BackGroundWorkerUploadNewVersonFileDoWork")
+                .Invoke(service, new object[] { null, new System.ComponentModel.DoWorkEventArgs(file) })),
+                () => (int?)Doc("银行函证.pdf", 3002)?["version"] == 2);
+
+            JObject doc = Doc("银行函证.pdf", 3002);
+            Assert.Equal(2, (int)doc["version"]);
+            Assert.Equal("%PDF-1.4 回函", System.Text.Encoding.UTF8.GetString(Stored(doc)));
+            Assert.Equal("10001", (string)doc["versions"][1]["uploader"]);
+            Assert.Equal(2, State()["docs"].Count(d => (long?)d["dirId"] == 3002));
+        }
+
+        [Fact]
+        public void OldEngine_ChatFileReachesTheStoreAndTheLocalLog()
+        {
+            string file = Local("聊天附件.txt", "聊天附件内容");
+            // the local log lies beside the running program and outlives a test: count what this one adds
+            Func<int> rows = () => LogRows().Split('\n').Count(r => r == "聊天附件.txt");
+            int earlier = 0;
+
+            Run(() =>
+            {
+                earlier = rows();
+                // below the file dialog: the chosen files join the upload queue as chat files
+                Transmission().GetType().GetMethod("AddFileToUploadQueue").Invoke(Transmission(), new object[] { "{\"sessionId\":\"s1\"}", new System.Collections.Generic.List<string> { file }, true });
+            }, () => rows() > earlier);
+
+            Assert.Equal(earlier + 1, rows());
+            string stored = Directory.GetFiles(Path.Combine(store, "files", "rfs"), "*", SearchOption.AllDirectories).Single();
+            Assert.Equal("聊天附件内容", File.ReadAllText(stored));
+        }
+
+        [Fact]
+        public void NewEngine_PastedFileGoesThroughTheUploadController()
+        {
+            string file = Local("新引擎.txt", "新引擎内容");
+            using (var client = new System.Net.WebClient())
+            {
+                client.UploadString(url + "/_stub/newTransform", "{\"loginName\":\"tester\",\"enable\":true}");
+            }
+            RereadSwitch();
+
+            Run(() => Paste("0", "3001", file), () => Doc("新引擎.txt", 3001) != null);
+
+            Assert.True(ConstOperation.NewTransform);
+            Assert.Equal("新引擎内容", System.Text.Encoding.UTF8.GetString(Stored(Doc("新引擎.txt", 3001))));
         }
     }
 }

@@ -43,6 +43,8 @@ namespace PririVioServer
             CopyMissing(Path.Combine(exeDir, "PririVioServer.store"), StoreDir);
 
             Route("/global/pc/newtransform", c => new JObject { ["enable"] = (bool?)c.User["newTransform"] == true });
+            // the stand-in's own call (tests): the switch turned for a user as an administrator would
+            Route("/_stub/newTransform", c => (UserBy("loginName", Str(c.Body, "loginName")) ?? throw new Fail(NotFound, "用户不存在"))["newTransform"] = (bool)c.Body["enable"], true);
             // 文件夹列表、锁定文件、重名校验、空间
             Route("/doc/project/getParentList", c => Listing(c, "0", Str(c.Data, "parentId")));
             Route("/doc/paper/getParentList", c => Listing(c, "1", Str(c.Data, "parentId")));

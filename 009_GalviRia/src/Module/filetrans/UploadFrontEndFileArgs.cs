@@ -45,7 +45,7 @@ namespace GalviRia.Module.filetrans
         [JsonProperty("uploadDir")]
         public string UploadDir;
         [JsonProperty("isLock")]
-        public string IsLock;
+        public string IsLock = false.ToString();
         [JsonProperty("interFacePerson")]
         public int InterFacePerson;
         [JsonProperty("globalChat")]
