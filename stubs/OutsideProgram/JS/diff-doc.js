@@ -1,0 +1,2 @@
+// Stand-in for the install's compare script of doc files (plain): the script host stand-in
+// (stubs/OutsideProgram) only records that it was asked to run it with the two versions.
