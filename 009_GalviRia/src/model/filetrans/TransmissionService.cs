@@ -823,6 +823,8 @@ namespace GalviRia.model.filetrans
             //文件选择控件
             List<string> files = new List<string>();
 
+            // the picker starts at the last path stored for this source, under the type the switch below stores it
+            uploadPathCache.Type = UploadFrontFileArgs.DocSource == "8" ? UploadPathType.PERSON : UploadFrontFileArgs.DocSource == "1" ? UploadPathType.PAPERDOC : UploadFrontFileArgs.DocSource == "0" ? UploadPathType.PROJECT : (UploadPathType?)null;
             string path = uploadPathCache.SelectTopOnePath();
             FileAndFolderSelectedMain filedia = new FileAndFolderSelectedMain(path); //选择文件/文件夹窗体实例化
 
@@ -1442,13 +1444,13 @@ namespace GalviRia.model.filetrans
                 uploadDir = folderName;
                 fileInfo = new FileInfo(localFilePath);
 
-                // localFilePath becomes the parent folder with a trailing separator. A drive root
-                // already ends in "\", so it gets no second one. replacePath is then the selected
-                // name relative to that parent.
+                // localFilePath becomes the parent folder with a trailing separator, written as the
+                // selected path writes it. A drive root already ends in "\", so it gets no second
+                // one. replacePath is then the selected name relative to that parent.
                 if (fileInfo.Directory.Root.Name == fileInfo.DirectoryName)
                     localFilePath = fileInfo.DirectoryName;
                 else
-                    localFilePath = fileInfo.DirectoryName + System.IO.Path.DirectorySeparatorChar;
+                    localFilePath = localFilePath.Remove(localFilePath.Length - folderName.Length);
                 string replacePath = files[i].Replace(localFilePath, "");
                 //文件
                 if (Alphaleonis.Win32.Filesystem.File.Exists(files[i]) && fileInfo.Attributes.ToString().Contains("Hidden") == false)
