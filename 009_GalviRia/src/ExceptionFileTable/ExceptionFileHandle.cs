@@ -145,15 +145,8 @@ namespace GalviRia.ExceptionFileTable
                         fixedPosition.orgId = orgId;
                         fixedPosition.userId = userData.userId;
                         fixedPosition.docId = docId;
-                        // The flag name is crmId-userId-orgId-projectId-docId, and it must match
-                        // the name under which the modify flag was written.
-                        string CacheModify = string.Format("{0}-{1}-{2}-{3}-{4}", Global.loginout.data.userinfo.crmId, userData.userId, orgId, projectId, docId);
-                        // BaseDirectory ends with a backslash, so the first cut drops only that
-                        // trailing slash and the second cut goes up one folder; Rddms_file is
-                        // looked for beside the application folder.
-                        string basePath = AppDomain.CurrentDomain.BaseDirectory.Substring(0, AppDomain.CurrentDomain.BaseDirectory.LastIndexOf("\\"));
-                        string rddmsPath = basePath.Substring(0, basePath.LastIndexOf("\\"));
-                        string cmodpath = rddmsPath + "\\Rddms_file\\content\\mflag\\" + CacheModify + ".rdflag";
+                        // The flag is read where the edit wrote it (crmId-userId-orgId-projectId-docId).
+                        string cmodpath = new LocalOnlineEditing().RdflagPath(Global.loginout.data.userinfo.crmId, userData.userId, orgId, projectId, docId);
                         // A missing flag file throws here; the outer catch logs it, and no row is
                         // inserted.
                         string readText = File.ReadAllText(cmodpath, Encoding.UTF8);
