@@ -217,11 +217,7 @@ namespace GalviRia.Common
                     byte[] data = client.DownloadData(url);
                     if (string.IsNullOrEmpty(fileName))
                     {
-                        string disposition = client.ResponseHeaders?["Content-Disposition"];
-                        int index = disposition == null ? -1 : disposition.IndexOf("filename=", StringComparison.OrdinalIgnoreCase);
-                        fileName = index >= 0
-                            ? Uri.UnescapeDataString(disposition.Substring(index + 9).Trim('"', ' ', ';'))
-                            : Path.GetFileName(new Uri(url).LocalPath);
+                        fileName = ResponseFileName(client.ResponseHeaders?["Content-Disposition"], url);
                     }
                     string path = Path.Combine(folderPath, fileName);
                     File.WriteAllBytes(path, data);
@@ -261,11 +257,23 @@ namespace GalviRia.Common
         }
 
         /// <summary>
-        /// 按 DownFile 的地址与字节区间下载到 ThreadPath；网络错误以 WebException 抛出
+        /// 文件名：响应的 Content-Disposition，否则取地址的最后一段
+        /// </summary>
+        private static string ResponseFileName(string disposition, string url)
+        {
+            int index = disposition == null ? -1 : disposition.IndexOf("filename=", StringComparison.OrdinalIgnoreCase);
+            return index >= 0
+                ? Uri.UnescapeDataString(disposition.Substring(index + 9).Trim('"', ' ', ';'))
+                : Path.GetFileName(new Uri(url).LocalPath);
+        }
+
+        /// <summary>
+        /// 按 DownFile 的地址与字节区间下载到 ThreadPath（为文件夹时存入其中，文件名取 Filename 或响应），
+        /// 正文为 Param（为空时为参数）；网络错误以 WebException 抛出
         /// </summary>
         public bool RequestDownloadFile(DownFile downFile, BaseInputArgs args = null)
         {
-            HttpWebRequest request = CreateRequest(downFile.ThreadUrl, args, null, args == null ? GET : POST, 60000, true);
+            HttpWebRequest request = CreateRequest(downFile.ThreadUrl, args, null, args == null ? GET : POST, 60000, true, downFile.Param);
             if (downFile.Endbyte > 0)
             {
                 request.AddRange(downFile.Startbyte, downFile.Endbyte);
@@ -279,7 +287,7 @@ namespace GalviRia.Common
         public bool RequestDownloadFileNew(DownFile downFile, BaseInputArgs args = null)
         {
             long existing = File.Exists(downFile.ThreadPath) ? new FileInfo(downFile.ThreadPath).Length : 0;
-            HttpWebRequest request = CreateRequest(downFile.ThreadUrl, args, null, args == null ? GET : POST, 60000, true);
+            HttpWebRequest request = CreateRequest(downFile.ThreadUrl, args, null, args == null ? GET : POST, 60000, true, downFile.Param);
             if (existing > 0 || downFile.Endbyte > 0)
             {
                 long start = downFile.Startbyte + existing;
@@ -298,28 +306,40 @@ namespace GalviRia.Common
         private bool WriteResponse(HttpWebRequest request, DownFile downFile, FileMode mode)
         {
             downFile.DownStartTime = DateTime.Now;
-            string folder = Path.GetDirectoryName(downFile.ThreadPath);
-            if (!string.IsNullOrEmpty(folder))
-            {
-                Directory.CreateDirectory(folder);
-            }
             using (WebResponse response = request.GetResponse())
-            using (Stream input = response.GetResponseStream())
-            using (FileStream output = new FileStream(downFile.ThreadPath, mode, FileAccess.Write))
             {
-                byte[] buffer = new byte[81920];
-                int read;
-                while ((read = input.Read(buffer, 0, buffer.Length)) > 0)
+                if (Directory.Exists(downFile.ThreadPath))
                 {
-                    output.Write(buffer, 0, read);
-                    downFile.DownedAllFileSize += read;
+                    string name = string.IsNullOrEmpty(downFile.Filename) ? ResponseFileName(response.Headers["Content-Disposition"], downFile.ThreadUrl) : downFile.Filename;
+                    string path = Path.Combine(downFile.ThreadPath, name);
+                    for (int i = 1; File.Exists(path); i++)
+                    {
+                        path = Path.Combine(downFile.ThreadPath, Path.GetFileNameWithoutExtension(name) + "(" + i + ")" + Path.GetExtension(name));
+                    }
+                    downFile.ThreadPath = path;
+                }
+                string folder = Path.GetDirectoryName(downFile.ThreadPath);
+                if (!string.IsNullOrEmpty(folder))
+                {
+                    Directory.CreateDirectory(folder);
+                }
+                using (Stream input = response.GetResponseStream())
+                using (FileStream output = new FileStream(downFile.ThreadPath, mode, FileAccess.Write))
+                {
+                    byte[] buffer = new byte[81920];
+                    int read;
+                    while ((read = input.Read(buffer, 0, buffer.Length)) > 0)
+                    {
+                        output.Write(buffer, 0, read);
+                        downFile.DownedAllFileSize += read;
+                    }
                 }
             }
             downFile.DownEndTime = DateTime.Now;
             return true;
         }
 
-        private HttpWebRequest CreateRequest(string url, object args, ReqestHeader header, string method, int timeout, bool keepAlive)
+        private HttpWebRequest CreateRequest(string url, object args, ReqestHeader header, string method, int timeout, bool keepAlive, string body = null)
         {
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.Method = method ?? POST;
@@ -336,7 +356,7 @@ namespace GalviRia.Common
             }
             if (request.Method != GET)
             {
-                byte[] data = Encoding.UTF8.GetBytes(args == null ? "{}" : JsonConvert.SerializeObject(args));
+                byte[] data = Encoding.UTF8.GetBytes(!string.IsNullOrEmpty(body) ? body : args == null ? "{}" : JsonConvert.SerializeObject(args));
                 using (Stream stream = request.GetRequestStream())
                 {
                     stream.Write(data, 0, data.Length);

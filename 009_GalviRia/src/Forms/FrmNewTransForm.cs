@@ -579,18 +579,9 @@ namespace GalviRia.Forms
                 {
                     try
                     {
-                        if (dictionary_Download_DatagridViewRow_Guid.Count > 0 || dictionary_Upload_DatagridViewRow_Guid.Count > 0)
-                        {
-                            EventHelper.GetEvent<TransferCountChangedEvent>().Publish(
-                                new TransferCountChangedMessage
-                                {
-                                    Type = PririVio.Model.Emun.TaskType.All,
-                                    Activated = (dictionary_Download_DatagridViewRow_Guid.Count + dictionary_Upload_DatagridViewRow_Guid.Count),
-                                    Freeze = 0,
-                                    Allcount = (dictionary_Download_DatagridViewRow_Guid.Count + dictionary_Upload_DatagridViewRow_Guid.Count)
-                                });
-                        }
-                        else { EventHelper.GetEvent<TransferCountChangedEvent>().Publish(new TransferCountChangedMessage { Type = PririVio.Model.Emun.TaskType.All, Activated = 0, Freeze = 0, Allcount = 0 }); }
+                        // 主窗体按上传、下载分别读取数量（UploadCount/DownloadCount）
+                        EventHelper.GetEvent<TransferCountChangedEvent>().Publish(new TransferCountChangedMessage { Type = PririVio.Model.Emun.TaskType.Download, Activated = dictionary_Download_DatagridViewRow_Guid.Count, Freeze = 0, Allcount = dictionary_Download_DatagridViewRow_Guid.Count });
+                        EventHelper.GetEvent<TransferCountChangedEvent>().Publish(new TransferCountChangedMessage { Type = PririVio.Model.Emun.TaskType.Upload, Activated = dictionary_Upload_DatagridViewRow_Guid.Count, Freeze = 0, Allcount = dictionary_Upload_DatagridViewRow_Guid.Count });
                     }
                     catch
                     {

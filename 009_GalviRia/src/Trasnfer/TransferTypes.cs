@@ -27,10 +27,10 @@ namespace GalviRia.Trasnfer
     }
 
     /// <summary>
-    /// 传输文件的文档类型（与服务端 docType 一致：1 文件，2 文件夹，3 项目文件）
+    /// 传输文件的文档类型（与服务端、页面的 docType 一致：0 文件，1 文件夹）
     /// </summary>
     public static class TransferDocType
     {
-        public const int 项目文件夹 = 2;
+        public const int 项目文件夹 = 1;
     }
 }

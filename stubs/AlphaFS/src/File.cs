@@ -13,9 +13,22 @@ namespace Alphaleonis.Win32.Filesystem
 
         public static void Delete(string path, bool ignoreReadOnly) { if (ignoreReadOnly && System.IO.File.Exists(path)) System.IO.File.SetAttributes(path, FileAttributes.Normal); System.IO.File.Delete(path); }
 
-        public static FileStream Open(string path, FileMode mode, FileAccess access) => System.IO.File.Open(path, mode, access);
+        public static FileStream Open(string path, FileMode mode, FileAccess access) => Open(path, mode, access, FileShare.None);
 
-        public static FileStream Open(string path, FileMode mode, FileAccess access, FileShare share) => System.IO.File.Open(path, mode, access, share);
+        /// <summary>
+        /// Append opens the file as the Windows API does (open or create, then the end), whatever
+        /// the access; System.IO takes Append with write-only access alone
+        /// </summary>
+        public static FileStream Open(string path, FileMode mode, FileAccess access, FileShare share)
+        {
+            if (mode != FileMode.Append)
+            {
+                return System.IO.File.Open(path, mode, access, share);
+            }
+            FileStream stream = System.IO.File.Open(path, FileMode.OpenOrCreate, access, share);
+            stream.Seek(0, SeekOrigin.End);
+            return stream;
+        }
 
         public static FileStream OpenRead(string path) => System.IO.File.OpenRead(path);
 

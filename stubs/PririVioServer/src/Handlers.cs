@@ -56,6 +56,7 @@ namespace PririVioServer
             Route("/rfs/uploadOuterNetSts", Credentials);
             Route("/rfs/cos/uploadOuterNetSts", Credentials);
             RegisterDocuments();
+            RegisterDownloads();
             // the stand-in's own calls (tests): a phone confirming a QR code, the last SMS code, a wake-up link made on the web side
             Route("/_stub/confirmQr", ConfirmQr, true);
             Route("/_stub/smsCode", c => Str(Table("smsCodes")[c.Query["mobile"] ?? Str(c.Body, "mobile")], "code"), true);

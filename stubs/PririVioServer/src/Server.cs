@@ -50,6 +50,9 @@ namespace PririVioServer
         internal JObject User;
         /// <summary>fields put beside code/msg/data (the login answer has some)</summary>
         internal JObject Extra = new JObject();
+        /// <summary>an answer in bytes (a file sent as an attachment under FileName) instead of the envelope</summary>
+        internal byte[] File;
+        internal string FileName;
 
         internal JToken Data => Body["data"];
 
@@ -185,6 +188,12 @@ namespace PririVioServer
                     Save();
                 }
                 Log(request.HttpMethod + " " + path + " -> " + answer["code"] + " " + answer["msg"]);
+                if (call.File != null && (string)answer["code"] == "0")
+                {
+                    context.Response.AddHeader("Content-Disposition", "attachment;filename=" + Uri.EscapeDataString(call.FileName));
+                    Write(context, 200, "application/octet-stream", call.File);
+                    return;
+                }
                 Write(context, status, "application/json;charset=UTF-8", Encoding.UTF8.GetBytes(answer.ToString(Formatting.None)));
             }
             catch (Exception ex)
