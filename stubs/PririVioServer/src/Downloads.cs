@@ -229,7 +229,7 @@ namespace PririVioServer
         {
             using (MemoryStream memory = new MemoryStream())
             {
-                using (ZipArchive zip = new ZipArchive(memory, ZipArchiveMode.Create, true))
+                using (ZipArchive zip = new ZipArchive(memory, ZipArchiveMode.Create, true, System.Text.Encoding.UTF8))
                 {
                     foreach (var entry in entries)
                     {

@@ -372,8 +372,8 @@ namespace GalviRia.Trasnfer.Other
             // Both paths are normalized and given one trailing separator, so "C:\Down" does not
             // count as containing "C:\Downloads\x".
             var basePath = Alphaleonis.Win32.Filesystem.Path.GetFullPath(
-                               string.IsNullOrEmpty(baseFolder) ? "." : baseFolder).TrimEnd('\\', '/') + "\\";
-            var fullPath = Alphaleonis.Win32.Filesystem.Path.GetFullPath(path).TrimEnd('\\', '/') + "\\";
+                               string.IsNullOrEmpty(baseFolder) ? "." : baseFolder).TrimEnd('\\', '/') + System.IO.Path.DirectorySeparatorChar;
+            var fullPath = Alphaleonis.Win32.Filesystem.Path.GetFullPath(path).TrimEnd('\\', '/') + System.IO.Path.DirectorySeparatorChar;
             // The length check excludes the base folder itself; comparison ignores case, as
             // Windows paths do.
             return fullPath.Length > basePath.Length &&

@@ -415,8 +415,8 @@ namespace GalviRia.Trasnfer.Services
             {
                 return;
             }
-            string root = Path.GetFullPath(baseFolder).TrimEnd('\\', '/') + "\\";
-            string full = Path.GetFullPath(targetPath).TrimEnd('\\', '/') + "\\";
+            string root = Path.GetFullPath(baseFolder).TrimEnd('\\', '/') + System.IO.Path.DirectorySeparatorChar;
+            string full = Path.GetFullPath(targetPath).TrimEnd('\\', '/') + System.IO.Path.DirectorySeparatorChar;
             if (!full.StartsWith(root, StringComparison.OrdinalIgnoreCase))
             {
                 throw new BreakException("文件路径无效，请重新下载");
