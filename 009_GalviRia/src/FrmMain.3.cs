@@ -154,7 +154,7 @@ namespace GalviRia
         /// </summary>
         private static bool IsPathInsideFolder(string folder, string path)
         {
-            string folderFull = Alphaleonis.Win32.Filesystem.Path.GetFullPath(folder).TrimEnd('\\', '/') + "\\";
+            string folderFull = Alphaleonis.Win32.Filesystem.Path.GetFullPath(folder).TrimEnd('\\', '/') + System.IO.Path.DirectorySeparatorChar;
             string pathFull = Alphaleonis.Win32.Filesystem.Path.GetFullPath(path);
             return pathFull.StartsWith(folderFull, StringComparison.OrdinalIgnoreCase);
         }

@@ -1,4 +1,6 @@
 using GalviRia;
+using GalviRia.Common.FileListenerManger;
+using GalviRia.ExceptionFileTable;
 using Newtonsoft.Json.Linq;
 using System.IO;
 using System.Linq;
@@ -26,7 +28,7 @@ namespace PririVio.Tests.Documents
         /// </summary>
         private JObject PageFile(string docId)
         {
-            JObject doc = (JObject)JObject.Parse(File.ReadAllText(Path.Combine(run.Data, "state.json")))["docs"].First(d => (string)d["id"] == docId);
+            JObject doc = run.Doc(docId);
             string source = (string)doc["source"];
             return new JObject
             {
@@ -38,6 +40,66 @@ namespace PririVio.Tests.Documents
                 ["type"] = Path.GetExtension((string)doc["docName"]).TrimStart('.'), ["crmId"] = doc["crmId"], ["crmType"] = "1",
                 ["userdata"] = new JObject { ["orgId"] = "1001", ["projectId"] = source == "8" ? "0" : (string)doc["projectId"], ["userId"] = "1", ["orgName"] = "测试会计师事务所" }
             };
+        }
+
+        /// <summary>
+        /// The edit's local copy once its .rdflag is written (the download done, the editor
+        /// started), held as an editor holds it until the edit's listener watches it; then edit
+        /// (null: closed unchanged) is written into it and it is closed
+        /// </summary>
+        private string EditLocalCopy(JObject page, string edit)
+        {
+            string projectId = (string)page["userdata"]["projectId"];
+            string flag = new LocalOnlineEditing().RdflagPath("10001", "1", "1001", projectId, (string)page["docId"]);
+            Assert.True(ProgramRun.Until(() => File.Exists(flag)));
+            string local = (string)JObject.Parse(File.ReadAllText(flag))["filepath"];
+            using (var editor = new FileStream(local, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                Assert.True(ProgramRun.Until(() => FileListenerManger.Instance.Find("1001-" + projectId + "-" + page["id"] + "-" + page["docId"]) != null));
+                if (edit != null)
+                {
+                    byte[] bytes = System.Text.Encoding.UTF8.GetBytes(edit);
+                    editor.SetLength(0);
+                    editor.Write(bytes, 0, bytes.Length);
+                }
+            }
+            return local;
+        }
+
+        [Fact]
+        public void Edit_ALockedDocumentLeftUnchangedIsOnlyUnlocked()
+        {
+            JObject page = PageFile("4001");
+            string local = null;
+            run.Start(main =>
+            {
+                ChromeMain.Instance.Value.CS_Main_OpenFile(page.ToString());
+                Assert.True(ProgramRun.Until(() => (string)run.Doc("4001")["lockBy"] == "10001", 10));
+                local = EditLocalCopy(page, null);
+                Assert.True(ProgramRun.Until(() => (string)run.Doc("4001")["lockBy"] == ""));
+            });
+
+            Assert.Equal(2, (int)run.Doc("4001")["version"]);
+            Assert.Contains("/doc/project/unlock -> 0", run.ServerLog());
+            Assert.False(File.Exists(new LocalOnlineEditing().RdflagPath("10001", "1", "1001", "2001", "4001")));
+            Assert.Contains(run.Scripts(), s => s.StartsWith("PC.CsToJS_DownloadShowProgress(") && s.Contains("\"IsCompleted\":true"));
+            Assert.Equal("【智慧云编辑】审计报告.docx", Path.GetFileName(local));
+        }
+
+        [Fact]
+        public void Edit_AChangedDocumentBecomesANewVersionAndIsUnlocked()
+        {
+            JObject page = PageFile("4006");
+            run.Start(main =>
+            {
+                ChromeMain.Instance.Value.CS_Main_OpenFile(page.ToString());
+                EditLocalCopy(page, "底稿索引：已复核");
+                Assert.True(ProgramRun.Until(() => (int)run.Doc("4006")["version"] == 2 && (string)run.Doc("4006")["lockBy"] == ""));
+            });
+
+            JObject doc = run.Doc("4006");
+            Assert.Equal("底稿索引：已复核".Length * 3, (int)doc["docSize"]);
+            Assert.Equal(new[] { "10001", "10001" }, doc["versions"].Select(v => (string)v["uploader"]));
         }
 
         [Fact]

@@ -204,6 +204,17 @@ namespace PririVio.Tests.Documents
         public string ServerLog() => string.Join("\n", Lines("server.log"));
 
         /// <summary>
+        /// A document as the server stand-in keeps it now
+        /// </summary>
+        public JObject Doc(string id)
+        {
+            using (var reader = new StreamReader(new FileStream(Path.Combine(Data, "state.json"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete)))
+            {
+                return (JObject)JObject.Parse(reader.ReadToEnd())["docs"].First(d => (string)d["id"] == id);
+            }
+        }
+
+        /// <summary>
         /// A call to the server stand-in as another client makes it
         /// </summary>
         public JObject Post(string path, JObject body, string token = null)
