@@ -18,6 +18,7 @@
 //   docs[].versions[] {version, rfsId, docSize, hash, path, uploader, time}
 //                 every version; path is the object key in the store, uploader a crmId
 //   chatFiles[]   {id, sessionId, fileName, fileSize, hash, rfsId, path, uploader, time}
+//   xbrlValidate  whether uploads check .docx files for XBRL documents (unset: yes)
 //   nextId        the next id for a folder, document or stored object (rfsId)
 // dirs and docs share one id space; a listing shows both as nodes {id, docId, docType (1 folder,
 // 0 document), parentId, docName, ...} (NodeView).
@@ -61,6 +62,8 @@ namespace PririVioServer
             Route("/doc/getSpaceSize", SpaceLeft);
             Route("/disk/queryDiskFileByCondition", DiskSpace);
             // 上传：秒传校验、存储路径、文件记录与放入文件夹、新版本、空文件夹、个人文件、聊天文件
+            // 上传前.docx的XBRL校验开关：state.xbrlValidate，未设时开
+            Route("/doc/xbrl/validatePriviledge", c => (bool?)State["xbrlValidate"] != false);
             Route("/rfs/isExistByHash/", c => StoredKey(c.Tail));
             Route("/rfs/getStsUploadPath", UploadPath);
             Route("/im/chat/file/queryChatFileByHash", ChatFileByHash);
