@@ -185,9 +185,22 @@ namespace GalviRia.Common
         }
 
         /// <summary>
-        /// 下载文件到指定路径，返回该路径
+        /// 下载图片到指定路径，返回从中读出的图片（不占用该文件，之后可删除）
         /// </summary>
-        public string HttpDownloadFile(string url, string path)
+        public System.Drawing.Image HttpDownloadFile(string url, string path)
+        {
+            DownloadFile(url, path);
+            using (MemoryStream stream = new MemoryStream(File.ReadAllBytes(path)))
+            using (System.Drawing.Image image = System.Drawing.Image.FromStream(stream))
+            {
+                return new System.Drawing.Bitmap(image);
+            }
+        }
+
+        /// <summary>
+        /// 下载文件到指定路径
+        /// </summary>
+        private static void DownloadFile(string url, string path)
         {
             string folder = Path.GetDirectoryName(path);
             if (!string.IsNullOrEmpty(folder))
@@ -198,7 +211,6 @@ namespace GalviRia.Common
             {
                 client.DownloadFile(url, path);
             }
-            return path;
         }
 
         /// <summary>
@@ -250,7 +262,7 @@ namespace GalviRia.Common
                 {
                     path = Path.Combine(folder, name + "(" + i + ")" + ext);
                 }
-                HttpDownloadFile(url, path);
+                DownloadFile(url, path);
                 return true;
             }
             catch (Exception ex)

@@ -471,7 +471,7 @@ namespace GalviRia.Util
             try
             {
                 string path = Path.Combine(Global.getPath(ConstOperation.userimg), Path.GetFileName(new Uri(url).LocalPath));
-                new Request().HttpDownloadFile(url, path);
+                new Request().HttpDownloadFile(url, path).Dispose();
             }
             catch (Exception ex)
             {
