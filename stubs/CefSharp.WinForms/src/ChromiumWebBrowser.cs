@@ -15,7 +15,8 @@
 //                    whose object is registered on that browser and whose "browser" is part of
 //                    its address is made, in file order, by reflection on the registered object,
 //                    the JSON arguments converted to the parameter types; a Task is awaited and
-//                    its result logged as the return value.
+//                    its result logged as the return value. A file named anew (the variable
+//                    changed) is read at the next page load.
 // A page given as a file path or file: URL that does not exist fails with FileNotFound; any
 // other address loads. EvaluateScriptAsync answers a null Result: no script is run.
 using Newtonsoft.Json;
@@ -272,6 +273,7 @@ namespace CefSharp.WinForms
         }
 
         private static List<PageCall> calls;
+        private static string callsFile;
 
         public static void Replay(ChromiumWebBrowser web)
         {
@@ -281,9 +283,10 @@ namespace CefSharp.WinForms
                 object target = null;
                 lock (typeof(PageCalls))
                 {
-                    if (calls == null)
+                    string file = Environment.GetEnvironmentVariable("CEF_STUB_REPLAY");
+                    if (calls == null || file != callsFile)
                     {
-                        string file = Environment.GetEnvironmentVariable("CEF_STUB_REPLAY");
+                        callsFile = file;
                         calls = string.IsNullOrEmpty(file) ? new List<PageCall>() : JsonConvert.DeserializeObject<List<PageCall>>(File.ReadAllText(file));
                     }
                     call = calls.FirstOrDefault(c => !c.made

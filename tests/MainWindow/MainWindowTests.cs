@@ -1,0 +1,307 @@
+using GalviRia;
+using GalviRia.Common;
+using GalviRia.Common.HotRequestCommon;
+using GalviRia.Forms;
+using GalviRia.Hotupdate;
+using GalviRia.UC;
+using GalviRia.UpdateChecked;
+using GalviRia.Util;
+using Microsoft.Win32;
+using Newtonsoft.Json.Linq;
+using PririVio.Model.EventModels;
+using PririVio.Tests.Programs;
+using PririVio.Utils.Events;
+using Prism.Events;
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace PririVio.Tests.MainWindow
+{
+    using Global = GalviRia.Common.Global;
+
+    /// <summary>
+    /// The main window's jobs: GalviRia started from Program.initEnterance with a stored auto-login
+    /// against the server stand-in on a free port. The page's part is the browser stand-in's replay
+    /// file (a new main browser per test, so its page loads again), its scripts land in the
+    /// stand-in's log; dialogs are answered with their OK button.
+    /// </summary>
+    [Collection("GalviRia statics")]
+    public class MainWindowTests : IDisposable
+    {
+        private readonly Process server;
+        private readonly string data = Path.Combine(Path.GetTempPath(), "mainWindowTests" + Guid.NewGuid().ToString("N"));
+        private readonly string url;
+        private readonly string runnerConfig = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "config");
+        private readonly Dictionary<string, string> savedFiles = new Dictionary<string, string>();
+        private readonly KeyValueConfigurationCollection settings = ((Configuration)typeof(UserLocalConfigSettings)
+            .GetField("configuration", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UserLocalConfigSettings.Instance)).AppSettings.Settings;
+        private readonly string[] urlKeys = { "sys_url", "doc_url", "info_url", "Openplatform" };
+        private readonly string[] savedUrls = { ConstOperation.SYS_URL, ConstOperation.DOC_URL, ConstOperation.INFO_URL, ConstOperation.TEST_URL };
+        private readonly string[] savedSettings;
+        private readonly Form[] before = Application.OpenForms.Cast<Form>().ToArray();
+        private readonly List<string> dialogs = new List<string>();
+        private int replays;
+        private int pageLoads;
+
+        public MainWindowTests()
+        {
+            Directory.CreateDirectory(data);
+            Environment.SetEnvironmentVariable("CEF_STUB_LOG", Path.Combine(data, "page.log"));
+            int port = LocalHttpServer.FreePort();
+            url = "http://127.0.0.1:" + port;
+            server = Process.Start(new ProcessStartInfo("mono", $"PririVioServer.exe {port} \"{Path.Combine(data, "server")}\"")
+            {
+                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            });
+            string line;
+            while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening on")) { }
+            new Thread(() => server.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
+
+            savedSettings = urlKeys.Select(key => settings[key].Value).ToArray();
+            foreach (string key in urlKeys)
+            {
+                settings[key].Value = url;
+            }
+            ConstOperation.SYS_URL = ConstOperation.DOC_URL = ConstOperation.INFO_URL = url;
+            ConstOperation.TEST_URL = url + "/web";
+            foreach (string file in new[] { "login.ini", "default_browser.ini" })
+            {
+                string path = Path.Combine(runnerConfig, file);
+                savedFiles[path] = File.Exists(path) ? File.ReadAllText(path) : null;
+                File.Delete(path);
+            }
+            ToolUtils.saveLoginInfo("tester", "Test@1234", "true", "true", "true", "10001", "", "1", "");
+            Global.loginout = null;
+            Global.IsChromeBack = false;
+            // as Program.Main does before the first window: the page addresses
+            HotRequest.RequestHotMessage();
+            Fresh<FrmMain>();
+            typeof(ChromWeb).GetField("_lazyInstance", BindingFlags.Static | BindingFlags.NonPublic)
+                .SetValue(null, new Lazy<ChromWeb>(() => (ChromWeb)Activator.CreateInstance(typeof(ChromWeb), true)));
+            Application.ThreadException += IgnoreThreadException;
+        }
+
+        public void Dispose()
+        {
+            Application.ThreadException -= IgnoreThreadException;
+            foreach (Form form in Application.OpenForms.Cast<Form>().Except(before).Where(f => f is FrmMain || f is FrmLogin).ToList())
+            {
+                form.Dispose();
+            }
+            Fresh<FrmMain>();
+            foreach (var saved in savedFiles)
+            {
+                if (saved.Value != null) File.WriteAllText(saved.Key, saved.Value);
+                else File.Delete(saved.Key);
+            }
+            for (int i = 0; i < urlKeys.Length; i++)
+            {
+                settings[urlKeys[i]].Value = savedSettings[i];
+            }
+            ConstOperation.SYS_URL = savedUrls[0];
+            ConstOperation.DOC_URL = savedUrls[1];
+            ConstOperation.INFO_URL = savedUrls[2];
+            ConstOperation.TEST_URL = savedUrls[3];
+            HotupdateManger.hotHostHtml = new PririVio.Model.UpdateModel.HotHostHtml();
+            Environment.SetEnvironmentVariable("CEF_STUB_LOG", null);
+            Environment.SetEnvironmentVariable("CEF_STUB_REPLAY", null);
+            server.Kill();
+            server.WaitForExit();
+            Directory.Delete(data, true);
+        }
+
+        // the main window's Load handler logs the WPF tray's failure through Program's handler
+        private static void IgnoreThreadException(object sender, ThreadExceptionEventArgs e)
+        {
+        }
+
+        private void Fresh<T>() where T : Form
+        {
+            typeof(T).GetField("Instance").SetValue(null, new Lazy<T>(() =>
+            {
+                T form = (T)Activator.CreateInstance(typeof(T), true);
+                // after the window's own handler of a finished page load (it works on the window
+                // from a pool thread: the window must outlive it)
+                if (form is FrmMain main)
+                {
+                    main.bw_chrome_load.RunWorkerCompleted += (s, e) => Interlocked.Increment(ref pageLoads);
+                }
+                return form;
+            }));
+            if (typeof(T) == typeof(FrmMain))
+            {
+                Fresh<FrmPicturePreview>();
+                Fresh<FrmMessageCenter>();
+            }
+        }
+
+        /// <summary>A call of the main page on its object ChromeMain</summary>
+        private static JObject Page(string method, params object[] args) =>
+            new JObject { ["browser"] = "index.html", ["object"] = "ChromeMain", ["method"] = method, ["args"] = new JArray(args) };
+
+        /// <summary>The page calls the browser stand-in makes at the next page load</summary>
+        private void Replay(params JObject[] calls)
+        {
+            string file = Path.Combine(data, "replay" + ++replays + ".json");
+            File.WriteAllText(file, new JArray(calls).ToString());
+            Environment.SetEnvironmentVariable("CEF_STUB_REPLAY", file);
+        }
+
+        /// <summary>
+        /// Starts the program; once the main window is up, act runs on its thread, then the message
+        /// loop ends. A failure inside act is thrown after the loop.
+        /// </summary>
+        private void Start(Action<FrmMain> act)
+        {
+            var answering = new System.Windows.Forms.Timer { Interval = 100 };
+            answering.Tick += Answer;
+            answering.Start();
+            Exception failure = null;
+            EventHandler idle = null;
+            idle = (s, e) =>
+            {
+                Application.Idle -= idle;
+                try
+                {
+                    act(Application.OpenForms.Cast<Form>().Except(before).OfType<FrmMain>().Last(f => f.Visible));
+                }
+                catch (Exception ex)
+                {
+                    failure = ex;
+                }
+                Application.ExitThread();
+            };
+            Application.Idle += idle;
+            typeof(FrmMain).Assembly.GetType("GalviRia.Program").GetMethod("initEnterance", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[0]);
+            answering.Dispose();
+            if (failure != null)
+            {
+                throw failure;
+            }
+        }
+
+        /// <summary>Each modal dialog (a message box from any thread too) is answered once with OK, its text kept</summary>
+        private void Answer(object sender, EventArgs e)
+        {
+            foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && f.DialogResult == DialogResult.None && !f.Disposing).ToList())
+            {
+                string text = dialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(dialog) as string
+                    ?? string.Join(" ", dialog.Controls.Cast<Control>().Select(c => c.Text).Where(t => t.Length > 0));
+                if (!dialogs.Contains(text))
+                {
+                    dialogs.Add(text);
+                    dialog.BeginInvoke(new Action(() => dialog.DialogResult = DialogResult.OK));
+                }
+            }
+        }
+
+        /// <summary>Keeps the message loop going until done holds (at most a minute)</summary>
+        private static void WaitFor(Func<bool> done)
+        {
+            for (DateTime end = DateTime.Now.AddMinutes(1); !done() && DateTime.Now < end;)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+        }
+
+        /// <summary>
+        /// Until the window's handler of the n-th page load has run; after the first it goes on
+        /// 4 s, as the handler's task starts the window's blinking loops 1.5 s later (from a pool
+        /// thread: the window must outlive that too)
+        /// </summary>
+        private void WaitForPageLoad(int n)
+        {
+            WaitFor(() => pageLoads >= n);
+            if (n == 1)
+            {
+                DateTime end = DateTime.Now.AddSeconds(4);
+                WaitFor(() => DateTime.Now > end);
+            }
+        }
+
+        private string PageLog() => Read(Path.Combine(data, "page.log"));
+
+        private string ServerLog() => Read(Path.Combine(data, "server", "server.log"));
+
+        private static string Read(string path)
+        {
+            if (!File.Exists(path)) return "";
+            using (var reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete)))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        private static T Get<T>(object owner, string field) => (T)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+
+        private static void Click(object owner, string handler, object sender = null) =>
+            owner.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(owner, new[] { sender, EventArgs.Empty });
+
+        private static bool Same(Bitmap expected, Bitmap actual)
+        {
+            if (actual == null || actual.Size != expected.Size) return false;
+            for (int x = 0; x < expected.Width; x++)
+                for (int y = 0; y < expected.Height; y++)
+                    if (expected.GetPixel(x, y) != actual.GetPixel(x, y)) return false;
+            return true;
+        }
+
+        [Fact]
+        public void MainLoad_GoesOnPastTheTrayToTheUpdateTimerAndCefSharpReady()
+        {
+            Replay(Page("CS_Main_asyncLoadData"));
+            Start(main =>
+            {
+                WaitForPageLoad(1);
+                WaitFor(() => PageLog().Contains("PC.CefSharpReady"));
+                Assert.True(main.timer_update.Enabled);
+                Assert.Contains(Application.OpenForms.Cast<Form>(), f => f is FrmNewTransForm);
+            });
+
+            Assert.Contains("eval\t" + url + "/web/index.html\tPC.CefSharpReady('False')", PageLog());
+        }
+
+        [Fact]
+        public void PageLoad_LogsThePageInShowsTheUserAndEndsTheLoadingPanel()
+        {
+            bool back = false;
+            EventHelper.GetEvent<PubSubEvent<ChromeMainIsBack>>().Subscribe(x => back = true);
+            Replay(Page("CS_Main_asyncLoadData"), Page("CS_Main_StopLoadding"));
+
+            Start(main =>
+            {
+                Assert.Same(Get<Panel>(main, "panel_center"), ChromWeb.Instance.Chrome.Parent);
+                PictureBox avatar = Get<PictureBox>(main, "pbUserImage");
+                Label name = Get<Label>(Get<UCoptionUserInfo>(main, "uCUserInfo"), "lbName");
+                using (var served = new Bitmap(Path.Combine(data, "server", "avatar", "10001.png")))
+                {
+                    WaitForPageLoad(1);
+                    WaitFor(() => back && name.Text.Length > 0 && Same(served, avatar.Image as Bitmap));
+                    Assert.True(Same(served, avatar.Image as Bitmap), "the avatar shown is the server's");
+                }
+                Assert.Equal("测试用户", name.Text);
+                Assert.False(main.pnlDragDrop.Visible);
+                Assert.False(main.pb_loading.Visible);
+            });
+
+            Assert.True(back);
+            string login = PageLog().Split('\n').Single(l => l.Contains("PC.commonLogin"));
+            Assert.Contains(Global.loginout.data.token, login);
+            Assert.Contains("\"crmId\":\"10001\"", login);
+            Assert.Equal("{\"crmId\":\"10001\",\"userid\":\"1\",\"name\":\"测试用户\",\"orgid\":null,\"projectid\":\"2001\"}", PririVio.SeqNlog.Logger.UserMsg);
+        }
+    }
+}
