@@ -33,7 +33,9 @@ namespace PririVio.Tests.MainWindow
     /// The main window's jobs: GalviRia started from Program.initEnterance with a stored auto-login
     /// against the server stand-in on a free port. The page's part is the browser stand-in's replay
     /// file (a new main browser per test, so its page loads again), its scripts land in the
-    /// stand-in's log; dialogs are answered with their OK button.
+    /// stand-in's log; dialogs are answered with their OK button. The page is never told loaded
+    /// (CS_Main_asyncLoadData) here: the window's handler of a page load waits for that on a pool
+    /// thread, then works on its window, which a test disposes (ProgramProcessTests has it).
     /// </summary>
     [Collection("GalviRia statics")]
     public class MainWindowTests : IDisposable
@@ -51,7 +53,6 @@ namespace PririVio.Tests.MainWindow
         private readonly Form[] before = Application.OpenForms.Cast<Form>().ToArray();
         private readonly List<string> dialogs = new List<string>();
         private int replays;
-        private int pageLoads;
 
         public MainWindowTests()
         {
@@ -127,19 +128,9 @@ namespace PririVio.Tests.MainWindow
         {
         }
 
-        private void Fresh<T>() where T : Form
+        private static void Fresh<T>() where T : Form
         {
-            typeof(T).GetField("Instance").SetValue(null, new Lazy<T>(() =>
-            {
-                T form = (T)Activator.CreateInstance(typeof(T), true);
-                // after the window's own handler of a finished page load (it works on the window
-                // from a pool thread: the window must outlive it)
-                if (form is FrmMain main)
-                {
-                    main.bw_chrome_load.RunWorkerCompleted += (s, e) => Interlocked.Increment(ref pageLoads);
-                }
-                return form;
-            }));
+            typeof(T).GetField("Instance").SetValue(null, new Lazy<T>(() => (T)Activator.CreateInstance(typeof(T), true)));
             if (typeof(T) == typeof(FrmMain))
             {
                 Fresh<FrmPicturePreview>();
@@ -217,21 +208,6 @@ namespace PririVio.Tests.MainWindow
             }
         }
 
-        /// <summary>
-        /// Until the window's handler of the n-th page load has run; after the first it goes on
-        /// 4 s, as the handler's task starts the window's blinking loops 1.5 s later (from a pool
-        /// thread: the window must outlive that too)
-        /// </summary>
-        private void WaitForPageLoad(int n)
-        {
-            WaitFor(() => pageLoads >= n);
-            if (n == 1)
-            {
-                DateTime end = DateTime.Now.AddSeconds(4);
-                WaitFor(() => DateTime.Now > end);
-            }
-        }
-
         private string PageLog() => Read(Path.Combine(data, "page.log"));
 
         private string ServerLog() => Read(Path.Combine(data, "server", "server.log"));
@@ -260,26 +236,11 @@ namespace PririVio.Tests.MainWindow
         }
 
         [Fact]
-        public void MainLoad_GoesOnPastTheTrayToTheUpdateTimerAndCefSharpReady()
-        {
-            Replay(Page("CS_Main_asyncLoadData"));
-            Start(main =>
-            {
-                WaitForPageLoad(1);
-                WaitFor(() => PageLog().Contains("PC.CefSharpReady"));
-                Assert.True(main.timer_update.Enabled);
-                Assert.Contains(Application.OpenForms.Cast<Form>(), f => f is FrmNewTransForm);
-            });
-
-            Assert.Contains("eval\t" + url + "/web/index.html\tPC.CefSharpReady('False')", PageLog());
-        }
-
-        [Fact]
-        public void PageLoad_LogsThePageInShowsTheUserAndEndsTheLoadingPanel()
+        public void PageLoad_ShowsTheUsersNameAndAvatarAndEndsTheLoadingPanel()
         {
             bool back = false;
             EventHelper.GetEvent<PubSubEvent<ChromeMainIsBack>>().Subscribe(x => back = true);
-            Replay(Page("CS_Main_asyncLoadData"), Page("CS_Main_StopLoadding"));
+            Replay(Page("CS_Main_StopLoadding"));
 
             Start(main =>
             {
@@ -288,7 +249,6 @@ namespace PririVio.Tests.MainWindow
                 Label name = Get<Label>(Get<UCoptionUserInfo>(main, "uCUserInfo"), "lbName");
                 using (var served = new Bitmap(Path.Combine(data, "server", "avatar", "10001.png")))
                 {
-                    WaitForPageLoad(1);
                     WaitFor(() => back && name.Text.Length > 0 && Same(served, avatar.Image as Bitmap));
                     Assert.True(Same(served, avatar.Image as Bitmap), "the avatar shown is the server's");
                 }
@@ -298,10 +258,7 @@ namespace PririVio.Tests.MainWindow
             });
 
             Assert.True(back);
-            string login = PageLog().Split('\n').Single(l => l.Contains("PC.commonLogin"));
-            Assert.Contains(Global.loginout.data.token, login);
-            Assert.Contains("\"crmId\":\"10001\"", login);
-            Assert.Equal("{\"crmId\":\"10001\",\"userid\":\"1\",\"name\":\"测试用户\",\"orgid\":null,\"projectid\":\"2001\"}", PririVio.SeqNlog.Logger.UserMsg);
+            Assert.Contains(" /global/user/getUserInfo -> 0", ServerLog());
         }
     }
 }
