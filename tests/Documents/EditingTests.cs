@@ -1,0 +1,120 @@
+using GalviRia;
+using GalviRia.Common.FileListenerManger;
+using GalviRia.ExceptionFileTable;
+using Newtonsoft.Json.Linq;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace PririVio.Tests.Documents
+{
+    /// <summary>
+    /// Opening and editing the server stand-in's documents from the page's calls in GalviRia
+    /// started with an auto-login. Mono opens no document through the desktop, so where an editor
+    /// would change the local copy the test does.
+    /// </summary>
+    [Collection("GalviRia statics")]
+    public class EditingTests : System.IDisposable
+    {
+        private readonly ProgramRun run = new ProgramRun();
+
+        public void Dispose()
+        {
+            run.Dispose();
+        }
+
+        /// <summary>
+        /// A document of the tree as the page hands it to the open calls
+        /// </summary>
+        private JObject PageFile(string docId)
+        {
+            JObject doc = run.Doc(docId);
+            string source = (string)doc["source"];
+            return new JObject
+            {
+                ["docId"] = doc["id"], ["id"] = doc["id"], ["docName"] = doc["docName"], ["rfsId"] = doc["rfsId"],
+                ["source"] = int.Parse(source), ["docSize"] = doc["docSize"], ["parentId"] = doc["dirId"],
+                ["docVersionNumber"] = doc["version"], ["versionNum"] = doc["version"], ["projectId"] = doc["projectId"],
+                ["insideFlag"] = 0, ["xbType"] = 0, ["isXBPermissions"] = 0, ["sourceName"] = doc["docName"], ["projectName"] = "2024年报审计",
+                ["docType"] = Path.GetExtension((string)doc["docName"]).TrimStart('.'), ["sourceType"] = "projectDoc",
+                ["type"] = Path.GetExtension((string)doc["docName"]).TrimStart('.'), ["crmId"] = doc["crmId"], ["crmType"] = "1",
+                ["userdata"] = new JObject { ["orgId"] = "1001", ["projectId"] = source == "8" ? "0" : (string)doc["projectId"], ["userId"] = "1", ["orgName"] = "测试会计师事务所" }
+            };
+        }
+
+        /// <summary>
+        /// The edit's local copy once its .rdflag is written (the download done, the editor
+        /// started), held as an editor holds it until the edit's listener watches it; then edit
+        /// (null: closed unchanged) is written into it and it is closed
+        /// </summary>
+        private string EditLocalCopy(JObject page, string edit)
+        {
+            string projectId = (string)page["userdata"]["projectId"];
+            string flag = new LocalOnlineEditing().RdflagPath("10001", "1", "1001", projectId, (string)page["docId"]);
+            Assert.True(ProgramRun.Until(() => File.Exists(flag)));
+            string local = (string)JObject.Parse(File.ReadAllText(flag))["filepath"];
+            using (var editor = new FileStream(local, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                Assert.True(ProgramRun.Until(() => FileListenerManger.Instance.Find("1001-" + projectId + "-" + page["id"] + "-" + page["docId"]) != null));
+                if (edit != null)
+                {
+                    byte[] bytes = System.Text.Encoding.UTF8.GetBytes(edit);
+                    editor.SetLength(0);
+                    editor.Write(bytes, 0, bytes.Length);
+                }
+            }
+            return local;
+        }
+
+        [Fact]
+        public void Edit_ALockedDocumentLeftUnchangedIsOnlyUnlocked()
+        {
+            JObject page = PageFile("4001");
+            string local = null;
+            run.Start(main =>
+            {
+                ChromeMain.Instance.Value.CS_Main_OpenFile(page.ToString());
+                Assert.True(ProgramRun.Until(() => (string)run.Doc("4001")["lockBy"] == "10001", 10));
+                local = EditLocalCopy(page, null);
+                Assert.True(ProgramRun.Until(() => (string)run.Doc("4001")["lockBy"] == ""));
+            });
+
+            Assert.Equal(2, (int)run.Doc("4001")["version"]);
+            Assert.Contains("/doc/project/unlock -> 0", run.ServerLog());
+            Assert.False(File.Exists(new LocalOnlineEditing().RdflagPath("10001", "1", "1001", "2001", "4001")));
+            Assert.Contains(run.Scripts(), s => s.StartsWith("PC.CsToJS_DownloadShowProgress(") && s.Contains("\"IsCompleted\":true"));
+            Assert.Equal("【智慧云编辑】审计报告.docx", Path.GetFileName(local));
+        }
+
+        [Fact]
+        public void Edit_AChangedDocumentBecomesANewVersionAndIsUnlocked()
+        {
+            JObject page = PageFile("4006");
+            run.Start(main =>
+            {
+                ChromeMain.Instance.Value.CS_Main_OpenFile(page.ToString());
+                EditLocalCopy(page, "底稿索引：已复核");
+                Assert.True(ProgramRun.Until(() => (int)run.Doc("4006")["version"] == 2 && (string)run.Doc("4006")["lockBy"] == ""));
+            });
+
+            JObject doc = run.Doc("4006");
+            Assert.Equal("底稿索引：已复核".Length * 3, (int)doc["docSize"]);
+            Assert.Equal(new[] { "10001", "10001" }, doc["versions"].Select(v => (string)v["uploader"]));
+        }
+
+        [Fact]
+        public void Edit_ADocumentLockedByAnotherUserGoesToThePreview()
+        {
+            run.Start(main =>
+            {
+                ChromeMain.Instance.Value.CS_Main_OpenFile(PageFile("4003").ToString());
+                Assert.True(ProgramRun.Until(() => run.Scripts().Any(s => s.StartsWith("PC.cstojs_doLoadOnlineServer("))));
+            });
+
+            Assert.Equal(new[] { "FrmLockTip: 提示 此文件已被用户示例管理员锁定,\n可以预览方式打开! 预览 取消" }, run.Dialogs);
+            string preview = run.Scripts().Single(s => s.StartsWith("PC.cstojs_doLoadOnlineServer("));
+            Assert.Contains(run.Url + "/doc/showFileToWps", preview);
+            Assert.DoesNotContain("/doc/project/lock ", run.ServerLog());
+        }
+    }
+}
