@@ -1,6 +1,7 @@
 using GalviRia;
 using GalviRia.Common.FileListenerManger;
 using GalviRia.ExceptionFileTable;
+using GalviRia.Module.filetrans.ActiveUnlock;
 using Newtonsoft.Json.Linq;
 using System.IO;
 using System.Linq;
@@ -101,6 +102,53 @@ namespace PririVio.Tests.Documents
             Assert.Equal("底稿索引：已复核".Length * 3, (int)doc["docSize"]);
             Assert.Equal(new[] { "10001", "10001" }, doc["versions"].Select(v => (string)v["uploader"]));
         }
+
+        [Fact]
+        public void LostLock_TheEditLandsInTheExceptionTableAndIsBackedUp()
+        {
+            JObject page = PageFile("4001");
+            string backup = Path.Combine(run.Data, "backup");
+            Directory.CreateDirectory(backup);
+            ActiveUnlockData row = null;
+            int counted = -1, countedAfterBackup = -1;
+            bool blinked = false;
+            run.Start(main =>
+            {
+                PririVio.Dapper.SqlMapper.Execute(main.FileExceptionDB.DbConnecttion, "delete from FileExceptionMsg");
+                // the page has loaded (the main window's blinking waits for it)
+                ChromeMain.Instance.Value.CS_Main_asyncLoadData();
+                ChromeMain.Instance.Value.CS_Main_OpenFile(page.ToString());
+                string flag = new LocalOnlineEditing().RdflagPath("10001", "1", "1001", "2001", "4001");
+                Assert.True(ProgramRun.Until(() => File.Exists(flag)));
+                string local = (string)JObject.Parse(File.ReadAllText(flag))["filepath"];
+                using (var editor = new FileStream(local, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                {
+                    Assert.True(ProgramRun.Until(() => FileListenerManger.Instance.Find("1001-2001-4001-4001") != null));
+                    // another client takes the lock while the document is being edited; the page is told and says so
+                    run.Post("/_stub/takeLock", new JObject { ["docId"] = "4001", ["crmId"] = "20002" });
+                    ChromeMain.Instance.Value.ActiveUnlocking(page.ToString());
+                    row = ChromeMain.Instance.Value.CS_Main_LoadFileExpationTable().result.Single();
+                    counted = main.FileCountNum();
+                    var red = (System.Windows.Forms.Control)typeof(FrmMain).GetField("pictureFileRed", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(main);
+                    blinked = ProgramRun.Until(() => red.Visible, 10);
+                }
+                main.folder_downfile.SelectedPath = backup;
+                ChromeMain.Instance.Value.BackupExpationFile(new JObject { ["id"] = row.id, ["json"] = row.json, ["fileName"] = row.fileName, ["fileVersion"] = row.fileVersion }.ToString());
+                countedAfterBackup = main.FileCountNum();
+            });
+
+            Assert.Equal(new object[] { "审计报告.docx", "测试会计师事务所", "2024年报审计", "2" }, new object[] { row.fileName, row.orgName, row.projectName, row.fileVersion });
+            Assert.Equal(1, counted);
+            Assert.True(blinked);
+            Assert.Equal(Stored("project/2001/4001/2/审计报告.docx"), File.ReadAllBytes(Path.Combine(backup, "审计报告.docx")));
+            Assert.Equal(0, countedAfterBackup);
+            // the lost edit is neither uploaded nor unlocked: the lock stays the other user's
+            Assert.Equal("20002", (string)run.Doc("4001")["lockBy"]);
+            Assert.Equal(2, (int)run.Doc("4001")["version"]);
+            Assert.Contains("/doc/log/recordDocLog -> 0", run.ServerLog());
+        }
+
+        private byte[] Stored(string key) => File.ReadAllBytes(Path.Combine(run.ProgramFolder, "objectstore", "files", key));
 
         [Fact]
         public void Edit_ADocumentLockedByAnotherUserGoesToThePreview()
