@@ -1,6 +1,7 @@
 using GalviRia;
 using GalviRia.Common.FileListenerManger;
 using GalviRia.ExceptionFileTable;
+using GalviRia.Forms;
 using GalviRia.Module.filetrans.ActiveUnlock;
 using Newtonsoft.Json.Linq;
 using System.IO;
@@ -101,6 +102,31 @@ namespace PririVio.Tests.Documents
             JObject doc = run.Doc("4006");
             Assert.Equal("底稿索引：已复核".Length * 3, (int)doc["docSize"]);
             Assert.Equal(new[] { "10001", "10001" }, doc["versions"].Select(v => (string)v["uploader"]));
+        }
+
+        [Fact]
+        public void EditPersonalText_TheTextWindowsSaveBecomesANewVersion()
+        {
+            JObject page = PageFile("4005");
+            page["docSource"] = 8;
+            page["filePath"] = "/我的文件/笔记.txt";
+            page["hashcode"] = run.Doc("4005")["hash"];
+            page["updateTime"] = run.Doc("4005")["updateTime"];
+            page["docSuffix"] = "txt";
+            run.Start(main =>
+            {
+                ChromeMain.Instance.Value.CS_Main_OpenFileToPersion(page.ToString());
+                FrmTxtModify window = null;
+                Assert.True(ProgramRun.Until(() => (window = System.Windows.Forms.Application.OpenForms.OfType<FrmTxtModify>().FirstOrDefault()) != null));
+                var text = window.Controls.OfType<System.Windows.Forms.TextBox>().Single();
+                Assert.Equal(System.Text.Encoding.UTF8.GetString(Stored("disk/10001/4005/1/笔记.txt")).TrimStart('\uFEFF'), text.Text);
+                text.Text = "笔记：第二版";
+                window.Controls.OfType<System.Windows.Forms.Button>().Single().PerformClick();
+                window.Close();
+                Assert.True(ProgramRun.Until(() => (int)run.Doc("4005")["version"] == 2));
+            });
+
+            Assert.Equal("笔记：第二版", File.ReadAllText(Path.Combine(run.ProgramFolder, "objectstore", "files", (string)run.Doc("4005")["path"])));
         }
 
         [Fact]

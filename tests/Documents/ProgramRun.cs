@@ -75,6 +75,15 @@ namespace PririVio.Tests.Documents
             Fresh<FrmMain>();
             Application.ThreadException += IgnoreThreadException;
             ToolUtils.saveLoginInfo("tester", "Test@1234", "true", "true", "true", "10001", "", "1", "");
+            ForgetLocalCopies();
+        }
+
+        /// <summary>
+        /// The local copies and .rdflag markers earlier edits left (they would be reused)
+        /// </summary>
+        private static void ForgetLocalCopies()
+        {
+            Directory.Delete(Global.getBufferPath(ConstOperation.file + "\\" + ConstOperation.content), true);
         }
 
         public string Outside => Path.Combine(Data, "outside");
@@ -286,6 +295,7 @@ namespace PririVio.Tests.Documents
                 if (Directory.Exists(Path.Combine(ProgramFolder, folder))) Directory.Delete(Path.Combine(ProgramFolder, folder), true);
             }
             File.Delete(Path.Combine(ProgramFolder, "xbrl.zip"));
+            ForgetLocalCopies();
             server.Kill();
             server.WaitForExit();
             Directory.Delete(Data, true);

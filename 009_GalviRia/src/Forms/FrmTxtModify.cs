@@ -10,12 +10,14 @@ using System.Windows.Forms;
 namespace GalviRia.Forms
 {
     /// <summary>
-    /// 云文件的 .txt 编辑窗口：打开本地副本，保存写回副本；关闭时释放打开数
+    /// 云文件的 .txt 编辑窗口：打开本地副本，保存写回副本并生成新版本（FileListener.updateTxtFile）；
+    /// 关闭时释放打开数
     /// </summary>
     public class FrmTxtModify : Form
     {
         private readonly TextBox txt_content = new TextBox();
         private readonly Button bt_save = new Button();
+        private DateTime savedTime;
 
         /// <summary>
         /// 允许编辑（false 时只读）
@@ -54,6 +56,7 @@ namespace GalviRia.Forms
         {
             this.Text = joFileInfo?["docName"]?.ToString() ?? Path.GetFileName(fileName);
             txt_content.Text = File.ReadAllText(fileName, Encoding.UTF8);
+            savedTime = File.GetLastWriteTime(fileName);
             txt_content.ReadOnly = !IseditEnd;
             bt_save.Enabled = IseditEnd;
             ConstOperation.openFrmTxtModify[fileName] = true;
@@ -62,6 +65,14 @@ namespace GalviRia.Forms
         private void Save()
         {
             File.WriteAllText(fileName, txt_content.Text, new UTF8Encoding(false));
+            var listener = new model.fileinfo.FileListener { joFileInfo = joFileInfo, filepath = fileName, oldModifyTime = savedTime, UserData = UserData };
+            savedTime = File.GetLastWriteTime(fileName);
+            // 新版本在后台上传：上传等待的异步任务不能占用界面线程
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                bool saved = false;
+                listener.updateTxtFile("save", ref saved);
+            });
             UC.ExAlert.GetInstance().ShowAlert("保存成功", this);
         }
     }
