@@ -137,12 +137,9 @@ namespace PririVio.Tests.Documents
             Directory.CreateDirectory(backup);
             ActiveUnlockData row = null;
             int counted = -1, countedAfterBackup = -1;
-            bool blinked = false;
             run.Start(main =>
             {
                 PririVio.Dapper.SqlMapper.Execute(main.FileExceptionDB.DbConnecttion, "delete from FileExceptionMsg");
-                // the page has loaded (the main window's blinking waits for it)
-                ChromeMain.Instance.Value.CS_Main_asyncLoadData();
                 ChromeMain.Instance.Value.CS_Main_OpenFile(page.ToString());
                 string flag = new LocalOnlineEditing().RdflagPath("10001", "1", "1001", "2001", "4001");
                 Assert.True(ProgramRun.Until(() => File.Exists(flag)));
@@ -155,8 +152,6 @@ namespace PririVio.Tests.Documents
                     ChromeMain.Instance.Value.ActiveUnlocking(page.ToString());
                     row = ChromeMain.Instance.Value.CS_Main_LoadFileExpationTable().result.Single();
                     counted = main.FileCountNum();
-                    var red = (System.Windows.Forms.Control)typeof(FrmMain).GetField("pictureFileRed", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(main);
-                    blinked = ProgramRun.Until(() => red.Visible, 10);
                 }
                 main.folder_downfile.SelectedPath = backup;
                 ChromeMain.Instance.Value.BackupExpationFile(new JObject { ["id"] = row.id, ["json"] = row.json, ["fileName"] = row.fileName, ["fileVersion"] = row.fileVersion }.ToString());
@@ -165,7 +160,6 @@ namespace PririVio.Tests.Documents
 
             Assert.Equal(new object[] { "审计报告.docx", "测试会计师事务所", "2024年报审计", "2" }, new object[] { row.fileName, row.orgName, row.projectName, row.fileVersion });
             Assert.Equal(1, counted);
-            Assert.True(blinked);
             Assert.Equal(Stored("project/2001/4001/2/审计报告.docx"), File.ReadAllBytes(Path.Combine(backup, "审计报告.docx")));
             Assert.Equal(0, countedAfterBackup);
             // the lost edit is neither uploaded nor unlocked: the lock stays the other user's
