@@ -139,6 +139,8 @@ namespace PririVio.Tests.Documents
             int counted = -1, countedAfterBackup = -1;
             run.Start(main =>
             {
+                // the main window opens its exception table in the background
+                Assert.True(ProgramRun.Until(() => main.FileExceptionDB != null && main.LoadFileExpationTable() != null));
                 PririVio.Dapper.SqlMapper.Execute(main.FileExceptionDB.DbConnecttion, "delete from FileExceptionMsg");
                 ChromeMain.Instance.Value.CS_Main_OpenFile(page.ToString());
                 string flag = new LocalOnlineEditing().RdflagPath("10001", "1", "1001", "2001", "4001");

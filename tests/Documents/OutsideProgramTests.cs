@@ -74,6 +74,34 @@ namespace PririVio.Tests.Documents
         }
 
         [Fact]
+        public void XbDocument_InAnOrgWithoutTheXbrlPermissionIsEditedAsAPlainDocument()
+        {
+            // the page marks an XB document of an org the server grants no XBRL permission
+            var page = new JObject
+            {
+                ["docId"] = 4004, ["id"] = 4004, ["docName"] = "招股说明书.docx", ["rfsId"] = 5005, ["source"] = 0, ["docSize"] = 896, ["parentId"] = 3003,
+                ["insideFlag"] = 0, ["xbType"] = 1, ["isXBPermissions"] = 0, ["sourceName"] = "招股说明书.docx", ["projectName"] = "IPO申报",
+                ["docType"] = "docx", ["sourceType"] = "projectDoc", ["type"] = "docx",
+                ["userdata"] = new JObject { ["orgId"] = "1002", ["projectId"] = "2003", ["userId"] = "1", ["orgName"] = "示例证券" }
+            };
+            run.Start(main =>
+            {
+                ChromeMain.Instance.Value.CS_Main_OpenFile(page.ToString());
+                string flag = new GalviRia.ExceptionFileTable.LocalOnlineEditing().RdflagPath("10001", "1", "1002", "2003", "4004");
+                Assert.True(ProgramRun.Until(() => File.Exists(flag)));
+                using (new FileStream((string)JObject.Parse(File.ReadAllText(flag))["filepath"], FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                {
+                    Assert.True(ProgramRun.Until(() => GalviRia.Common.FileListenerManger.FileListenerManger.Instance.Find("1002-2003-4004-4004") != null));
+                }
+                Assert.True(ProgramRun.Until(() => (string)run.Doc("4004")["lockBy"] == ""));
+            });
+
+            Assert.Empty(run.Started("winword.exe"));
+            Assert.DoesNotContain("selectXbrlVersion", run.ServerLog());
+            Assert.Contains("/doc/project/unlock -> 0", run.ServerLog());
+        }
+
+        [Fact]
         public void DocumentWindows_OnePerOrgProjectNamedByTheServerAndTheCloseToldToTheMainPage()
         {
             run.Start(main =>
