@@ -442,6 +442,8 @@ namespace GalviRia.Common.ProcessManager
                 if (tempSource == Convert.ToInt32(UploadSource.PERSON_DOC))
                 {
                     filePartUploadManager.UploadNewVersionFile();
+                    // the watcher task above waits for IsSuccess (or a cancel) and spins until then
+                    IsSuccess = true;
 
                     JObject joResult = new JObject();
                     joResult["result"] = true;
