@@ -158,6 +158,9 @@ namespace PririVio.Tests.Documents
                 main.folder_downfile.SelectedPath = backup;
                 ChromeMain.Instance.Value.BackupExpationFile(new JObject { ["id"] = row.id, ["json"] = row.json, ["fileName"] = row.fileName, ["fileVersion"] = row.fileVersion }.ToString());
                 countedAfterBackup = main.FileCountNum();
+                // the user then takes it off the table
+                ChromeMain.Instance.Value.DeleteFileMessage(new JObject { ["data"] = new JArray(row.id) }.ToString());
+                Assert.Empty(ChromeMain.Instance.Value.CS_Main_LoadFileExpationTable().result);
             });
 
             Assert.Equal(new object[] { "审计报告.docx", "测试会计师事务所", "2024年报审计", "2" }, new object[] { row.fileName, row.orgName, row.projectName, row.fileVersion });
@@ -167,7 +170,8 @@ namespace PririVio.Tests.Documents
             // the lost edit is neither uploaded nor unlocked: the lock stays the other user's
             Assert.Equal("20002", (string)run.Doc("4001")["lockBy"]);
             Assert.Equal(2, (int)run.Doc("4001")["version"]);
-            Assert.Contains("/doc/log/recordDocLog -> 0", run.ServerLog());
+            // the backup and the removal are both logged on the server
+            Assert.Equal(2, run.ServerLog().Split('\n').Count(l => l.Contains("/doc/log/recordDocLog -> 0")));
         }
 
         private byte[] Stored(string key) => File.ReadAllBytes(Path.Combine(run.ProgramFolder, "objectstore", "files", key));
