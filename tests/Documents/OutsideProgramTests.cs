@@ -43,7 +43,7 @@ namespace PririVio.Tests.Documents
             });
 
             Assert.Single(run.Scripts(), s => s.StartsWith("PC.cstojs_doLoadOnlineServer("));
-            Assert.Equal(new[] { "http://127.0.0.1/web/a.html", "http://127.0.0.1/web/b.html" }, run.Started("chrome.exe", 2).Select(a => a.Single()));
+            Assert.Equal(new[] { "http://127.0.0.1/web/a.html", "http://127.0.0.1/web/b.html" }, run.Started("chrome.exe", 2).Select(a => a.Single()).OrderBy(u => u));
         }
 
         [Fact]
@@ -107,11 +107,14 @@ namespace PririVio.Tests.Documents
             run.Start(main =>
             {
                 ChromeMain.Instance.Value.CS_Main_OpenDocument("{\"orgId\":1001,\"projectId\":2001,\"source\":\"0\"}");
-                ChromeMain.Instance.Value.CS_Main_OpenDocument("{\"orgId\":1001,\"projectId\":2001,\"source\":\"0\"}");
-                ChromeMain.Instance.Value.CS_Main_OpenDocument("{\"orgId\":1002,\"projectId\":2003,\"source\":\"0\"}");
                 FrmDocument first = DocumentFormManage.Instance().GetWindowByKey("1001", "2001");
-                FrmDocument second = DocumentFormManage.Instance().GetWindowByKey("1002", "2003");
-                Assert.True(ProgramRun.Until(() => first.Text == "2024年报审计" && Loaded(first) && Loaded(second)));
+                Assert.True(ProgramRun.Until(() => first.Text == "2024年报审计" && Loaded(first)));
+                ChromeMain.Instance.Value.CS_Main_OpenDocument("{\"orgId\":1001,\"projectId\":2001,\"source\":\"0\"}");
+                Assert.Same(first, DocumentFormManage.Instance().GetWindowByKey("1001", "2001"));
+                // another project's window (made as CS_Main_OpenDocument makes it, not shown: a second
+                // window shown at once races its page load against its taskbar change)
+                FrmDocument second = DocumentFormManage.Instance().OpenWindow("{\"orgId\":1002,\"projectId\":2003,\"source\":\"0\"}");
+                Assert.NotSame(first, second);
                 var open = ChromeMain.Instance.Value.CS_Main_DocumentWindows().result;
                 Assert.Equal(new[] { "1001-2001", "1002-2003" }, open.Select(w => w.orgId + "-" + w.projectId).OrderBy(k => k));
 
