@@ -39,7 +39,12 @@ namespace OutsideProgram
             }
             string log = Environment.GetEnvironmentVariable("OUTSIDE_PROGRAM_LOG") ?? Path.Combine(Path.GetDirectoryName(self), "outside_programs.log");
             string line = "{\"program\":" + Quote(Path.GetFileName(self)) + ",\"args\":[" + string.Join(",", args.Select(Quote)) + "],\"dir\":" + Quote(Environment.CurrentDirectory) + "}";
-            File.AppendAllText(log, line + "\n", new UTF8Encoding(false));
+            // one write in append mode: programs started together do not mix their lines
+            byte[] bytes = new UTF8Encoding(false).GetBytes(line + "\n");
+            using (FileStream stream = new FileStream(log, FileMode.Append, FileAccess.Write, FileShare.ReadWrite, bytes.Length))
+            {
+                stream.Write(bytes, 0, bytes.Length);
+            }
             return 0;
         }
 
