@@ -123,9 +123,6 @@ namespace PririVio.Tests.Transfer
                 form.Dispose();
             }
             typeof(FrmMain).GetField("Instance").SetValue(null, new Lazy<FrmMain>(() => (FrmMain)Activator.CreateInstance(typeof(FrmMain), true)));
-            // made here, on the thread of the next start: a window belongs to the thread that made it,
-            // and work the last start left running would otherwise make it on its own thread
-            FrmMain.GetInstance();
             typeof(FrmPicturePreview).GetField("Instance").SetValue(null, new Lazy<FrmPicturePreview>(() => (FrmPicturePreview)Activator.CreateInstance(typeof(FrmPicturePreview), true)));
             typeof(FrmMessageCenter).GetField("Instance").SetValue(null, new Lazy<FrmMessageCenter>(() => (FrmMessageCenter)Activator.CreateInstance(typeof(FrmMessageCenter), true)));
             FieldInfo trans = typeof(FrmNewTransForm).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic);
@@ -149,6 +146,9 @@ namespace PririVio.Tests.Transfer
         protected void Run(Action job, Func<bool> done)
         {
             Close();
+            // the next main window is made here, on the thread of this start: a window belongs to
+            // the thread that made it, and work the last start left running would make it on its own
+            FrmMain.GetInstance();
             RereadSwitch();
             Exception failure = null;
             EventHandler idle = null;
