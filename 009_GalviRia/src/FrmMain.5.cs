@@ -297,26 +297,33 @@ namespace GalviRia
         /// </summary>
         public void CreateTuoPan()
         {
-            // Invoke runs the WPF tray icon and menu creation on the form's UI thread. It throws
+            // Invoke runs the tray icon and menu creation on the form's UI thread. It throws
             // if the form handle does not exist yet.
             this.Invoke(new Action(() =>
             {
                 icon = new TaskbarIcon()
                 {
                     Icon = Properties.Resources.normal,
-                    TrayPopup = new MessageNotify(),
                     ToolTipText = "星河智慧云",
                     TrayPopupOffsetX = -100,
-                    ContextMenu = new System.Windows.Controls.ContextMenu()
                 };
-                // The menu commands reuse the WinForms handlers and pass null for sender and args.
-                System.Windows.Controls.MenuItem topItem1 = new System.Windows.Controls.MenuItem() { Header = "显示窗口", Command = new PririVio.WPF.Command.RelayCommand((object o) => { tsm_show_click(null, null); }) };
-                System.Windows.Controls.MenuItem topItem2 = new System.Windows.Controls.MenuItem() { Header = "退出", Command = new PririVio.WPF.Command.RelayCommand((object o) => { tsm_exit_click(null, null); }) };
-                icon.ContextMenu.Items.Add(topItem1);
-                icon.ContextMenu.Items.Add(topItem2);
-                icon.TrayMouseDoubleClick += Icon_TrayMouseDoubleClick;
-
+                SetTrayPopupAndMenu();
             }));
+        }
+
+        /// <summary>
+        /// 托盘气泡、菜单与双击（WPF）
+        /// </summary>
+        private void SetTrayPopupAndMenu()
+        {
+            icon.TrayPopup = new MessageNotify();
+            icon.ContextMenu = new System.Windows.Controls.ContextMenu();
+            // The menu commands reuse the WinForms handlers and pass null for sender and args.
+            System.Windows.Controls.MenuItem topItem1 = new System.Windows.Controls.MenuItem() { Header = "显示窗口", Command = new PririVio.WPF.Command.RelayCommand((object o) => { tsm_show_click(null, null); }) };
+            System.Windows.Controls.MenuItem topItem2 = new System.Windows.Controls.MenuItem() { Header = "退出", Command = new PririVio.WPF.Command.RelayCommand((object o) => { tsm_exit_click(null, null); }) };
+            icon.ContextMenu.Items.Add(topItem1);
+            icon.ContextMenu.Items.Add(topItem2);
+            icon.TrayMouseDoubleClick += Icon_TrayMouseDoubleClick;
         }
 
         /// <summary>

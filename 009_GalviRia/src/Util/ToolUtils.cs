@@ -394,13 +394,13 @@ namespace GalviRia.Util
         }
 
         /// <summary>
-        /// 播放程序目录 message 下的提示音
+        /// 播放程序目录 Tools 下的提示音（与系统设置的试听同一目录）
         /// </summary>
         public static void play(string fileName)
         {
             try
             {
-                string path = Path.Combine(Global.getPath(ConstOperation.message), fileName);
+                string path = Path.Combine(Global.getPath("Tools"), fileName);
                 if (File.Exists(path))
                 {
                     using (SoundPlayer player = new SoundPlayer(path))

@@ -83,14 +83,17 @@ namespace CefSharp.WinForms
             if (!isBrowserInitialized)
             {
                 isBrowserInitialized = true;
-                Task.Run(() =>
+                // A page loads after the code that made the window has gone on (it attaches its
+                // load handlers right after adding the control): posted behind it, then off the
+                // UI thread.
+                BeginInvoke(new Action(() => Task.Run(() =>
                 {
                     Raise(() => IsBrowserInitializedChanged?.Invoke(this, EventArgs.Empty));
                     if (!string.IsNullOrEmpty(Address))
                     {
                         LoadPage(Address);
                     }
-                });
+                })));
             }
         }
 

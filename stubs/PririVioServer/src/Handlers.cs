@@ -59,6 +59,7 @@ namespace PririVioServer
             Route("/_stub/confirmQr", ConfirmQr, true);
             Route("/_stub/smsCode", c => Str(Table("smsCodes")[c.Query["mobile"] ?? Str(c.Body, "mobile")], "code"), true);
             Route("/_stub/wakeUp", NewWakeUp, true);
+            RegisterMessages();
         }
 
         #region 登录

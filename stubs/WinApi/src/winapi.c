@@ -4,7 +4,8 @@
  * Mono finds this library through the <dllmap> lines of dllmap.xml. Each function does the
  * plain thing that lets the code go on: window calls succeed, the machine is online, the screen
  * is 96 dpi at the X display's size, INI files are really read and written, no MSI product is
- * installed. Strings: CharSet.Unicode arrives as UTF-16, Ansi and Auto arrive as UTF-8 (Mono).
+ * installed. Hot keys, key presses, the clipboard listener and window flashing are in x11.c.
+ * Strings: CharSet.Unicode arrives as UTF-16, Ansi and Auto arrive as UTF-8 (Mono).
  */
 #include <dlfcn.h>
 #include <fcntl.h>
@@ -90,14 +91,8 @@ BOOL SetWindowPos(void *hwnd, void *after, int x, int y, int cx, int cy, unsigne
 BOOL ReleaseCapture(void) { return 1; }
 intptr_t SendMessage(void *hwnd, unsigned msg, intptr_t wparam, intptr_t lparam) { return 0; }
 BOOL PostMessage(void *hwnd, unsigned msg, intptr_t wparam, intptr_t lparam) { return 1; }
-BOOL FlashWindowEx(void *info) { return 1; }
-BOOL RegisterHotKey(void *hwnd, int id, unsigned modifiers, unsigned vk) { return 1; }
-BOOL UnregisterHotKey(void *hwnd, int id) { return 1; }
 BOOL ChangeWindowMessageFilter(unsigned msg, int flags) { return 1; }
-BOOL AddClipboardFormatListener(void *hwnd) { return 1; }
-BOOL RemoveClipboardFormatListener(void *hwnd) { return 1; }
 void SwitchToThisWindow(void *hwnd, BOOL altTab) { }
-void keybd_event(unsigned char vk, unsigned char scan, unsigned flags, uintptr_t extra) { }
 unsigned GetDpiForWindow(void *hwnd) { return 96; }
 
 /* There are no Win32 windows to find. */

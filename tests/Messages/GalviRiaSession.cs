@@ -1,0 +1,221 @@
+using GalviRia;
+using GalviRia.Common;
+using GalviRia.Common.HotRequestCommon;
+using GalviRia.Forms;
+using GalviRia.Module.msginfo;
+using GalviRia.Util;
+using Newtonsoft.Json.Linq;
+using PririVio.Tests.Programs;
+using System;
+using System.Configuration;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+
+namespace PririVio.Tests.Messages
+{
+    using Global = GalviRia.Common.Global;
+
+    /// <summary>
+    /// GalviRia started once for the message tests as its users start it: the server stand-in on a
+    /// free port, a remembered auto-login, Program.initEnterance on a UI thread of its own whose
+    /// message loop runs until Dispose. The page's calls are made from pool threads, as the browser
+    /// makes them; what the program runs in a page is read from the browser stand-in's script log.
+    /// </summary>
+    public sealed class GalviRiaSession : IDisposable
+    {
+        public readonly string Url;
+        public readonly string Data = Path.Combine(Path.GetTempPath(), "messagesTests" + Guid.NewGuid().ToString("N"));
+        private readonly string log;
+        private readonly Process server;
+        private readonly Thread ui;
+        private readonly string loginIni = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "config", "login.ini");
+        private readonly string savedLoginIni;
+        private readonly KeyValueConfigurationCollection settings = ((Configuration)typeof(UserLocalConfigSettings)
+            .GetField("configuration", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UserLocalConfigSettings.Instance)).AppSettings.Settings;
+        private readonly string[] urlKeys = { "sys_url", "doc_url", "info_url", "Openplatform", "test_url" };
+        private readonly string[] savedSettings;
+        private readonly string[] savedUrls = { ConstOperation.SYS_URL, ConstOperation.DOC_URL, ConstOperation.INFO_URL, ConstOperation.TEST_URL };
+
+        public GalviRiaSession()
+        {
+            int port = LocalHttpServer.FreePort();
+            Url = "http://127.0.0.1:" + port;
+            server = Process.Start(new ProcessStartInfo("mono", $"PririVioServer.exe {port} \"{Data}\"")
+            {
+                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            });
+            string line;
+            while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening on")) { }
+            new Thread(() => server.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
+
+            savedSettings = urlKeys.Select(key => settings[key].Value).ToArray();
+            foreach (string key in urlKeys)
+            {
+                settings[key].Value = key == "test_url" ? Url + "/web" : Url;
+            }
+            ConstOperation.SYS_URL = ConstOperation.DOC_URL = ConstOperation.INFO_URL = Url;
+            ConstOperation.TEST_URL = Url + "/web";
+            savedLoginIni = File.Exists(loginIni) ? File.ReadAllText(loginIni) : null;
+            ToolUtils.saveLoginInfo("tester", "Test@1234", "true", "true", "true", "10001", "", "1", "");
+            log = Path.Combine(Data, "cef.log");
+            Environment.SetEnvironmentVariable("CEF_STUB_LOG", log);
+
+            // new windows and browsers for this start (earlier tests may have disposed theirs)
+            foreach (Type form in new[] { typeof(FrmMain), typeof(FrmChatMsg), typeof(FrmPicturePreview), typeof(FrmMessageCenter) })
+            {
+                form.GetField("Instance").SetValue(null, Activator.CreateInstance(typeof(Lazy<>).MakeGenericType(form), Delegate.CreateDelegate(typeof(Func<>).MakeGenericType(form), typeof(GalviRiaSession).GetMethod(nameof(New), BindingFlags.Static | BindingFlags.NonPublic).MakeGenericMethod(form))));
+            }
+            typeof(ChromWeb).GetField("_lazyInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new Lazy<ChromWeb>(() => New<ChromWeb>()));
+            Global.loginout = null;
+            // what Program.Main does before the entrance: the page addresses of this environment
+            HotRequest.RequestHotMessage();
+            Application.ThreadException += IgnoreThreadException;
+
+            ui = new Thread(() => typeof(FrmMain).Assembly.GetType("GalviRia.Program").GetMethod("initEnterance", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            WaitFor(0, "index.html", "PC.CefSharpReady", 60000);
+            // the page's first call once it has loaded
+            Page(() => ChromeMain.Instance.Value.CS_Main_asyncLoadData());
+        }
+
+        private static T New<T>() => (T)Activator.CreateInstance(typeof(T), true);
+
+        // Program.Main hands UI-thread exceptions to its logger (the tray's WPF parts fail under Mono).
+        private static void IgnoreThreadException(object sender, ThreadExceptionEventArgs e)
+        {
+        }
+
+        public FrmMain Main => FrmMain.Instance.Value;
+
+        /// <summary>A call of the page, made from a pool thread as the browser makes it.</summary>
+        public void Page(Action call) => Page(() => { call(); return 0; });
+
+        public T Page<T>(Func<T> call)
+        {
+            Task<T> task = Task.Run(call);
+            if (!task.Wait(30000))
+            {
+                throw new TimeoutException("page call did not return");
+            }
+            return task.Result;
+        }
+
+        /// <summary>Runs on the UI thread (window state is read there).</summary>
+        public T UI<T>(Func<T> read) => (T)Main.Invoke(read);
+
+        public void UI(Action act) => Main.Invoke(act);
+
+        /// <summary>The number of script log lines so far: later checks look after it.</summary>
+        public int Mark() => Lines().Length;
+
+        private string[] Lines()
+        {
+            if (!File.Exists(log))
+            {
+                return new string[0];
+            }
+            using (var reader = new StreamReader(new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite), Encoding.UTF8))
+            {
+                return reader.ReadToEnd().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+            }
+        }
+
+        /// <summary>The scripts (run or evaluated) in a page whose address holds the given part, after mark.</summary>
+        public string[] Scripts(int mark, string page) => Lines().Skip(mark).Select(l => l.Split('\t'))
+            .Where(f => f.Length == 3 && (f[0] == "exec" || f[0] == "eval") && f[1].Contains(page)).Select(f => f[2]).ToArray();
+
+        /// <summary>The first script after mark in the page that holds text; waits for it.</summary>
+        public string WaitFor(int mark, string page, string text, int timeout = 10000)
+        {
+            return Until(() => Scripts(mark, page).FirstOrDefault(s => s.Contains(text)), timeout)
+                ?? throw new TimeoutException($"no script with {text} in {page}: " + string.Join(" | ", Scripts(mark, page)));
+        }
+
+        /// <summary>Waits until read gives a value other than its default.</summary>
+        public static T Until<T>(Func<T> read, int timeout = 10000)
+        {
+            var watch = Stopwatch.StartNew();
+            T value;
+            while (Equals(value = read(), default(T)) && watch.ElapsedMilliseconds < timeout)
+            {
+                Thread.Sleep(50);
+            }
+            return value;
+        }
+
+        public static T Get<T>(object target, string member)
+        {
+            Type type = target.GetType();
+            FieldInfo field = type.GetField(member, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            return (T)(field != null ? field.GetValue(target) : type.GetProperty(member, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target));
+        }
+
+        /// <summary>A click on a window's control, by its handler.</summary>
+        public static void Click(object form, string handler) =>
+            form.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
+
+        /// <summary>The stand-in's own calls (an invitation made on the web side ...).</summary>
+        public JToken Post(string path, JObject body)
+        {
+            using (var client = new WebClient())
+            {
+                client.Headers[HttpRequestHeader.ContentType] = "application/json";
+                return JObject.Parse(Encoding.UTF8.GetString(client.UploadData(Url + path, Encoding.UTF8.GetBytes(body.ToString()))))["data"];
+            }
+        }
+
+        /// <summary>The server stand-in's state as it has saved it.</summary>
+        public JObject State()
+        {
+            using (var reader = new StreamReader(new FileStream(Path.Combine(Data, "state.json"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite), Encoding.UTF8))
+            {
+                return JObject.Parse(reader.ReadToEnd());
+            }
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                UI(() =>
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f is FrmMain || f is FrmChatMsg).ToList())
+                    {
+                        form.Dispose();
+                    }
+                    Application.ExitThread();
+                });
+            }
+            catch (Exception)
+            {
+            }
+            ui.Join(10000);
+            Application.ThreadException -= IgnoreThreadException;
+            CachMessage.Instance.Init();
+            if (savedLoginIni != null) File.WriteAllText(loginIni, savedLoginIni);
+            else File.Delete(loginIni);
+            for (int i = 0; i < urlKeys.Length; i++)
+            {
+                settings[urlKeys[i]].Value = savedSettings[i];
+            }
+            ConstOperation.SYS_URL = savedUrls[0];
+            ConstOperation.DOC_URL = savedUrls[1];
+            ConstOperation.INFO_URL = savedUrls[2];
+            ConstOperation.TEST_URL = savedUrls[3];
+            Environment.SetEnvironmentVariable("CEF_STUB_LOG", null);
+            server.Kill();
+            server.WaitForExit();
+            Directory.Delete(Data, true);
+        }
+    }
+}
