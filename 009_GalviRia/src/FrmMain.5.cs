@@ -297,7 +297,7 @@ namespace GalviRia
         /// </summary>
         public void CreateTuoPan()
         {
-            // Invoke runs the tray icon and menu creation on the form's UI thread. It throws
+            // Invoke runs the WPF tray icon and menu creation on the form's UI thread. It throws
             // if the form handle does not exist yet.
             this.Invoke(new Action(() =>
             {
@@ -312,7 +312,7 @@ namespace GalviRia
         }
 
         /// <summary>
-        /// 托盘气泡、菜单与双击（WPF）
+        /// 托盘的弹出框、右键菜单与双击（WPF）
         /// </summary>
         private void SetTrayPopupAndMenu()
         {

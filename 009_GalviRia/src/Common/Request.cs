@@ -185,9 +185,22 @@ namespace GalviRia.Common
         }
 
         /// <summary>
-        /// 下载文件到指定路径，返回该路径
+        /// 下载图片到指定路径，返回从中读出的图片（不占用该文件，之后可删除）
         /// </summary>
-        public string HttpDownloadFile(string url, string path)
+        public System.Drawing.Image HttpDownloadFile(string url, string path)
+        {
+            DownloadFile(url, path);
+            using (MemoryStream stream = new MemoryStream(File.ReadAllBytes(path)))
+            using (System.Drawing.Image image = System.Drawing.Image.FromStream(stream))
+            {
+                return new System.Drawing.Bitmap(image);
+            }
+        }
+
+        /// <summary>
+        /// 下载文件到指定路径
+        /// </summary>
+        private static void DownloadFile(string url, string path)
         {
             string folder = Path.GetDirectoryName(path);
             if (!string.IsNullOrEmpty(folder))
@@ -198,7 +211,6 @@ namespace GalviRia.Common
             {
                 client.DownloadFile(url, path);
             }
-            return path;
         }
 
         /// <summary>
@@ -217,11 +229,7 @@ namespace GalviRia.Common
                     byte[] data = client.DownloadData(url);
                     if (string.IsNullOrEmpty(fileName))
                     {
-                        string disposition = client.ResponseHeaders?["Content-Disposition"];
-                        int index = disposition == null ? -1 : disposition.IndexOf("filename=", StringComparison.OrdinalIgnoreCase);
-                        fileName = index >= 0
-                            ? Uri.UnescapeDataString(disposition.Substring(index + 9).Trim('"', ' ', ';'))
-                            : Path.GetFileName(new Uri(url).LocalPath);
+                        fileName = ResponseFileName(client.ResponseHeaders?["Content-Disposition"], url);
                     }
                     string path = Path.Combine(folderPath, fileName);
                     File.WriteAllBytes(path, data);
@@ -250,7 +258,7 @@ namespace GalviRia.Common
                 {
                     path = Path.Combine(folder, name + "(" + i + ")" + ext);
                 }
-                HttpDownloadFile(url, path);
+                DownloadFile(url, path);
                 return true;
             }
             catch (Exception ex)
@@ -261,11 +269,23 @@ namespace GalviRia.Common
         }
 
         /// <summary>
-        /// 按 DownFile 的地址与字节区间下载到 ThreadPath；网络错误以 WebException 抛出
+        /// 文件名：响应的 Content-Disposition，否则取地址的最后一段
+        /// </summary>
+        private static string ResponseFileName(string disposition, string url)
+        {
+            int index = disposition == null ? -1 : disposition.IndexOf("filename=", StringComparison.OrdinalIgnoreCase);
+            return index >= 0
+                ? Uri.UnescapeDataString(disposition.Substring(index + 9).Trim('"', ' ', ';'))
+                : Path.GetFileName(new Uri(url).LocalPath);
+        }
+
+        /// <summary>
+        /// 按 DownFile 的地址与字节区间下载到 ThreadPath（为文件夹时存入其中，文件名取 Filename 或响应），
+        /// 正文为 Param（为空时为参数）；网络错误以 WebException 抛出
         /// </summary>
         public bool RequestDownloadFile(DownFile downFile, BaseInputArgs args = null)
         {
-            HttpWebRequest request = CreateRequest(downFile.ThreadUrl, args, null, args == null ? GET : POST, 60000, true);
+            HttpWebRequest request = CreateRequest(downFile.ThreadUrl, args, null, args == null ? GET : POST, 60000, true, downFile.Param);
             if (downFile.Endbyte > 0)
             {
                 request.AddRange(downFile.Startbyte, downFile.Endbyte);
@@ -279,7 +299,7 @@ namespace GalviRia.Common
         public bool RequestDownloadFileNew(DownFile downFile, BaseInputArgs args = null)
         {
             long existing = File.Exists(downFile.ThreadPath) ? new FileInfo(downFile.ThreadPath).Length : 0;
-            HttpWebRequest request = CreateRequest(downFile.ThreadUrl, args, null, args == null ? GET : POST, 60000, true);
+            HttpWebRequest request = CreateRequest(downFile.ThreadUrl, args, null, args == null ? GET : POST, 60000, true, downFile.Param);
             if (existing > 0 || downFile.Endbyte > 0)
             {
                 long start = downFile.Startbyte + existing;
@@ -298,28 +318,40 @@ namespace GalviRia.Common
         private bool WriteResponse(HttpWebRequest request, DownFile downFile, FileMode mode)
         {
             downFile.DownStartTime = DateTime.Now;
-            string folder = Path.GetDirectoryName(downFile.ThreadPath);
-            if (!string.IsNullOrEmpty(folder))
-            {
-                Directory.CreateDirectory(folder);
-            }
             using (WebResponse response = request.GetResponse())
-            using (Stream input = response.GetResponseStream())
-            using (FileStream output = new FileStream(downFile.ThreadPath, mode, FileAccess.Write))
             {
-                byte[] buffer = new byte[81920];
-                int read;
-                while ((read = input.Read(buffer, 0, buffer.Length)) > 0)
+                if (Directory.Exists(downFile.ThreadPath))
                 {
-                    output.Write(buffer, 0, read);
-                    downFile.DownedAllFileSize += read;
+                    string name = string.IsNullOrEmpty(downFile.Filename) ? ResponseFileName(response.Headers["Content-Disposition"], downFile.ThreadUrl) : downFile.Filename;
+                    string path = Path.Combine(downFile.ThreadPath, name);
+                    for (int i = 1; File.Exists(path); i++)
+                    {
+                        path = Path.Combine(downFile.ThreadPath, Path.GetFileNameWithoutExtension(name) + "(" + i + ")" + Path.GetExtension(name));
+                    }
+                    downFile.ThreadPath = path;
+                }
+                string folder = Path.GetDirectoryName(downFile.ThreadPath);
+                if (!string.IsNullOrEmpty(folder))
+                {
+                    Directory.CreateDirectory(folder);
+                }
+                using (Stream input = response.GetResponseStream())
+                using (FileStream output = new FileStream(downFile.ThreadPath, mode, FileAccess.Write))
+                {
+                    byte[] buffer = new byte[81920];
+                    int read;
+                    while ((read = input.Read(buffer, 0, buffer.Length)) > 0)
+                    {
+                        output.Write(buffer, 0, read);
+                        downFile.DownedAllFileSize += read;
+                    }
                 }
             }
             downFile.DownEndTime = DateTime.Now;
             return true;
         }
 
-        private HttpWebRequest CreateRequest(string url, object args, ReqestHeader header, string method, int timeout, bool keepAlive)
+        private HttpWebRequest CreateRequest(string url, object args, ReqestHeader header, string method, int timeout, bool keepAlive, string body = null)
         {
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.Method = method ?? POST;
@@ -336,7 +368,7 @@ namespace GalviRia.Common
             }
             if (request.Method != GET)
             {
-                byte[] data = Encoding.UTF8.GetBytes(args == null ? "{}" : JsonConvert.SerializeObject(args));
+                byte[] data = Encoding.UTF8.GetBytes(!string.IsNullOrEmpty(body) ? body : args == null ? "{}" : JsonConvert.SerializeObject(args));
                 using (Stream stream = request.GetRequestStream())
                 {
                     stream.Write(data, 0, data.Length);
