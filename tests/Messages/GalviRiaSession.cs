@@ -27,6 +27,9 @@ namespace PririVio.Tests.Messages
     /// free port, a remembered auto-login, Program.initEnterance on a UI thread of its own whose
     /// message loop runs until Dispose. The page's calls are made from pool threads, as the browser
     /// makes them; what the program runs in a page is read from the browser stand-in's script log.
+    /// The page is never told loaded (CS_Main_asyncLoadData) in this process: each main window's
+    /// handler of a page load waits for that on a pool thread, then works on its window, which
+    /// the tests dispose (the invitation popup, which waits for it too, runs in its own process).
     /// </summary>
     public sealed class GalviRiaSession : IDisposable
     {
@@ -75,6 +78,7 @@ namespace PririVio.Tests.Messages
                 form.GetField("Instance").SetValue(null, Activator.CreateInstance(typeof(Lazy<>).MakeGenericType(form), Delegate.CreateDelegate(typeof(Func<>).MakeGenericType(form), typeof(GalviRiaSession).GetMethod(nameof(New), BindingFlags.Static | BindingFlags.NonPublic).MakeGenericMethod(form))));
             }
             typeof(ChromWeb).GetField("_lazyInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new Lazy<ChromWeb>(() => New<ChromWeb>()));
+            typeof(FrmNewTransForm).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             Global.loginout = null;
             // what Program.Main does before the entrance: the page addresses of this environment
             HotRequest.RequestHotMessage();
@@ -82,10 +86,17 @@ namespace PririVio.Tests.Messages
 
             ui = new Thread(() => typeof(FrmMain).Assembly.GetType("GalviRia.Program").GetMethod("initEnterance", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
             ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
             ui.Start();
-            WaitFor(0, "index.html", "PC.CefSharpReady", 60000);
-            // the page's first call once it has loaded
-            Page(() => ChromeMain.Instance.Value.CS_Main_asyncLoadData());
+            try
+            {
+                WaitFor(0, "index.html", "PC.CefSharpReady", 60000);
+            }
+            catch (Exception)
+            {
+                Dispose();
+                throw;
+            }
         }
 
         private static T New<T>() => (T)Activator.CreateInstance(typeof(T), true);
