@@ -44,10 +44,15 @@ namespace PririVio.Tests.Messages
             .GetField("configuration", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UserLocalConfigSettings.Instance)).AppSettings.Settings;
         private readonly string[] urlKeys = { "sys_url", "doc_url", "info_url", "Openplatform", "test_url" };
         private readonly string[] savedSettings;
+        private readonly FieldInfo marshalField = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static);
+        private object savedMarshal;
         private readonly string[] savedUrls = { ConstOperation.SYS_URL, ConstOperation.DOC_URL, ConstOperation.INFO_URL, ConstOperation.TEST_URL };
 
         public GalviRiaSession()
         {
+            // Each main window started in this process keeps pool threads for good (its tray
+            // blinker, its memory cleaner, its page-load handler): the pool gets room at once.
+            ThreadPool.SetMinThreads(200, 200);
             int port = LocalHttpServer.FreePort();
             Url = "http://127.0.0.1:" + port;
             server = Process.Start(new ProcessStartInfo("mono", $"PririVioServer.exe {port} \"{Data}\"")
@@ -84,7 +89,17 @@ namespace PririVio.Tests.Messages
             HotRequest.RequestHotMessage();
             Application.ThreadException += IgnoreThreadException;
 
-            ui = new Thread(() => typeof(FrmMain).Assembly.GetType("GalviRia.Program").GetMethod("initEnterance", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
+            ui = new Thread(() =>
+            {
+                // Mono's WinForms posts every callback meant for a UI thread (BackgroundWorker
+                // progress, awaits, Prism's UI-thread events) through one control made on the
+                // first UI thread of the process: this session's thread takes it over meanwhile.
+                var marshal = new Control();
+                marshal.CreateControl();
+                savedMarshal = marshalField?.GetValue(null);
+                marshalField?.SetValue(null, marshal);
+                typeof(FrmMain).Assembly.GetType("GalviRia.Program").GetMethod("initEnterance", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            });
             ui.SetApartmentState(ApartmentState.STA);
             ui.IsBackground = true;
             ui.Start();
@@ -211,6 +226,7 @@ namespace PririVio.Tests.Messages
             {
             }
             ui.Join(10000);
+            marshalField?.SetValue(null, savedMarshal);
             Application.ThreadException -= IgnoreThreadException;
             CachMessage.Instance.Init();
             if (savedLoginIni != null) File.WriteAllText(loginIni, savedLoginIni);
