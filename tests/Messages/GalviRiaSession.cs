@@ -190,6 +190,36 @@ namespace PririVio.Tests.Messages
         public static void Click(object form, string handler) =>
             form.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
 
+        /// <summary>The object a page has registered under the name on its browser (the page's own calls).</summary>
+        public static object PageObject(CefSharp.WinForms.ChromiumWebBrowser browser, string name)
+        {
+            browser.JavascriptObjectRepository.TryGetObject(name, out object target);
+            return target;
+        }
+
+        /// <summary>A call of a page on one of its objects, from a pool thread.</summary>
+        public object Call(object target, string method, params object[] args) =>
+            Page(() => target.GetType().GetMethod(method).Invoke(target, args));
+
+        /// <summary>The window open with this title (a dialog a call opened); waits for it.</summary>
+        public Form Window(string title, int timeout = 10000) =>
+            Until(() => UI(() => Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Text == title && f.Visible)), timeout)
+            ?? throw new TimeoutException("no window " + title);
+
+        /// <summary>A file dialog answered as a user would: the name typed in, then Save / Open.</summary>
+        public static void Answer(Form dialog, string fileName) => dialog.Invoke(new Action(() =>
+        {
+            dialog.Controls.OfType<ComboBox>().Last(c => c.GetType() == typeof(ComboBox)).Text = fileName;
+            dialog.Controls.OfType<Button>().Single(b => b.Text == "Save" || b.Text == "Open" || b.Text == "OK").PerformClick();
+        }));
+
+        /// <summary>Keys pressed together and let go, through the Windows API stand-in (XTEST).</summary>
+        public static void Press(params Keys[] keys)
+        {
+            foreach (Keys key in keys) GalviRia.Extend.HotKey.CombineKey.keybd_event(key, 0, 0, 0);
+            foreach (Keys key in Enumerable.Reverse(keys)) GalviRia.Extend.HotKey.CombineKey.keybd_event(key, 0, 2, 0);
+        }
+
         /// <summary>The stand-in's own calls (an invitation made on the web side ...).</summary>
         public JToken Post(string path, JObject body)
         {

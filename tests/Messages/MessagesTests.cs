@@ -1,11 +1,25 @@
 using GalviRia;
 using GalviRia.Extend;
+using GalviRia.Extend.CatchScreen;
 using GalviRia.Extend.CEF;
+using GalviRia.Extend.ImagePreview;
 using GalviRia.Forms;
+using GalviRia.Module.filetrans.FileDownload;
 using GalviRia.Module.msginfo;
+using GalviRia.SystemSet;
+using GalviRia.Util;
+using Newtonsoft.Json.Linq;
+using PririVio.Model.Dto;
+using PririVio.WPF.Common;
 using PririVio.Model;
 using System;
+using System.Collections.Specialized;
+using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Xunit;
@@ -113,6 +127,214 @@ namespace PririVio.Tests.Messages
             Assert.True(Until(() => !main.icon.TrayPopupCanShow));
             main.IsActivated = true;
         }
+
+        [Fact]
+        public void MessageCenter_TakesItsPushesIsReadiedByInitDataAndJumpsIntoTheMainPage()
+        {
+            int mark = s.Mark();
+            s.Page(() => ChromeMain.Instance.Value.AppendMessage("{\"type\":\"4\",\"title\":\"审批通过\"}"));
+            s.WaitFor(mark, "internalMsg.html", "PC.relyLogin(JSON.parse(\"{\\\"type\\\":\\\"4\\\",\\\"title\\\":\\\"审批通过\\\"}\"))");
+            s.Page(() => MessageChat.Instance.Value.AppendMessage("{\"type\":\"6007\",\"mid\":\"m1\"}"));
+            s.WaitFor(mark, "internalMsg.html", "PC.handleReadMsg(JSON.parse(\"{\\\"type\\\":\\\"6007\\\"");
+
+            // initData for it: its page gets the data, its window is sized and made ready
+            FrmMessageCenter center = FrmMessageCenter.Instance.Value;
+            s.Page(() => ChromeMain.Instance.Value.sendMessage(new CEFMessage { targetWindow = "messageCenter", functionName = "initData", payload = "{\"orgId\":\"1001\"}", isObject = true }));
+            s.WaitFor(mark, "internalMsg.html", "PC.initData({\"orgId\":\"1001\"});");
+            Assert.True(Until(() => s.UI(() => center.MinimumSize == new Size(328, 480) && center.Enabled && center.ShowInTaskbar)));
+
+            // its page's own calls
+            object page = GalviRiaSession.PageObject(ChromWeb.Instance.MessageBrowser, "ChromeMain");
+            s.UI(() => center.Show());
+            s.Call(page, "Min");
+            Assert.Equal(80, s.UI(() => center.Height));
+            Thread.Sleep(150);
+            s.Call(page, "Normal");
+            Assert.Equal(440, s.UI(() => center.Height));
+            Thread.Sleep(150);
+            s.Call(page, "Close");
+            Assert.False(s.UI(() => center.Visible));
+            s.UI(() => s.Main.Hide());
+            foreach (var jump in new[] { ("logLocation", "PC.logPosition("), ("taskLocation", "PC.locationTask("), ("locationDetails", "PC.lookDetailApp("),
+                ("locationDetailsUrl", "PC.lookDetailApp("), ("locationFile", "PC.locationFileHandle("), ("showUnlockFile", "PC.lookUnlockDetailsHandle(") })
+            {
+                Thread.Sleep(150);
+                int before = s.Mark();
+                s.Call(page, jump.Item1, "{\"id\":7}");
+                s.WaitFor(before, "index.html", jump.Item2 + "JSON.parse(\"{\\\"id\\\":7}\"))");
+            }
+            Assert.True(s.UI(() => s.Main.Visible));
+            Thread.Sleep(150);
+            s.Call(page, "realNameAuthHandle");
+            s.WaitFor(mark, "index.html", "PC.realNameAuthHandle()");
+            // statistics are not held back by the 100 ms between clicks
+            int points = s.Mark();
+            s.Call(page, "buryingPoint", "{\"a\":1}");
+            s.Call(page, "buryingPoint", "{\"a\":2}");
+            Assert.Equal(2, Until(() => s.Scripts(points, "index.html").Count(x => x.StartsWith("PC.handlePCBurring(")) == 2 ? 2 : 0));
+        }
+
+        [Fact]
+        public void PicturePreview_OpensOnInitDataAndSavesThePictureTheServerServes()
+        {
+            int mark = s.Mark();
+            FrmPicturePreview preview = FrmPicturePreview.Instance.Value;
+            s.Page(() => MessageChat.Instance.Value.sendMessage(new CEFMessage { targetWindow = "imagePreview", functionName = "initData", payload = "{\"index\":0}", isObject = true }));
+            s.WaitFor(mark, "imChatPhotoPreview.html", "PC.initData({\"index\":0});");
+            Assert.True(Until(() => s.UI(() => preview.Visible)));
+
+            var page = (ImagePreviewInteraction)GalviRiaSession.PageObject(ChromWeb.Instance.ImagePrivew, "ChromeMain");
+            s.Page(() => page.SetTitle("10001.png"));
+            Assert.Equal("10001.png", s.UI(() => preview.Text));
+            Assert.False(s.Page(() => page.CS_Mian_ChatWindowVisible()).result);
+
+            // download: the save dialog answered, the picture fetched from the server
+            string saved = Path.Combine(s.Data, "下载的图片.png");
+            var download = Task.Run(() => page.DownloadImage(new Datas { url = s.Url + "/avatar/10001.png" }));
+            Form dialog = s.Window("另存为");
+            Assert.Equal("10001.png", s.UI(() => dialog.Controls.OfType<ComboBox>().Last(c => c.GetType() == typeof(ComboBox)).Text));
+            GalviRiaSession.Answer(dialog, saved);
+            Assert.True(download.Wait(10000));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(s.Data, "avatar", "10001.png")), File.ReadAllBytes(saved));
+
+            Thread.Sleep(150);
+            s.Page(() => page.Close());
+            Assert.False(s.UI(() => preview.Visible));
+        }
+
+        [Fact]
+        public void Clipboard_ThePageReadsWhatIsCopiedAndFilesCopiedElsewhereReachIt()
+        {
+            string file = Path.Combine(s.Data, "底稿.txt");
+            File.WriteAllText(file, "abc");
+            ChromeMain main = ChromeMain.Instance.Value;
+            int mark = s.Mark();
+            s.UI(() => Clipboard.SetText("复制的文字"));
+            s.WaitFor(mark, "index.html", "cstojs_chageCopyType('none')");
+            Assert.True(s.Page(() => main.CS_Main_ClipBoardHasValue()).result);
+
+            // files copied in another program (a file list as Windows hands it): the clipboard
+            // listener's update reaches the page and the record keeps them
+            mark = s.Mark();
+            s.UI(() => Clipboard.SetData(DataFormats.FileDrop, new[] { file }));
+            s.WaitFor(mark, "index.html", "cstojs_chageCopyType('outer')");
+            var record = s.Page(() => main.CS_Main_ClipboardRecord()).result;
+            Assert.True(record.hasResult);
+            Assert.Equal(new[] { file }, record.files);
+            Assert.True(s.Page(() => main.CS_Main_CleanClipboardRecord()).result);
+            Assert.False(s.Page(() => main.CS_Main_ClipboardRecord()).result.hasResult);
+
+            // the page reads the first file copied (Mono's clipboard gives its own file list form)
+            s.UI(() => Clipboard.SetFileDropList(new StringCollection { file }));
+            var read = s.Page(() => main.CS_Main_ReadFileByClipboard(100)).result;
+            Assert.Equal(ReadFileByClipboardResultModel.ReadState.success, read.state);
+            Assert.Equal("abc", Encoding.UTF8.GetString(Convert.FromBase64String(read.data)));
+            Assert.Equal(ReadFileByClipboardResultModel.ReadState.overSize, s.Page(() => main.CS_Main_ReadFileByClipboard(2)).result.state);
+            s.UI(() => Clipboard.SetData(DataFormats.FileDrop, new StringCollection()));
+            Assert.Equal(ReadFileByClipboardResultModel.ReadState.noFile, s.Page(() => main.CS_Main_ReadFileByClipboard(100)).result.state);
+
+            // the page's copy, cut and paste keys reach the field that has the focus
+            Form form = null;
+            TextBox from = null, to = null;
+            s.UI(() =>
+            {
+                form = new Form { Text = "键入" };
+                from = new TextBox { Text = "源文字" };
+                to = new TextBox { Top = 40 };
+                form.Controls.Add(from);
+                form.Controls.Add(to);
+                form.Show();
+                form.Activate();
+                from.Focus();
+                from.SelectAll();
+            });
+            X11.Focus(s.UI(() => form.Handle));
+            s.Page(() => MessageChat.Instance.Value.CS_Main_CtrlC());
+            Assert.Equal("源文字", Until(() => s.UI(() => Clipboard.GetText() == "源文字" ? "源文字" : null)));
+            s.UI(() => from.SelectAll());
+            s.Page(() => main.CS_Main_CtrlX());
+            Assert.Equal("", Until(() => s.UI(() => from.Text == "" ? "" : null)));
+            s.UI(() => to.Focus());
+            s.Page(() => main.CS_Main_CtrlV());
+            Assert.Equal("源文字", Until(() => s.UI(() => to.Text == "源文字" ? to.Text : null)));
+            s.UI(() => form.Dispose());
+        }
+
+        [Fact]
+        public void HotKeys_TheUsersKeysAreRegisteredAndTheSearchKeyOpensTheSearch()
+        {
+            // the page has loaded: the keys come from the user's settings on the server
+            s.Page(() => ChromeMain.Instance.Value.CS_Main_StopLoadding());
+            Label search = GalviRiaSession.Get<Label>(s.Main, "lbFullSearch");
+            Assert.Equal("    搜索 (Ctrl+Shift+F)", Until(() => s.UI(() => search.Text)));
+            Assert.Equal(new[] { "Ctrl", "Shift", "A" }, s.Page(() => ChromeMain.Instance.Value.CS_Main_GetShortCutMap()).result["CatchScreen"]);
+
+            s.Main.IsActivated = true;
+            int mark = s.Mark();
+            GalviRiaSession.Press(Keys.ControlKey, Keys.ShiftKey, Keys.F);
+            s.WaitFor(mark, "index.html", "PC.setVisibleGlobalSearch('{\"t1\":true,\"t2\":4}')");
+
+            // a key another window holds: the conflict prompt
+            Form other = null;
+            s.UI(() => { other = new Form(); other.Show(); });
+            HotKey.UnregisterHotKey(s.UI(() => s.Main.Handle), HotKey.SendProjectChat);
+            Assert.True(HotKey.RegisterHotKey(s.UI(() => other.Handle), 1, KeyModifiers.Ctrl | KeyModifiers.Shift, Keys.Z));
+            var setUp = Task.Run(() => ChromeMain.Instance.Value.CS_Main_StopLoadding());
+            Form prompt = s.Window("热键冲突");
+            Assert.Equal("检测到你有热键被占用", ((FrmMessageBox)prompt).Content);
+            prompt.Invoke(new Action(() => GalviRiaSession.Get<Button>(prompt, "bt_no").PerformClick()));
+            Assert.True(setUp.Wait(10000));
+            s.UI(() => other.Dispose());
+        }
+
+        [Fact]
+        public void Settings_SavedToTheServerAreReadBackAndTheNewSearchKeyWorks()
+        {
+            var manage = new SystemSetManage();
+            SystemSetInfo info = s.Page(() => manage.GetConfig());
+            Assert.Equal("1+F", info.GloablSearch);
+            Assert.True(info.FileUnLockNotify);
+            info.GloablSearch = "2+S";
+            info.FileUnLockNotify = false;
+            s.Page(() => manage.SaveConfig(info));
+            try
+            {
+                JToken saved = s.State()["users"][0]["settings"];
+                Assert.Equal("2+S", (string)saved["globalSearch"]);
+                Assert.Equal(0, (int)saved["fileUnlockReminder"]);
+                Assert.Equal("    搜索 (Alt+S)", s.UI(() => GalviRiaSession.Get<Label>(s.Main, "lbFullSearch").Text));
+                SystemSetInfo back = s.Page(() => manage.GetConfig());
+                Assert.Equal("2+S", back.GloablSearch);
+                Assert.False(back.FileUnLockNotify);
+
+                // leaving the settings registers the keys again, from the server
+                s.Page(() => manage.CloseBefore());
+                s.Main.IsActivated = true;
+                int mark = s.Mark();
+                GalviRiaSession.Press(Keys.Menu, Keys.S);
+                s.WaitFor(mark, "index.html", "PC.setVisibleGlobalSearch(");
+            }
+            finally
+            {
+                info.GloablSearch = "1+F";
+                info.FileUnLockNotify = true;
+                s.Page(() => manage.SaveConfig(info));
+                s.Page(() => manage.CloseBefore());
+            }
+        }
+
+        [Fact]
+        public void Screenshot_TheWindowHiddenForTheCaptureComesBackAndNoPictureReachesNoPage()
+        {
+            // Under Mono the tool's path (with backslashes) is not started and the clipboard
+            // carries no picture: the capture ends without one.
+            int mark = s.Mark();
+            s.Page(() => ChromeMain.Instance.Value.CS_Main_CatchScreen(CatchType.Hide));
+            Assert.True(s.UI(() => s.Main.Visible && s.Main.Enabled));
+            s.Page(() => MessageChat.Instance.Value.CS_Main_CatchScreen(CatchType.Normal));
+            Thread.Sleep(500);
+            Assert.DoesNotContain(s.Scripts(mark, ".html"), x => x.Contains("pcScreenShots"));
+        }
     }
 
     /// <summary>
@@ -149,6 +371,16 @@ namespace PririVio.Tests.Messages
             {
                 XCloseDisplay(display);
             }
+        }
+
+        [DllImport("libX11.so.6")] private static extern int XSetInputFocus(IntPtr display, IntPtr window, int revertTo, IntPtr time);
+
+        /// <summary>Gives the keyboard to a window, as a click into it would.</summary>
+        public static void Focus(IntPtr handle)
+        {
+            IntPtr display = XOpenDisplay(IntPtr.Zero);
+            XSetInputFocus(display, handle, 2, IntPtr.Zero);
+            XCloseDisplay(display);
         }
 
         [StructLayout(LayoutKind.Sequential)]

@@ -84,17 +84,14 @@ namespace CefSharp.WinForms
             if (!isBrowserInitialized)
             {
                 isBrowserInitialized = true;
-                // A page loads after the code that made the window has gone on (it attaches its
-                // load handlers right after adding the control): posted behind it, then off the
-                // UI thread.
-                BeginInvoke(new Action(() => Task.Run(() =>
+                Task.Run(() =>
                 {
                     Raise(() => IsBrowserInitializedChanged?.Invoke(this, EventArgs.Empty));
                     if (!string.IsNullOrEmpty(Address))
                     {
                         LoadPage(Address);
                     }
-                })));
+                });
             }
         }
 

@@ -3,7 +3,8 @@
  * that Mono's windows live on (a window handle under Mono is the X window of its client area):
  *   RegisterHotKey / UnregisterHotKey  grab the key on the root window; a press posts WM_HOTKEY
  *                                      (wParam the id, lParam the key and modifiers) to the window;
- *                                      a key another client or another id holds is refused.
+ *                                      a key another client or another live window or id holds is
+ *                                      refused.
  *   keybd_event                        presses or releases the key through the XTEST extension.
  *   AddClipboardFormatListener /       watch the CLIPBOARD selection (XFIXES); each change of its
  *   RemoveClipboardFormatListener      owner posts WM_CLIPBOARDUPDATE to the window.
@@ -97,6 +98,7 @@ static struct
     int (*NextEvent)(void *, XEvent *);
     int (*SendEvent)(void *, XID, BOOL, long, XEvent *);
     int (*QueryTree)(void *, XID, XID *, XID *, XID **, unsigned *);
+    int (*GetWindowAttributes)(void *, XID, void *);
     int (*Free)(void *);
     long *(*GetWMHints)(void *, XID);
     int (*SetWMHints)(void *, XID, long *);
@@ -207,6 +209,7 @@ static int start(void)
     x.NextEvent = dlsym(x11, "XNextEvent");
     x.SendEvent = dlsym(x11, "XSendEvent");
     x.QueryTree = dlsym(x11, "XQueryTree");
+    x.GetWindowAttributes = dlsym(x11, "XGetWindowAttributes");
     x.Free = dlsym(x11, "XFree");
     x.GetWMHints = dlsym(x11, "XGetWMHints");
     x.SetWMHints = dlsym(x11, "XSetWMHints");
@@ -285,6 +288,17 @@ static unsigned x_mask(unsigned modifiers)
 /* The grab is made with and without Caps Lock and Num Lock, so the key works whatever their state. */
 static const unsigned lock_masks[] = { 0, LOCK_MASK, MOD2_MASK, LOCK_MASK | MOD2_MASK };
 
+/* Whether the window still exists (a hot key dies with the window that registered it). */
+static int window_exists(void *hwnd)
+{
+    long attributes[64];
+    previous_handler = x.SetErrorHandler(on_error);
+    int ok = x.GetWindowAttributes(display, (XID)hwnd, attributes);
+    x.Sync(display, 0);
+    x.SetErrorHandler(previous_handler);
+    return ok != 0;
+}
+
 static void ungrab(int i)
 {
     for (int k = 0; k < 4; k++)
@@ -332,7 +346,14 @@ BOOL RegisterHotKey(void *hwnd, int id, unsigned modifiers, unsigned vk)
             }
             if (hotkeys[i].used && hotkeys[i].keycode == keycode && hotkeys[i].mask == mask)
             {
-                ok = 0; /* held by another id of this process */
+                if (window_exists(hotkeys[i].hwnd))
+                {
+                    ok = 0; /* held by another window or id of this process */
+                }
+                else
+                {
+                    ungrab(i);
+                }
             }
             if (!hotkeys[i].used && free_slot < 0)
             {
