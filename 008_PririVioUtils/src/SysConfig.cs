@@ -108,7 +108,7 @@ namespace PririVio.Utils
         /// <param name="key"></param>
         public static void WriteValue(string inipath, string value, string section = "System", string key = "Config")
         {
-            value = value.Replace("\r\n", "").Replace("\t", "").Replace(" ", "");
+            value = value.Replace("\r\n", "").Replace("\n", "").Replace("\t", "").Replace(" ", "");
             WritePrivateProfileString(section, key, value, inipath);
         }
 

@@ -1,4 +1,5 @@
 using GalviRia;
+using GalviRia.Common;
 using GalviRia.Extend;
 using GalviRia.Extend.CatchScreen;
 using GalviRia.Extend.CEF;
@@ -13,10 +14,14 @@ using PririVio.Model.Dto;
 using PririVio.WPF.Common;
 using PririVio.Model;
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -334,6 +339,164 @@ namespace PririVio.Tests.Messages
             s.Page(() => MessageChat.Instance.Value.CS_Main_CatchScreen(CatchType.Normal));
             Thread.Sleep(500);
             Assert.DoesNotContain(s.Scripts(mark, ".html"), x => x.Contains("pcScreenShots"));
+        }
+
+        [Fact]
+        public void Proxy_SetInTheLoginWindowIsSavedReadBackAndCarriesRequestsAndDownloads()
+        {
+            string config = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "config", "proxy.ini");
+            string savedConfig = File.Exists(config) ? File.ReadAllText(config) : null;
+            int port = new Uri(s.Url).Port;
+            // a host name only the proxy knows: a request reaching the server went through it
+            string byProxy = "http://galviria.test:" + port;
+            FrmLogin login = null;
+            using (var proxy = new TestProxy(port))
+            {
+                try
+                {
+                    login = s.UI(() => { var window = new FrmLogin(); window.Show(); return window; });
+                    s.Main.BeginInvoke(new Action(() => GalviRiaSession.Click(login, "proxy_Click")));
+                    Form settings = s.Window("代理设置");
+                    s.UI(() =>
+                    {
+                        GalviRiaSession.Get<CheckBox>(settings, "checkBox_Proxy").Checked = true;
+                        GalviRiaSession.Click(settings, "checkBox_Proxy_Click");
+                        GalviRiaSession.Get<TextBox>(settings, "txt_address").Text = "127.0.0.1";
+                        GalviRiaSession.Get<TextBox>(settings, "txt_port").Text = proxy.Port.ToString();
+                        GalviRiaSession.Click(settings, "btn_test_Click");
+                    });
+                    Assert.Equal("测试已通过", Until(() => s.UI(() => GalviRiaSession.Get<Label>(settings, "msg_test").Text == "测试已通过" ? "测试已通过" : null)));
+                    s.UI(() => GalviRiaSession.Click(settings, "btn_ok_Click"));
+                    Assert.Equal("代理使用中", s.UI(() => login.proxy.Text));
+
+                    // the next start reads it back
+                    FrmProxy.isOpenProxy = false;
+                    FrmProxy.Proxy_Port = "";
+                    Global.proxy = null;
+                    Global.initAllLocalDirs();
+                    Assert.True(FrmProxy.isOpenProxy);
+                    Assert.Equal(proxy.Port, Global.proxy.Address.Port);
+
+                    ConstOperation.SYS_URL = byProxy;
+                    Assert.Equal("0", ToolUtils.getJson(ServerOperation.GetUserInfo(), ConstOperation.KeyOfCode));
+                    Assert.Contains("POST " + byProxy + "/global/user/getUserInfo", proxy.Requests);
+                    // a picture saved from the preview comes through it too
+                    var page = (ImagePreviewInteraction)GalviRiaSession.PageObject(ChromWeb.Instance.ImagePrivew, "ChromeMain");
+                    string saved = Path.Combine(s.Data, "经代理.png");
+                    var download = Task.Run(() => page.DownloadImage(new Datas { url = byProxy + "/avatar/10001.png" }));
+                    GalviRiaSession.Answer(s.Window("另存为"), saved);
+                    Assert.True(download.Wait(10000));
+                    Assert.Equal(File.ReadAllBytes(Path.Combine(s.Data, "avatar", "10001.png")), File.ReadAllBytes(saved));
+                    Assert.Contains("GET " + byProxy + "/avatar/10001.png", proxy.Requests);
+                }
+                finally
+                {
+                    ConstOperation.SYS_URL = s.Url;
+                    FrmProxy.isOpenProxy = false;
+                    Global.proxy = null;
+                    if (savedConfig != null) File.WriteAllText(config, savedConfig);
+                    else File.Delete(config);
+                    s.UI(() =>
+                    {
+                        login?.Dispose();
+                        FrmProxy.GetInstance().Dispose();
+                    });
+                    typeof(FrmProxy).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// An HTTP proxy on a free port: it notes each request line, answers the proxy test page
+    /// itself and hands requests for galviria.test on to the server on the given port.
+    /// </summary>
+    internal sealed class TestProxy : IDisposable
+    {
+        private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        private readonly int serverPort;
+        public readonly List<string> Requests = new List<string>();
+
+        public TestProxy(int serverPort)
+        {
+            this.serverPort = serverPort;
+            listener.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        TcpClient client = listener.AcceptTcpClient();
+                        new Thread(() => Serve(client)) { IsBackground = true }.Start();
+                    }
+                }
+                catch (Exception)
+                {
+                    // stopped
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
+
+        private void Serve(TcpClient client)
+        {
+            using (client)
+            using (NetworkStream stream = client.GetStream())
+            {
+                var head = new List<string>();
+                for (string line = ReadLine(stream); !string.IsNullOrEmpty(line); line = ReadLine(stream))
+                {
+                    head.Add(line);
+                }
+                if (head.Count == 0) return;
+                string[] request = head[0].Split(' ');
+                lock (Requests) Requests.Add(request[0] + " " + request[1]);
+                int length = head.Where(h => h.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase)).Select(h => int.Parse(h.Substring(15).Trim())).FirstOrDefault();
+                byte[] body = new byte[length];
+                for (int read = 0; read < length;) read += stream.Read(body, read, length - read);
+                var target = new Uri(request[1]);
+                byte[] answer;
+                if (target.Host == "galviria.test")
+                {
+                    using (var server = new TcpClient("127.0.0.1", serverPort))
+                    using (NetworkStream up = server.GetStream())
+                    {
+                        var forward = new StringBuilder(request[0] + " " + target.PathAndQuery + " HTTP/1.1\r\n");
+                        foreach (string h in head.Skip(1).Where(h => !h.StartsWith("Host:", StringComparison.OrdinalIgnoreCase) && !h.Contains("Connection:")))
+                            forward.Append(h + "\r\n");
+                        forward.Append("Host: 127.0.0.1:" + serverPort + "\r\nConnection: close\r\n\r\n");
+                        byte[] bytes = Encoding.ASCII.GetBytes(forward.ToString());
+                        up.Write(bytes, 0, bytes.Length);
+                        up.Write(body, 0, body.Length);
+                        var all = new MemoryStream();
+                        up.CopyTo(all);
+                        answer = all.ToArray();
+                    }
+                }
+                else
+                {
+                    byte[] page = Encoding.UTF8.GetBytes("<html>示例科技</html>");
+                    answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: text/html; charset=utf-8\r\nContent-Length: " + page.Length + "\r\nConnection: close\r\n\r\n").Concat(page).ToArray();
+                }
+                stream.Write(answer, 0, answer.Length);
+            }
+        }
+
+        private static string ReadLine(Stream stream)
+        {
+            var line = new StringBuilder();
+            for (int b = stream.ReadByte(); b >= 0 && b != '\n'; b = stream.ReadByte())
+            {
+                if (b != '\r') line.Append((char)b);
+            }
+            return line.ToString();
+        }
+
+        public void Dispose()
+        {
+            listener.Stop();
         }
     }
 

@@ -114,7 +114,9 @@ typedef struct { int x; int y; } POINT;
 
 void *MonitorFromPoint(POINT pt, unsigned flags) { return (void *)1; }
 void *GetDC(void *hwnd) { return (void *)1; }
-void *GetWindowDC(void *hwnd) { return (void *)1; }
+/* A window's own device context cannot be had here (a Graphics made from one would crash
+   libgdiplus): callers that draw on it skip the drawing when none is obtained. */
+void *GetWindowDC(void *hwnd) { return NULL; }
 int ReleaseDC(void *hwnd, void *hdc) { return 1; }
 
 /* ---------- gdi32 ---------- */
