@@ -537,6 +537,86 @@ namespace PririVio.Tests.Messages
         }
 
         [DllImport("libX11.so.6")] private static extern int XSetInputFocus(IntPtr display, IntPtr window, int revertTo, IntPtr time);
+        [DllImport("libX11.so.6")] private static extern IntPtr XDefaultRootWindow(IntPtr display);
+        [DllImport("libX11.so.6")] private static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
+        [DllImport("libX11.so.6")] private static extern int XGetWindowProperty(IntPtr display, IntPtr window, IntPtr property, IntPtr offset, IntPtr length, bool delete, IntPtr type,
+            out IntPtr actualType, out int format, out IntPtr items, out IntPtr after, out IntPtr data);
+        [DllImport("libX11.so.6")] private static extern int XGetGeometry(IntPtr display, IntPtr window, out IntPtr root, out int x, out int y, out uint width, out uint height, out uint border, out uint depth);
+        [DllImport("libX11.so.6")] private static extern bool XTranslateCoordinates(IntPtr display, IntPtr from, IntPtr to, int x, int y, out int toX, out int toY, out IntPtr child);
+        [DllImport("libX11.so.6")] private static extern int XSync(IntPtr display, bool discard);
+        [DllImport("libX11.so.6")] private static extern IntPtr XSetErrorHandler(IntPtr handler);
+        [DllImport("libXtst.so.6")] private static extern int XTestFakeMotionEvent(IntPtr display, int screen, int x, int y, IntPtr delay);
+        [DllImport("libXtst.so.6")] private static extern int XTestFakeButtonEvent(IntPtr display, uint button, bool press, IntPtr delay);
+
+        private delegate int ErrorHandler(IntPtr display, IntPtr error);
+        // windows of another program come and go: a request on a gone one is ignored, not fatal
+        private static readonly ErrorHandler ignore = (display, error) => 0;
+        private static readonly object xLock = new object();
+
+        private static T OnDisplay<T>(Func<IntPtr, T> work)
+        {
+            lock (xLock)
+            {
+                IntPtr display = XOpenDisplay(IntPtr.Zero);
+                IntPtr previous = XSetErrorHandler(Marshal.GetFunctionPointerForDelegate(ignore));
+                try
+                {
+                    T result = work(display);
+                    XSync(display, false);
+                    return result;
+                }
+                finally
+                {
+                    XSetErrorHandler(previous);
+                    XCloseDisplay(display);
+                }
+            }
+        }
+
+        private static string Name(IntPtr display, IntPtr window)
+        {
+            foreach (string property in new[] { "_NET_WM_NAME", "WM_NAME" })
+            {
+                if (XGetWindowProperty(display, window, XInternAtom(display, property, false), IntPtr.Zero, (IntPtr)1024, false, IntPtr.Zero,
+                    out IntPtr type, out int format, out IntPtr items, out IntPtr after, out IntPtr data) == 0 && data != IntPtr.Zero)
+                {
+                    byte[] bytes = new byte[items.ToInt32()];
+                    Marshal.Copy(data, bytes, 0, bytes.Length);
+                    XFree(data);
+                    if (bytes.Length > 0) return Encoding.UTF8.GetString(bytes);
+                }
+            }
+            return null;
+        }
+
+        /// <summary>The window (of any program on the display) with this name, or zero.</summary>
+        public static IntPtr Find(string name) => OnDisplay(display =>
+        {
+            var stack = new Stack<IntPtr>();
+            stack.Push(XDefaultRootWindow(display));
+            while (stack.Count > 0)
+            {
+                IntPtr window = stack.Pop();
+                if (Name(display, window) == name) return window;
+                if (XQueryTree(display, window, out IntPtr root, out IntPtr parent, out IntPtr children, out uint count) != 0 && children != IntPtr.Zero)
+                {
+                    for (int i = 0; i < count; i++) stack.Push(Marshal.ReadIntPtr(children, i * IntPtr.Size));
+                    XFree(children);
+                }
+            }
+            return IntPtr.Zero;
+        });
+
+        /// <summary>A left click in the middle of the window, as the mouse makes it (XTEST).</summary>
+        public static void Click(IntPtr window) => OnDisplay(display =>
+        {
+            XGetGeometry(display, window, out IntPtr root, out int x, out int y, out uint width, out uint height, out uint border, out uint depth);
+            XTranslateCoordinates(display, window, root, (int)width / 2, (int)height / 2, out int atX, out int atY, out IntPtr child);
+            XTestFakeMotionEvent(display, -1, atX, atY, IntPtr.Zero);
+            XTestFakeButtonEvent(display, 1, true, IntPtr.Zero);
+            XTestFakeButtonEvent(display, 1, false, IntPtr.Zero);
+            return 0;
+        });
 
         /// <summary>Gives the keyboard to a window, as a click into it would.</summary>
         public static void Focus(IntPtr handle)
