@@ -13,6 +13,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -89,6 +90,9 @@ namespace PririVio.Tests.Messages
             HotRequest.RequestHotMessage();
             Application.ThreadException += IgnoreThreadException;
 
+            // (made here first if no window has been made yet, as the other tests' threads make it)
+            RuntimeHelpers.RunClassConstructor(typeof(WindowsFormsSynchronizationContext).TypeHandle);
+            savedMarshal = marshalField?.GetValue(null);
             ui = new Thread(() =>
             {
                 // Mono's WinForms posts every callback meant for a UI thread (BackgroundWorker
@@ -96,7 +100,6 @@ namespace PririVio.Tests.Messages
                 // first UI thread of the process: this session's thread takes it over meanwhile.
                 var marshal = new Control();
                 marshal.CreateControl();
-                savedMarshal = marshalField?.GetValue(null);
                 marshalField?.SetValue(null, marshal);
                 typeof(FrmMain).Assembly.GetType("GalviRia.Program").GetMethod("initEnterance", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
             });

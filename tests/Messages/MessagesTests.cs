@@ -253,16 +253,32 @@ namespace PririVio.Tests.Messages
                 from.Focus();
                 from.SelectAll();
             });
-            X11.Focus(s.UI(() => form.Handle));
-            s.Page(() => MessageChat.Instance.Value.CS_Main_CtrlC());
-            Assert.Equal("源文字", Until(() => s.UI(() => Clipboard.GetText() == "源文字" ? "源文字" : null)));
-            s.UI(() => from.SelectAll());
-            s.Page(() => main.CS_Main_CtrlX());
-            Assert.Equal("", Until(() => s.UI(() => from.Text == "" ? "" : null)));
-            s.UI(() => to.Focus());
-            s.Page(() => main.CS_Main_CtrlV());
-            Assert.Equal("源文字", Until(() => s.UI(() => to.Text == "源文字" ? to.Text : null)));
+            // Keys pressed into a window on a display shared with windows shown before: a key that
+            // reaches the field without its Ctrl (another window took the keyboard meanwhile) is
+            // pressed again, the field as it was.
+            IntPtr typing = s.UI(() => form.Handle);
+            Func<TextBox, string, Action, Func<bool>, bool> keys = (field, text, press, done) =>
+            {
+                for (int attempt = 0; attempt < 3; attempt++)
+                {
+                    s.UI(() => { field.Text = text; field.Focus(); field.SelectAll(); });
+                    Until(() => X11.Focus(typing) && Settled(typing));
+                    s.UI(() => field.SelectAll());
+                    s.Page(press);
+                    if (Until(() => s.UI(done), 3000)) return true;
+                }
+                return false;
+            };
+            Assert.True(keys(from, "源文字", () => MessageChat.Instance.Value.CS_Main_CtrlC(), () => Clipboard.GetText() == "源文字"));
+            Assert.True(keys(from, "源文字", () => main.CS_Main_CtrlX(), () => from.Text == "" && Clipboard.GetText() == "源文字"));
+            Assert.True(keys(to, "", () => main.CS_Main_CtrlV(), () => to.Text == "源文字"));
             s.UI(() => form.Dispose());
+        }
+
+        private static bool Settled(IntPtr window)
+        {
+            Thread.Sleep(500);
+            return X11.HasFocus(window);
         }
 
         [Fact]
@@ -545,8 +561,6 @@ namespace PririVio.Tests.Messages
         [DllImport("libX11.so.6")] private static extern bool XTranslateCoordinates(IntPtr display, IntPtr from, IntPtr to, int x, int y, out int toX, out int toY, out IntPtr child);
         [DllImport("libX11.so.6")] private static extern int XSync(IntPtr display, bool discard);
         [DllImport("libX11.so.6")] private static extern IntPtr XSetErrorHandler(IntPtr handler);
-        [DllImport("libXtst.so.6")] private static extern int XTestFakeMotionEvent(IntPtr display, int screen, int x, int y, IntPtr delay);
-        [DllImport("libXtst.so.6")] private static extern int XTestFakeButtonEvent(IntPtr display, uint button, bool press, IntPtr delay);
 
         private delegate int ErrorHandler(IntPtr display, IntPtr error);
         // windows of another program come and go: a request on a gone one is ignored, not fatal
@@ -607,24 +621,48 @@ namespace PririVio.Tests.Messages
             return IntPtr.Zero;
         });
 
-        /// <summary>A left click in the middle of the window, as the mouse makes it (XTEST).</summary>
-        public static void Click(IntPtr window) => OnDisplay(display =>
+        [DllImport("libX11.so.6")] private static extern int XGetInputFocus(IntPtr display, out IntPtr focus, out int revertTo);
+
+        public static bool HasFocus(IntPtr handle) => OnDisplay(display => XGetInputFocus(display, out IntPtr focus, out int revertTo) != 0 && focus == handle);
+
+        /// <summary>Gives the keyboard to a window, as a click into it would; whether it has it.</summary>
+        public static bool Focus(IntPtr handle) => OnDisplay(display =>
         {
-            XGetGeometry(display, window, out IntPtr root, out int x, out int y, out uint width, out uint height, out uint border, out uint depth);
-            XTranslateCoordinates(display, window, root, (int)width / 2, (int)height / 2, out int atX, out int atY, out IntPtr child);
-            XTestFakeMotionEvent(display, -1, atX, atY, IntPtr.Zero);
-            XTestFakeButtonEvent(display, 1, true, IntPtr.Zero);
-            XTestFakeButtonEvent(display, 1, false, IntPtr.Zero);
-            return 0;
+            XSetInputFocus(display, handle, 2, IntPtr.Zero);
+            XSync(display, false);
+            XGetInputFocus(display, out IntPtr focus, out int revertTo);
+            return focus == handle;
         });
 
-        /// <summary>Gives the keyboard to a window, as a click into it would.</summary>
-        public static void Focus(IntPtr handle)
+        [DllImport("libX11.so.6")] private static extern int XSendEvent(IntPtr display, IntPtr window, bool propagate, IntPtr mask, long[] xevent);
+
+        /// <summary>A left click in the middle of the window, sent to it (whatever lies over it).</summary>
+        public static void Click(IntPtr window) => OnDisplay(display =>
         {
-            IntPtr display = XOpenDisplay(IntPtr.Zero);
-            XSetInputFocus(display, handle, 2, IntPtr.Zero);
-            XCloseDisplay(display);
-        }
+            // a control's named window holds its client window, which takes the clicks
+            if (XQueryTree(display, window, out IntPtr top, out IntPtr parent, out IntPtr children, out uint count) != 0 && children != IntPtr.Zero)
+            {
+                if (count > 0) window = Marshal.ReadIntPtr(children, 0);
+                XFree(children);
+            }
+            XGetGeometry(display, window, out IntPtr root, out int x, out int y, out uint width, out uint height, out uint border, out uint depth);
+            XTranslateCoordinates(display, window, root, (int)width / 2, (int)height / 2, out int atX, out int atY, out IntPtr child);
+            foreach (int type in new[] { 4, 5 })
+            {
+                // XButtonEvent: type, serial, send_event, display, window, root, subwindow, time,
+                // x, y, x_root, y_root, state, button, same_screen
+                var xevent = new long[24];
+                xevent[0] = type;
+                xevent[4] = window.ToInt64();
+                xevent[5] = root.ToInt64();
+                xevent[8] = ((long)(height / 2) << 32) | (width / 2);
+                xevent[9] = ((long)atY << 32) | (uint)atX;
+                xevent[10] = ((long)1 << 32) | (type == 5 ? 1L << 8 : 0);
+                xevent[11] = 1;
+                XSendEvent(display, window, false, (IntPtr)(type == 4 ? 1 << 2 : 1 << 3), xevent);
+            }
+            return 0;
+        });
 
         [StructLayout(LayoutKind.Sequential)]
         private struct FLASHWINFO { public uint cbSize; public IntPtr hwnd; public uint dwFlags; public uint uCount; public uint dwTimeout; }

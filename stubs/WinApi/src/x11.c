@@ -131,7 +131,8 @@ static int on_error(void *d, ErrorEvent *error)
     return previous_handler ? previous_handler(d, error) : 0;
 }
 
-static void post(void *hwnd, unsigned message, long wparam, long lparam)
+/* Posts the message; false when the window is gone (its hot keys and listening go with it). */
+static int post(void *hwnd, unsigned message, long wparam, long lparam)
 {
     XEvent event;
     memset(&event, 0, sizeof event);
@@ -143,13 +144,27 @@ static void post(void *hwnd, unsigned message, long wparam, long lparam)
     event.client.l[1] = message;
     event.client.l[2] = wparam;
     event.client.l[3] = lparam;
+    failed_request = 0;
     x.SendEvent(display, (XID)hwnd, 0, 0, &event);
-    x.Flush(display);
+    x.Sync(display, 0);
+    return !failed_request;
+}
+
+static void ungrab(int i);
+
+static volatile int listening = 1;
+static pthread_t listener;
+
+/* At exit the listening thread stops before the libraries go away. */
+static void stop_listening(void)
+{
+    listening = 0;
+    pthread_join(listener, NULL);
 }
 
 static void *listen_events(void *unused)
 {
-    for (;;)
+    while (listening)
     {
         pthread_mutex_lock(&lock);
         while (x.Pending(display))
@@ -161,9 +176,10 @@ static void *listen_events(void *unused)
                 unsigned mask = event.key.state & (SHIFT_MASK | CONTROL_MASK | MOD1_MASK | MOD4_MASK);
                 for (int i = 0; i < MAX_ITEMS; i++)
                 {
-                    if (hotkeys[i].used && hotkeys[i].keycode == (int)event.key.keycode && hotkeys[i].mask == mask)
+                    if (hotkeys[i].used && hotkeys[i].keycode == (int)event.key.keycode && hotkeys[i].mask == mask
+                        && !post(hotkeys[i].hwnd, WM_HOTKEY, hotkeys[i].id, (long)(hotkeys[i].vk << 16 | hotkeys[i].modifiers)))
                     {
-                        post(hotkeys[i].hwnd, WM_HOTKEY, hotkeys[i].id, (long)(hotkeys[i].vk << 16 | hotkeys[i].modifiers));
+                        ungrab(i);
                     }
                 }
             }
@@ -171,9 +187,9 @@ static void *listen_events(void *unused)
             {
                 for (int i = 0; i < MAX_ITEMS; i++)
                 {
-                    if (clipboard_listeners[i])
+                    if (clipboard_listeners[i] && !post(clipboard_listeners[i], WM_CLIPBOARDUPDATE, 0, 0))
                     {
-                        post(clipboard_listeners[i], WM_CLIPBOARDUPDATE, 0, 0);
+                        clipboard_listeners[i] = NULL;
                     }
                 }
             }
@@ -219,6 +235,8 @@ static int start(void)
     {
         return 0;
     }
+    /* errors on this connection (a window gone meanwhile) are noted, the others handed on */
+    previous_handler = x.SetErrorHandler(on_error);
     root = x.DefaultRootWindow(display);
     post_atom = x.InternAtom(display, "_SWF_PostMessageAtom", 0);
     clipboard_atom = x.InternAtom(display, "CLIPBOARD", 0);
@@ -237,9 +255,10 @@ static int start(void)
         fixes_event_base = -1;
     }
     x.Flush(display);
-    pthread_t thread;
-    pthread_create(&thread, NULL, listen_events, NULL);
-    pthread_detach(thread);
+    if (pthread_create(&listener, NULL, listen_events, NULL) == 0)
+    {
+        atexit(stop_listening);
+    }
     return 1;
 }
 
@@ -292,11 +311,10 @@ static const unsigned lock_masks[] = { 0, LOCK_MASK, MOD2_MASK, LOCK_MASK | MOD2
 static int window_exists(void *hwnd)
 {
     long attributes[64];
-    previous_handler = x.SetErrorHandler(on_error);
+    failed_request = 0;
     int ok = x.GetWindowAttributes(display, (XID)hwnd, attributes);
     x.Sync(display, 0);
-    x.SetErrorHandler(previous_handler);
-    return ok != 0;
+    return ok != 0 && !failed_request;
 }
 
 static void ungrab(int i)
@@ -366,14 +384,12 @@ BOOL RegisterHotKey(void *hwnd, int id, unsigned modifiers, unsigned vk)
         }
         if (ok)
         {
-            previous_handler = x.SetErrorHandler(on_error);
             failed_request = 0;
             for (int k = 0; k < 4; k++)
             {
                 x.GrabKey(display, keycode, mask | lock_masks[k], root, 0, GRAB_MODE_ASYNC, GRAB_MODE_ASYNC);
             }
             x.Sync(display, 0);
-            x.SetErrorHandler(previous_handler);
             hotkeys[free_slot].hwnd = hwnd;
             hotkeys[free_slot].id = id;
             hotkeys[free_slot].keycode = keycode;
@@ -449,7 +465,6 @@ BOOL FlashWindowEx(FlashInfo *info)
         /* the top-level window: the ancestor whose parent is the root */
         XID window = (XID)info->hwnd, parent = 0, root_return, *children;
         unsigned count;
-        previous_handler = x.SetErrorHandler(on_error);
         while (x.QueryTree(display, window, &root_return, &parent, &children, &count))
         {
             if (children)
@@ -472,7 +487,6 @@ BOOL FlashWindowEx(FlashInfo *info)
             x.Free(hints);
         }
         x.Sync(display, 0);
-        x.SetErrorHandler(previous_handler);
     }
     pthread_mutex_unlock(&lock);
     return 1;
