@@ -10,6 +10,7 @@ using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
 using PririVio.Model.EventModels;
 using PririVio.Tests.Programs;
+using GalviRia.Common.RequestArgs.outputArgs;
 using PririVio.Utils.Events;
 using Prism.Events;
 using System;
@@ -259,6 +260,181 @@ namespace PririVio.Tests.MainWindow
 
             Assert.True(back);
             Assert.Contains(" /global/user/getUserInfo -> 0", ServerLog());
+        }
+
+        [Fact]
+        public void TopBar_ItsButtonsMenusAndThePagesCallsWorkOnTheWindow()
+        {
+            Replay(Page("CS_Main_ReceiveOranId", "1002", "2003", "1"),
+                Page("Cs_Main_CustomeState", 2),
+                Page("CS_Main_RefreshFlash"),
+                Page("CS_Main_RefreshUserData"),
+                Page("CS_Main_FlashPaste", true),
+                Page("saveHeader", "{\"token\":\"t1\"}"),
+                Page("CS_Main_log", "页面出错"),
+                Page("CS_Main_GetPcVersion"));
+            string index = url + "/web/index.html";
+
+            Start(main =>
+            {
+                PictureBox status = Get<PictureBox>(main, "pbxAccountStatus");
+                Image busy = Get<PictureBox>(main, "pbxbusy").Image;
+                WaitFor(() => PageLog().Contains("return\t" + index + "\tCS_Main_GetPcVersion") && status.Visible && status.Image == busy);
+                // the org and project switched to, the customer-service state, the account status (the server's, then the one chosen)
+                Assert.Equal("1002", Global.orgid);
+                Assert.Equal("2003", Global.loginout.data.projectId);
+                Assert.Contains("\"orgid\":\"1002\",\"projectid\":\"2003\"", PririVio.SeqNlog.Logger.UserMsg);
+                Assert.Equal("离线", Get<Label>(main, "labLinestate").Text);
+                Assert.Same(busy, status.Image);
+                Assert.True(main.FlashPaste);
+                Click(main, "pnlAccountStatus_Click", Get<Label>(main, "label10"));
+                Assert.Same(Get<PictureBox>(main, "pbxfree").Image, status.Image);
+
+                // the more menu with the orgs the user manages, about, the full-text search
+                Click(main, "pb_more_Click");
+                Assert.True(main.panelMore.Visible);
+                Assert.True(Get<Label>(main, "lblOrgInfo").Visible);
+                Click(main, "menu_Click", Get<Label>(main, "label9"));
+                Click(main, "LbFullSearch_Click");
+
+                // restore and maximize (Main_Load maximized), close: hidden, the page told
+                Size area = Screen.GetWorkingArea(main).Size;
+                Click(main, "pb_max_Click");
+                Assert.NotEqual(area, main.Size);
+                Click(main, "pb_max_Click");
+                Assert.Equal(area, main.Size);
+                Click(main, "pb_close_Click");
+                Assert.False(main.Visible);
+                main.ShowMainFrm();
+
+                // the refresh button reloads the page; its calls then switch to the back office and close what is open
+                main.panelMore.Visible = main.dropPanel.Visible = true;
+                Replay(Page("CS_Main_GetForegroundOrBackground", "{\"stage\":\"back\",\"permission\":\"true\"}"),
+                    Page("CS_Main_SetGuidePage", "true"),
+                    Page("CS_Main_WebChromClick", null),
+                    Page("CS_Main_VisblePanel", ""));
+                Click(main, "pb_refresh_Click");
+                WaitFor(() => PageLog().Contains("return\t" + index + "\tCS_Main_VisblePanel"));
+                Assert.Equal("  返回前台", Get<Label>(main, "lblSwitchBackground").Text);
+                Assert.False(Get<Label>(main, "lbFullSearch").Visible);
+                Assert.False(Get<Panel>(main, "panel7").Visible);
+                Assert.False(main.panelMore.Visible);
+                Assert.False(main.dropPanel.Visible);
+            });
+
+            string page = PageLog();
+            string version = FileVersionInfo.GetVersionInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GalviRia.exe")).FileVersion;
+            Assert.Contains("return\t" + index + "\tCS_Main_GetPcVersion {\"isSuccess\":true,\"result\":\"" + version + "\"}", page);
+            Assert.Contains("exec\t" + url + "/web/internalMsg.html\tPC.getPCHeaders({\"token\":\"t1\"})", page);
+            Assert.Contains("eval\t" + index + "\tPC.setVisibleGlobalSearch('{\"t1\":true,\"t2\":4}')", page);
+            Assert.Contains("exec\t" + index + "\tPC.windowFocusListen('{\"isFocus\": \"false\",\"focusWindow\":\"1\"}');", page);
+            Assert.Contains("exec\t" + index + "\tPC.handlerefresh('')", page);
+            Assert.DoesNotContain("\tfail\t", page);
+            Assert.Contains(dialogs, d => d.StartsWith("版本："));
+            Assert.Contains(" /global/org/getOrgListByUserId -> 0", ServerLog());
+            Assert.Contains("\"accountStatus\": \"0\"", Read(Path.Combine(data, "server", "state.json")));
+        }
+
+        /// <summary>A zip of one entry</summary>
+        private static byte[] Zip(string entry, string text)
+        {
+            using (var memory = new MemoryStream())
+            {
+                using (var archive = new ZipArchive(memory, ZipArchiveMode.Create, true))
+                using (var writer = new StreamWriter(archive.CreateEntry(entry).Open()))
+                {
+                    writer.Write(text);
+                }
+                return memory.ToArray();
+            }
+        }
+
+        [Fact]
+        public void UpdateChecks_TheNewerAddinAndClientAreDownloadedAndTheClientsHashMatchesTheOffer()
+        {
+            // the stand-in offers the versions of its state with the zips of its update folder: made here
+            Directory.CreateDirectory(Path.Combine(data, "server", "update"));
+            byte[] client = Zip("GalviRia.exe", "1.0.1"), addin = Zip("WordAddin/RdDmsDataCenterClient.exe", "1.0.1");
+            File.WriteAllBytes(Path.Combine(data, "server", "update", "rdupdate.zip"), client);
+            File.WriteAllBytes(Path.Combine(data, "server", "update", "xbupdate.zip"), addin);
+            string bin = AppDomain.CurrentDomain.BaseDirectory;
+            var detection = new TimingDetection();
+            try
+            {
+                // each round of RdUpdate (every 10 minutes) checks the add-in first
+                detection.XbUpdate();
+                Assert.Equal(addin, File.ReadAllBytes(Path.Combine(bin, "xbrl.zip")));
+
+                // then the client: another version whose zip is not here yet is downloaded; in the
+                // next round its hash matches the offer's and, with nothing open, editing or
+                // transferring, the update dialog (WPF) is opened
+                SelectVersionOutputArgs offer = ServerOperation.GetSystemUpdateVersion();
+                Assert.Equal("1.0.1", offer.data.version);
+                Assert.NotEqual(offer.data.HashCode, HashFileUtil.HashFile(Path.Combine(bin, "rdupdate.zip"), HashFileUtil.Md5Type));
+                Assert.True(detection.DownFile(Path.Combine(bin, "rdupdate.zip"), offer.data.url));
+                Assert.Equal(client, File.ReadAllBytes(Path.Combine(bin, "rdupdate.zip")));
+                Assert.Equal(offer.data.HashCode, HashFileUtil.HashFile(Path.Combine(bin, "rdupdate.zip"), HashFileUtil.Md5Type));
+                Assert.False(UpdateTimer.IsTimer);
+            }
+            finally
+            {
+                File.Delete(Path.Combine(bin, "xbrl.zip"));
+                File.Delete(Path.Combine(bin, "rdupdate.zip"));
+            }
+        }
+
+        [Fact]
+        public void HotUpdate_ThePushedPackageIsLoadedAndHotReLoadLoadsThePageTheOpenplatformGives()
+        {
+            string hot = url + "/web/v2";
+            Replay(Page("HotUpdateMessage", new JObject { ["clientType"] = 0, ["updateMode"] = 0, ["updateType"] = 0, ["packagePath"] = hot, ["pathTo"] = "home" }.ToString(Newtonsoft.Json.Formatting.None)));
+
+            Start(main =>
+            {
+                WaitFor(() => PageLog().Contains("load\t" + hot + "/index.html#home"));
+                // the page's reload (the refresh button), whose page asks for the hot reload
+                Replay(new JObject { ["browser"] = "web/v2/index.html", ["object"] = "ChromeMain", ["method"] = "HotReLoad" });
+                Click(main, "pb_refresh_Click");
+                WaitFor(() => PageLog().Contains("return\t" + hot + "/index.html#home\tHotReLoad"));
+            });
+
+            string[] loads = PageLog().Split('\n').Where(l => l.StartsWith("load\t") && l.Contains("index.html")).Select(l => l.Split('\t')[1]).ToArray();
+            Assert.Equal(new[] { url + "/web/index.html", hot + "/index.html#home", hot + "/index.html#home", url + "/web/index.html" }, loads);
+            // the start's request and HotReLoad's (the shipped profile "test": the page of test_url)
+            Assert.Equal(2, ServerLog().Split('\n').Count(l => l.Contains(" /openplat/saas/client/manage/getRecentVersion -> 0")));
+        }
+
+        [Fact]
+        public void OutsideLinks_TheUrlsReachTheOnlineBrowserAndAnEmptyOneIsRefused()
+        {
+            // an installed browser (App Paths), none chosen yet: the page is asked to let the user choose
+            string browser = Path.Combine(data, "firefox");
+            File.WriteAllText(browser, "");
+            const string key = @"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\firefox.exe";
+            using (RegistryKey installed = Registry.CurrentUser.CreateSubKey(key))
+            {
+                installed.SetValue("", browser);
+            }
+            Replay(Page("CS_Main_Surveytools", "https://example.test/survey"),
+                Page("CS_Main_OpenInspect", "https://example.test/inspect"),
+                Page("CS_Main_ExternalWeb", ""),
+                Page("CS_Main_ExternalWeb", "example.test/web"));
+            try
+            {
+                Start(main => WaitFor(() => PageLog().Split('\n').Count(l => l.StartsWith("return\t") && l.Contains("CS_Main_ExternalWeb")) == 2));
+            }
+            finally
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(key, false);
+            }
+
+            string[] asked = PageLog().Split('\n').Where(l => l.Contains("PC.cstojs_doLoadOnlineServer")).ToArray();
+            Assert.Equal(3, asked.Length);
+            Assert.Contains("\"url\":\"https://example.test/survey\"", asked[0]);
+            Assert.Contains("\"url\":\"https://example.test/inspect\"", asked[1]);
+            Assert.Contains("\"url\":\"https://example.test/web\"", asked[2]);
+            Assert.All(asked, a => Assert.Contains("\"firefox\"", a));
+            Assert.Equal(new[] { "URL不能为空！" }, dialogs);
         }
     }
 }
