@@ -54,6 +54,7 @@ namespace PririVio.Tests.MainWindow
         private readonly Form[] before = Application.OpenForms.Cast<Form>().ToArray();
         private readonly List<string> dialogs = new List<string>();
         private int replays;
+        private int mainPageLoads;
 
         public MainWindowTests()
         {
@@ -90,8 +91,13 @@ namespace PririVio.Tests.MainWindow
             // as Program.Main does before the first window: the page addresses
             HotRequest.RequestHotMessage();
             Fresh<FrmMain>();
-            typeof(ChromWeb).GetField("_lazyInstance", BindingFlags.Static | BindingFlags.NonPublic)
-                .SetValue(null, new Lazy<ChromWeb>(() => (ChromWeb)Activator.CreateInstance(typeof(ChromWeb), true)));
+            typeof(ChromWeb).GetField("_lazyInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new Lazy<ChromWeb>(() =>
+            {
+                var web = (ChromWeb)Activator.CreateInstance(typeof(ChromWeb), true);
+                // after the program's own handler of a finished load (it reaches for the main window)
+                web.Chrome.LoadingStateChanged += (s, e) => { if (!e.IsLoading) Interlocked.Increment(ref mainPageLoads); };
+                return web;
+            }));
             Application.ThreadException += IgnoreThreadException;
         }
 
@@ -396,6 +402,8 @@ namespace PririVio.Tests.MainWindow
                 Replay(new JObject { ["browser"] = "web/v2/index.html", ["object"] = "ChromeMain", ["method"] = "HotReLoad" });
                 Click(main, "pb_refresh_Click");
                 WaitFor(() => PageLog().Contains("return\t" + hot + "/index.html#home\tHotReLoad"));
+                // HotReLoad's page load comes after it: the window must outlive its handler
+                WaitFor(() => mainPageLoads == 4);
             });
 
             string[] loads = PageLog().Split('\n').Where(l => l.StartsWith("load\t") && l.Contains("index.html")).Select(l => l.Split('\t')[1]).ToArray();
