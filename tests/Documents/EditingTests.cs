@@ -1,6 +1,8 @@
 using GalviRia;
 using GalviRia.Common.FileListenerManger;
 using GalviRia.ExceptionFileTable;
+using GalviRia.Forms;
+using GalviRia.Module.filetrans.ActiveUnlock;
 using Newtonsoft.Json.Linq;
 using System.IO;
 using System.Linq;
@@ -101,6 +103,74 @@ namespace PririVio.Tests.Documents
             Assert.Equal("底稿索引：已复核".Length * 3, (int)doc["docSize"]);
             Assert.Equal(new[] { "10001", "10001" }, doc["versions"].Select(v => (string)v["uploader"]));
         }
+
+        [Fact]
+        public void EditPersonalText_TheTextWindowsSaveBecomesANewVersion()
+        {
+            JObject page = PageFile("4005");
+            page["docSource"] = 8;
+            page["filePath"] = "/我的文件/笔记.txt";
+            page["hashcode"] = run.Doc("4005")["hash"];
+            page["updateTime"] = run.Doc("4005")["updateTime"];
+            page["docSuffix"] = "txt";
+            run.Start(main =>
+            {
+                ChromeMain.Instance.Value.CS_Main_OpenFileToPersion(page.ToString());
+                FrmTxtModify window = null;
+                Assert.True(ProgramRun.Until(() => (window = System.Windows.Forms.Application.OpenForms.OfType<FrmTxtModify>().FirstOrDefault()) != null));
+                var text = window.Controls.OfType<System.Windows.Forms.TextBox>().Single();
+                Assert.Equal(System.Text.Encoding.UTF8.GetString(Stored("disk/10001/4005/1/笔记.txt")).TrimStart('\uFEFF'), text.Text);
+                text.Text = "笔记：第二版";
+                window.Controls.OfType<System.Windows.Forms.Button>().Single().PerformClick();
+                window.Close();
+                Assert.True(ProgramRun.Until(() => (int)run.Doc("4005")["version"] == 2));
+            });
+
+            Assert.Equal("笔记：第二版", File.ReadAllText(Path.Combine(run.ProgramFolder, "objectstore", "files", (string)run.Doc("4005")["path"])));
+        }
+
+        [Fact]
+        public void LostLock_TheEditLandsInTheExceptionTableAndIsBackedUp()
+        {
+            JObject page = PageFile("4001");
+            string backup = Path.Combine(run.Data, "backup");
+            Directory.CreateDirectory(backup);
+            ActiveUnlockData row = null;
+            int counted = -1, countedAfterBackup = -1;
+            run.Start(main =>
+            {
+                // the main window opens its exception table in the background
+                Assert.True(ProgramRun.Until(() => main.FileExceptionDB != null && main.LoadFileExpationTable() != null));
+                PririVio.Dapper.SqlMapper.Execute(main.FileExceptionDB.DbConnecttion, "delete from FileExceptionMsg");
+                ChromeMain.Instance.Value.CS_Main_OpenFile(page.ToString());
+                string flag = new LocalOnlineEditing().RdflagPath("10001", "1", "1001", "2001", "4001");
+                Assert.True(ProgramRun.Until(() => File.Exists(flag)));
+                string local = (string)JObject.Parse(File.ReadAllText(flag))["filepath"];
+                using (var editor = new FileStream(local, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                {
+                    Assert.True(ProgramRun.Until(() => FileListenerManger.Instance.Find("1001-2001-4001-4001") != null));
+                    // another client takes the lock while the document is being edited; the page is told and says so
+                    run.Post("/_stub/takeLock", new JObject { ["docId"] = "4001", ["crmId"] = "20002" });
+                    ChromeMain.Instance.Value.ActiveUnlocking(page.ToString());
+                    row = ChromeMain.Instance.Value.CS_Main_LoadFileExpationTable().result.Single();
+                    counted = main.FileCountNum();
+                }
+                main.folder_downfile.SelectedPath = backup;
+                ChromeMain.Instance.Value.BackupExpationFile(new JObject { ["id"] = row.id, ["json"] = row.json, ["fileName"] = row.fileName, ["fileVersion"] = row.fileVersion }.ToString());
+                countedAfterBackup = main.FileCountNum();
+            });
+
+            Assert.Equal(new object[] { "审计报告.docx", "测试会计师事务所", "2024年报审计", "2" }, new object[] { row.fileName, row.orgName, row.projectName, row.fileVersion });
+            Assert.Equal(1, counted);
+            Assert.Equal(Stored("project/2001/4001/2/审计报告.docx"), File.ReadAllBytes(Path.Combine(backup, "审计报告.docx")));
+            Assert.Equal(0, countedAfterBackup);
+            // the lost edit is neither uploaded nor unlocked: the lock stays the other user's
+            Assert.Equal("20002", (string)run.Doc("4001")["lockBy"]);
+            Assert.Equal(2, (int)run.Doc("4001")["version"]);
+            Assert.Contains("/doc/log/recordDocLog -> 0", run.ServerLog());
+        }
+
+        private byte[] Stored(string key) => File.ReadAllBytes(Path.Combine(run.ProgramFolder, "objectstore", "files", key));
 
         [Fact]
         public void Edit_ADocumentLockedByAnotherUserGoesToThePreview()
