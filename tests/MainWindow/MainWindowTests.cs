@@ -167,13 +167,21 @@ namespace PririVio.Tests.MainWindow
             answering.Tick += Answer;
             answering.Start();
             Exception failure = null;
+            Thread starter = Thread.CurrentThread;
             EventHandler idle = null;
             idle = (s, e) =>
             {
+                // Mono raises Idle on every thread that runs a message loop (a message box from the
+                // page's thread too), and it may before the window is up
+                FrmMain main = Application.OpenForms.Cast<Form>().Except(before).OfType<FrmMain>().LastOrDefault(f => f.Visible);
+                if (Thread.CurrentThread != starter || main == null)
+                {
+                    return;
+                }
                 Application.Idle -= idle;
                 try
                 {
-                    act(Application.OpenForms.Cast<Form>().Except(before).OfType<FrmMain>().Last(f => f.Visible));
+                    act(main);
                 }
                 catch (Exception ex)
                 {
