@@ -46,10 +46,10 @@ namespace PririVio.Tests.Documents
 
         /// <summary>
         /// The edit's local copy once its .rdflag is written (the download done, the editor
-        /// started), held as an editor holds it until the edit's listener watches it; then edit
-        /// (null: closed unchanged) is written into it and it is closed
+        /// started), held as an editor holds it until the edit's listener watches it; then, still
+        /// held, whileOpen runs, edit (null: closed unchanged) is written into it and it is closed
         /// </summary>
-        private string EditLocalCopy(JObject page, string edit)
+        private string EditLocalCopy(JObject page, string edit, System.Action whileOpen = null)
         {
             string projectId = (string)page["userdata"]["projectId"];
             string flag = new LocalOnlineEditing().RdflagPath("10001", "1", "1001", projectId, (string)page["docId"]);
@@ -58,6 +58,7 @@ namespace PririVio.Tests.Documents
             using (var editor = new FileStream(local, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
             {
                 Assert.True(ProgramRun.Until(() => FileListenerManger.Instance.Find("1001-" + projectId + "-" + page["id"] + "-" + page["docId"]) != null));
+                whileOpen?.Invoke();
                 if (edit != null)
                 {
                     byte[] bytes = System.Text.Encoding.UTF8.GetBytes(edit);
@@ -86,6 +87,20 @@ namespace PririVio.Tests.Documents
             Assert.False(File.Exists(new LocalOnlineEditing().RdflagPath("10001", "1", "1001", "2001", "4001")));
             Assert.Contains(run.Scripts(), s => s.StartsWith("PC.CsToJS_DownloadShowProgress(") && s.Contains("\"IsCompleted\":true"));
             Assert.Equal("【智慧云编辑】审计报告.docx", Path.GetFileName(local));
+        }
+
+        [Fact]
+        public void UnLockCheck_ADocumentStillInItsEditorIsWarnedAbout()
+        {
+            JObject page = PageFile("4001");
+            run.Start(main =>
+            {
+                ChromeMain.Instance.Value.CS_Main_OpenFile(page.ToString());
+                EditLocalCopy(page, null, () => ChromeMain.Instance.Value.CS_Main_UnLockCheck(page.ToString()));
+                Assert.True(ProgramRun.Until(() => (string)run.Doc("4001")["lockBy"] == ""));
+            });
+
+            Assert.Contains(run.Dialogs, d => d.StartsWith("FrmAlert: ") && d.Contains("正在编辑中，请保存并关闭文件！"));
         }
 
         [Fact]
