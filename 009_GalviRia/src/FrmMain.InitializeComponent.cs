@@ -387,6 +387,7 @@ namespace GalviRia
             this.ClientSize = new Size(1100, 600);
             this.MinimumSize = new Size(1100, 600);
             this.FormBorderStyle = FormBorderStyle.None;
+            this.Name = "FrmMain";
             this.Icon = Resources.normal;
             this.StartPosition = FormStartPosition.CenterScreen;
             this.Controls.Add(this.panel_center);

@@ -345,12 +345,19 @@ namespace PririVio.Tests.Messages
         }
 
         [Fact]
-        public void Screenshot_TheWindowHiddenForTheCaptureComesBackAndNoPictureReachesNoPage()
+        public void Screenshot_TheToolStartsTheHiddenWindowComesBackAndNoPictureReachesNoPage()
         {
-            // Under Mono the tool's path (with backslashes) is not started and the clipboard
-            // carries no picture: the capture ends without one.
+            // The tool's stand-in goes where the code starts it, the install folder being the
+            // runner's; Mono's clipboard carries no picture between processes: the capture ends
+            // without one.
+            string tool = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "tools", "CatchScreen.exe");
+            Directory.CreateDirectory(Path.GetDirectoryName(tool));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "bin", "tools", "CatchScreen.exe"), tool, true);
+            File.Delete("CatchScreen.log");
             int mark = s.Mark();
             s.Page(() => ChromeMain.Instance.Value.CS_Main_CatchScreen(CatchType.Hide));
+            Assert.Single(File.ReadAllLines("CatchScreen.log"));
+            File.Delete("CatchScreen.log");
             Assert.True(s.UI(() => s.Main.Visible && s.Main.Enabled));
             s.Page(() => MessageChat.Instance.Value.CS_Main_CatchScreen(CatchType.Normal));
             Thread.Sleep(500);

@@ -1,8 +1,8 @@
 // Stands in for the screenshot tool tools\CatchScreen.exe, which 009's ScreenCatcher starts and
 // waits for, then reads the picture from the clipboard as a Bitmap. No area is chosen here: the
 // tool captures the whole screen (under Xvfb the X display), puts the picture on the clipboard as
-// a Bitmap and ends. Each start is recorded in CatchScreen.log beside the tool (time, arguments,
-// size captured).
+// a Bitmap and ends. Each start is recorded in CatchScreen.log in the working folder (time,
+// arguments, size captured).
 using System;
 using System.Drawing;
 using System.IO;
@@ -24,7 +24,7 @@ namespace CatchScreen
                 }
                 Clipboard.SetImage(picture);
             }
-            File.AppendAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CatchScreen.log"),
+            File.AppendAllText("CatchScreen.log",
                 DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + "\t" + string.Join(" ", args) + "\t" + screen.Width + "x" + screen.Height + Environment.NewLine);
         }
     }
