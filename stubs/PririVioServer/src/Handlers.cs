@@ -58,6 +58,7 @@ namespace PririVioServer
             RegisterDocuments();
             RegisterDownloads();
             RegisterEditing();
+            RegisterTasks();
             // the stand-in's own calls (tests): a phone confirming a QR code, the last SMS code, a wake-up link made on the web side
             Route("/_stub/confirmQr", ConfirmQr, true);
             Route("/_stub/smsCode", c => Str(Table("smsCodes")[c.Query["mobile"] ?? Str(c.Body, "mobile")], "code"), true);
