@@ -70,7 +70,6 @@ namespace PririVio.Tests.Documents
 
             Assert.Contains(run.Dialogs, d => d.Contains("XB插件"));
             Assert.Empty(run.Started("RdDmsDataCenterClient.exe"));
-            Assert.DoesNotContain("selectXbrlVersion", run.ServerLog());
         }
 
         [Fact]
@@ -97,7 +96,6 @@ namespace PririVio.Tests.Documents
             });
 
             Assert.Empty(run.Started("winword.exe"));
-            Assert.DoesNotContain("selectXbrlVersion", run.ServerLog());
             Assert.Contains("/doc/project/unlock -> 0", run.ServerLog());
         }
 

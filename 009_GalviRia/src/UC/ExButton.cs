@@ -70,7 +70,7 @@ namespace GalviRia.UC
                 timer.Dispose();
                 timer = null;
             }
-            Dispose();
+            Dispose(false);
         }
         private void Timer_Tick(object sender, EventArgs e)
         {
