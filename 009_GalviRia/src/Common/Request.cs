@@ -200,7 +200,7 @@ namespace GalviRia.Common
         /// <summary>
         /// 下载文件到指定路径
         /// </summary>
-        private static void DownloadFile(string url, string path)
+        internal static void DownloadFile(string url, string path)
         {
             string folder = Path.GetDirectoryName(path);
             if (!string.IsNullOrEmpty(folder))

@@ -471,7 +471,7 @@ namespace GalviRia.Util
             try
             {
                 string path = Path.Combine(Global.getPath(ConstOperation.userimg), Path.GetFileName(new Uri(url).LocalPath));
-                new Request().HttpDownloadFile(url, path).Dispose();
+                Request.DownloadFile(url, path);
             }
             catch (Exception ex)
             {
