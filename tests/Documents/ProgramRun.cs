@@ -7,7 +7,6 @@ using Newtonsoft.Json.Linq;
 using PririVio.Tests.Programs;
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -34,11 +33,7 @@ namespace PririVio.Tests.Documents
         private readonly Process server;
         private readonly string runnerConfig = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "config");
         private readonly Dictionary<string, string> savedFiles = new Dictionary<string, string>();
-        private readonly KeyValueConfigurationCollection settings = ((Configuration)typeof(UserLocalConfigSettings)
-            .GetField("configuration", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UserLocalConfigSettings.Instance)).AppSettings.Settings;
-        private readonly string[] urlKeys = { "sys_url", "doc_url", "info_url", "Openplatform" };
-        private readonly string[] savedUrls = { ConstOperation.SYS_URL, ConstOperation.DOC_URL, ConstOperation.INFO_URL };
-        private readonly string[] savedSettings;
+        private readonly ServerUrls urls;
         private readonly string savedPath = Environment.GetEnvironmentVariable("PATH");
         private readonly Form[] before = Application.OpenForms.Cast<Form>().ToArray();
 
@@ -50,19 +45,9 @@ namespace PririVio.Tests.Documents
             Environment.SetEnvironmentVariable("OUTSIDE_PROGRAM_LOG", Path.Combine(Data, "outside.log"));
             Environment.SetEnvironmentVariable("CEF_STUB_LOG", Path.Combine(Data, "page.log"));
 
-            int port = LocalHttpServer.FreePort();
-            Url = "http://127.0.0.1:" + port;
-            server = Mono("PririVioServer.exe", $"{port} \"{Data}\"");
-            string line;
-            while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening on")) { }
-            new Thread(() => server.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
+            server = ServerStandIn.Start(Data, out Url);
 
-            savedSettings = urlKeys.Select(key => settings[key].Value).ToArray();
-            foreach (string key in urlKeys)
-            {
-                settings[key].Value = Url;
-            }
-            ConstOperation.SYS_URL = ConstOperation.DOC_URL = ConstOperation.INFO_URL = Url;
+            urls = new ServerUrls(Url);
             foreach (string file in new[] { "login.ini", "default_browser.ini" })
             {
                 string path = Path.Combine(runnerConfig, file);
@@ -279,13 +264,7 @@ namespace PririVio.Tests.Documents
                 if (saved.Value != null) File.WriteAllText(saved.Key, saved.Value);
                 else File.Delete(saved.Key);
             }
-            for (int i = 0; i < urlKeys.Length; i++)
-            {
-                settings[urlKeys[i]].Value = savedSettings[i];
-            }
-            ConstOperation.SYS_URL = savedUrls[0];
-            ConstOperation.DOC_URL = savedUrls[1];
-            ConstOperation.INFO_URL = savedUrls[2];
+            urls.Dispose();
             Environment.SetEnvironmentVariable("PATH", savedPath);
             Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\chrome.exe", false);
             Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\Winword.exe", false);

@@ -15,7 +15,6 @@ using PririVio.Utils.Events;
 using Prism.Events;
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -46,11 +45,7 @@ namespace PririVio.Tests.MainWindow
         private readonly string url;
         private readonly string runnerConfig = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "config");
         private readonly Dictionary<string, string> savedFiles = new Dictionary<string, string>();
-        private readonly KeyValueConfigurationCollection settings = ((Configuration)typeof(UserLocalConfigSettings)
-            .GetField("configuration", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UserLocalConfigSettings.Instance)).AppSettings.Settings;
-        private readonly string[] urlKeys = { "sys_url", "doc_url", "info_url", "Openplatform" };
-        private readonly string[] savedUrls = { ConstOperation.SYS_URL, ConstOperation.DOC_URL, ConstOperation.INFO_URL, ConstOperation.TEST_URL };
-        private readonly string[] savedSettings;
+        private readonly ServerUrls urls;
         private readonly Form[] before = Application.OpenForms.Cast<Form>().ToArray();
         private readonly List<string> dialogs = new List<string>();
         private int replays;
@@ -60,24 +55,9 @@ namespace PririVio.Tests.MainWindow
         {
             Directory.CreateDirectory(data);
             Environment.SetEnvironmentVariable("CEF_STUB_LOG", Path.Combine(data, "page.log"));
-            int port = LocalHttpServer.FreePort();
-            url = "http://127.0.0.1:" + port;
-            server = Process.Start(new ProcessStartInfo("mono", $"PririVioServer.exe {port} \"{Path.Combine(data, "server")}\"")
-            {
-                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
-                UseShellExecute = false,
-                RedirectStandardOutput = true
-            });
-            string line;
-            while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening on")) { }
-            new Thread(() => server.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
+            server = ServerStandIn.Start(Path.Combine(data, "server"), out url);
 
-            savedSettings = urlKeys.Select(key => settings[key].Value).ToArray();
-            foreach (string key in urlKeys)
-            {
-                settings[key].Value = url;
-            }
-            ConstOperation.SYS_URL = ConstOperation.DOC_URL = ConstOperation.INFO_URL = url;
+            urls = new ServerUrls(url);
             ConstOperation.TEST_URL = url + "/web";
             foreach (string file in new[] { "login.ini", "default_browser.ini" })
             {
@@ -114,14 +94,7 @@ namespace PririVio.Tests.MainWindow
                 if (saved.Value != null) File.WriteAllText(saved.Key, saved.Value);
                 else File.Delete(saved.Key);
             }
-            for (int i = 0; i < urlKeys.Length; i++)
-            {
-                settings[urlKeys[i]].Value = savedSettings[i];
-            }
-            ConstOperation.SYS_URL = savedUrls[0];
-            ConstOperation.DOC_URL = savedUrls[1];
-            ConstOperation.INFO_URL = savedUrls[2];
-            ConstOperation.TEST_URL = savedUrls[3];
+            urls.Dispose();
             HotupdateManger.hotHostHtml = new PririVio.Model.UpdateModel.HotHostHtml();
             Environment.SetEnvironmentVariable("CEF_STUB_LOG", null);
             Environment.SetEnvironmentVariable("CEF_STUB_REPLAY", null);

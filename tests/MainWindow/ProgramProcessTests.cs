@@ -32,17 +32,7 @@ namespace PririVio.Tests.MainWindow
             {
                 File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
             }
-            int port = LocalHttpServer.FreePort();
-            string url = "http://127.0.0.1:" + port;
-            server = Process.Start(new ProcessStartInfo("mono", $"PririVioServer.exe {port} \"{Path.Combine(folder, "serverdata")}\"")
-            {
-                WorkingDirectory = folder,
-                UseShellExecute = false,
-                RedirectStandardOutput = true
-            });
-            string line;
-            while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening on")) { }
-            new Thread(() => server.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
+            server = ServerStandIn.Start(Path.Combine(folder, "serverdata"), out string url, folder);
             File.WriteAllText(Path.Combine(folder, "config", "UserConfigSettings.config"),
                 File.ReadAllText(Path.Combine(bin, "config", "UserConfigSettings.config")).Replace("http://127.0.0.1:18080", url));
 

@@ -7,7 +7,6 @@ using GalviRia.Util;
 using Newtonsoft.Json.Linq;
 using PririVio.Tests.Programs;
 using System;
-using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -41,38 +40,18 @@ namespace PririVio.Tests.Messages
         private readonly Thread ui;
         private readonly string loginIni = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "config", "login.ini");
         private readonly string savedLoginIni;
-        private readonly KeyValueConfigurationCollection settings = ((Configuration)typeof(UserLocalConfigSettings)
-            .GetField("configuration", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UserLocalConfigSettings.Instance)).AppSettings.Settings;
-        private readonly string[] urlKeys = { "sys_url", "doc_url", "info_url", "Openplatform", "test_url" };
-        private readonly string[] savedSettings;
+        private readonly ServerUrls urls;
         private readonly FieldInfo marshalField = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static);
         private object savedMarshal;
-        private readonly string[] savedUrls = { ConstOperation.SYS_URL, ConstOperation.DOC_URL, ConstOperation.INFO_URL, ConstOperation.TEST_URL };
 
         public GalviRiaSession()
         {
             // Each main window started in this process keeps pool threads for good (its tray
             // blinker, its memory cleaner, its page-load handler): the pool gets room at once.
             ThreadPool.SetMinThreads(200, 200);
-            int port = LocalHttpServer.FreePort();
-            Url = "http://127.0.0.1:" + port;
-            server = Process.Start(new ProcessStartInfo("mono", $"PririVioServer.exe {port} \"{Data}\"")
-            {
-                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
-                UseShellExecute = false,
-                RedirectStandardOutput = true
-            });
-            string line;
-            while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening on")) { }
-            new Thread(() => server.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
+            server = ServerStandIn.Start(Data, out Url);
 
-            savedSettings = urlKeys.Select(key => settings[key].Value).ToArray();
-            foreach (string key in urlKeys)
-            {
-                settings[key].Value = key == "test_url" ? Url + "/web" : Url;
-            }
-            ConstOperation.SYS_URL = ConstOperation.DOC_URL = ConstOperation.INFO_URL = Url;
-            ConstOperation.TEST_URL = Url + "/web";
+            urls = new ServerUrls(Url, Url + "/web");
             savedLoginIni = File.Exists(loginIni) ? File.ReadAllText(loginIni) : null;
             ToolUtils.saveLoginInfo("tester", "Test@1234", "true", "true", "true", "10001", "", "1", "");
             log = Path.Combine(Data, "cef.log");
@@ -264,14 +243,7 @@ namespace PririVio.Tests.Messages
             CachMessage.Instance.Init();
             if (savedLoginIni != null) File.WriteAllText(loginIni, savedLoginIni);
             else File.Delete(loginIni);
-            for (int i = 0; i < urlKeys.Length; i++)
-            {
-                settings[urlKeys[i]].Value = savedSettings[i];
-            }
-            ConstOperation.SYS_URL = savedUrls[0];
-            ConstOperation.DOC_URL = savedUrls[1];
-            ConstOperation.INFO_URL = savedUrls[2];
-            ConstOperation.TEST_URL = savedUrls[3];
+            urls.Dispose();
             Environment.SetEnvironmentVariable("CEF_STUB_LOG", null);
             server.Kill();
             server.WaitForExit();

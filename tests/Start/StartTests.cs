@@ -6,7 +6,6 @@ using GalviRia.Util;
 using Newtonsoft.Json.Linq;
 using PririVio.Tests.Programs;
 using System;
-using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -34,34 +33,15 @@ namespace PririVio.Tests.Start
         // The login record lies beside the running program (the test runner): kept and put back.
         private readonly string loginIni = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "config", "login.ini");
         private readonly string savedLoginIni;
-        private readonly KeyValueConfigurationCollection settings = ((Configuration)typeof(UserLocalConfigSettings)
-            .GetField("configuration", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UserLocalConfigSettings.Instance)).AppSettings.Settings;
-        private readonly string[] urlKeys = { "sys_url", "doc_url", "info_url", "Openplatform" };
-        private readonly string[] savedUrls = { ConstOperation.SYS_URL, ConstOperation.DOC_URL, ConstOperation.INFO_URL };
-        private readonly string[] savedSettings;
+        private readonly ServerUrls urls;
         private readonly Form[] before = Application.OpenForms.Cast<Form>().ToArray();
 
         public StartTests()
         {
-            int port = LocalHttpServer.FreePort();
-            url = "http://127.0.0.1:" + port;
-            server = Process.Start(new ProcessStartInfo("mono", $"PririVioServer.exe {port} \"{data}\"")
-            {
-                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
-                UseShellExecute = false,
-                RedirectStandardOutput = true
-            });
-            string line;
-            while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening on")) { }
-            new Thread(() => server.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
+            server = ServerStandIn.Start(data, out url);
 
             // The shipped config names the usual port: this run's server goes in its place.
-            savedSettings = urlKeys.Select(key => settings[key].Value).ToArray();
-            foreach (string key in urlKeys)
-            {
-                settings[key].Value = url;
-            }
-            ConstOperation.SYS_URL = ConstOperation.DOC_URL = ConstOperation.INFO_URL = url;
+            urls = new ServerUrls(url);
             savedLoginIni = File.Exists(loginIni) ? File.ReadAllText(loginIni) : null;
             File.Delete(loginIni);
             Global.loginout = null;
@@ -82,13 +62,7 @@ namespace PririVio.Tests.Start
             Fresh<FrmMain>();
             if (savedLoginIni != null) File.WriteAllText(loginIni, savedLoginIni);
             else File.Delete(loginIni);
-            for (int i = 0; i < urlKeys.Length; i++)
-            {
-                settings[urlKeys[i]].Value = savedSettings[i];
-            }
-            ConstOperation.SYS_URL = savedUrls[0];
-            ConstOperation.DOC_URL = savedUrls[1];
-            ConstOperation.INFO_URL = savedUrls[2];
+            urls.Dispose();
             server.Kill();
             server.WaitForExit();
             Directory.Delete(data, true);

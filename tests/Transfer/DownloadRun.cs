@@ -7,7 +7,6 @@ using Newtonsoft.Json.Linq;
 using PririVio.Model;
 using PririVio.Tests.Programs;
 using System;
-using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -34,11 +33,7 @@ namespace PririVio.Tests.Transfer
         private string url;
         private readonly string loginIni = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "config", "login.ini");
         private readonly string savedLoginIni;
-        private readonly KeyValueConfigurationCollection settings = ((Configuration)typeof(UserLocalConfigSettings)
-            .GetField("configuration", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UserLocalConfigSettings.Instance)).AppSettings.Settings;
-        private readonly string[] urlKeys = { "sys_url", "doc_url", "info_url", "Openplatform" };
-        private readonly string[] savedUrls = { ConstOperation.SYS_URL, ConstOperation.DOC_URL, ConstOperation.INFO_URL };
-        private readonly string[] savedSettings;
+        private ServerUrls urls;
         private readonly string savedPath = Environment.GetEnvironmentVariable("PATH");
         private readonly Form[] before = Application.OpenForms.Cast<Form>().ToArray();
         protected static readonly UserDataInfo user = new UserDataInfo { userId = "10001", orgId = "1001", projectId = "2001" };
@@ -62,7 +57,6 @@ namespace PririVio.Tests.Transfer
             File.WriteAllText(Path.Combine(data, "server", "state.json"), state.ToString());
             StartServer();
 
-            savedSettings = urlKeys.Select(key => settings[key].Value).ToArray();
             savedLoginIni = File.Exists(loginIni) ? File.ReadAllText(loginIni) : null;
             ToolUtils.saveLoginInfo("tester", "Test@1234", "true", "true", "true", "10001", "", "1", "");
             Application.ThreadException += IgnoreThreadException;
@@ -70,22 +64,8 @@ namespace PririVio.Tests.Transfer
 
         private void StartServer()
         {
-            int port = LocalHttpServer.FreePort();
-            url = "http://127.0.0.1:" + port;
-            server = Process.Start(new ProcessStartInfo("mono", $"PririVioServer.exe {port} \"{Path.Combine(data, "server")}\"")
-            {
-                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
-                UseShellExecute = false,
-                RedirectStandardOutput = true
-            });
-            string line;
-            while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening on")) { }
-            new Thread(() => server.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
-            foreach (string key in urlKeys)
-            {
-                settings[key].Value = url;
-            }
-            ConstOperation.SYS_URL = ConstOperation.DOC_URL = ConstOperation.INFO_URL = url;
+            server = ServerStandIn.Start(Path.Combine(data, "server"), out url);
+            urls = new ServerUrls(url);
         }
 
         public void Dispose()
@@ -94,13 +74,7 @@ namespace PririVio.Tests.Transfer
             Close();
             if (savedLoginIni != null) File.WriteAllText(loginIni, savedLoginIni);
             else File.Delete(loginIni);
-            for (int i = 0; i < urlKeys.Length; i++)
-            {
-                settings[urlKeys[i]].Value = savedSettings[i];
-            }
-            ConstOperation.SYS_URL = savedUrls[0];
-            ConstOperation.DOC_URL = savedUrls[1];
-            ConstOperation.INFO_URL = savedUrls[2];
+            urls.Dispose();
             RereadSwitch();
             foreach (string name in new[] { "PRIRIVIO_OBJECT_STORE", "CEF_STUB_LOG", "EXPLORER_STUB_LOG" })
             {

@@ -34,11 +34,7 @@ namespace PririVio.Tests.Transfer
         private readonly string url;
         private readonly string loginIni = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "config", "login.ini");
         private readonly string savedLoginIni;
-        private readonly KeyValueConfigurationCollection settings = ((Configuration)typeof(UserLocalConfigSettings)
-            .GetField("configuration", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UserLocalConfigSettings.Instance)).AppSettings.Settings;
-        private readonly string[] urlKeys = { "sys_url", "doc_url", "info_url", "Openplatform" };
-        private readonly string[] savedUrls = { ConstOperation.SYS_URL, ConstOperation.DOC_URL, ConstOperation.INFO_URL };
-        private readonly string[] savedSettings;
+        private readonly ServerUrls urls;
         private readonly Form[] before = Application.OpenForms.Cast<Form>().ToArray();
 
         public UploadTests()
@@ -49,24 +45,9 @@ namespace PririVio.Tests.Transfer
             Directory.CreateDirectory(local);
             Environment.SetEnvironmentVariable("PRIRIVIO_OBJECT_STORE", store);
             Environment.SetEnvironmentVariable("CEF_STUB_LOG", scripts);
-            int port = LocalHttpServer.FreePort();
-            url = "http://127.0.0.1:" + port;
-            server = Process.Start(new ProcessStartInfo("mono", $"PririVioServer.exe {port} \"{Path.Combine(data, "server")}\"")
-            {
-                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
-                UseShellExecute = false,
-                RedirectStandardOutput = true
-            });
-            string line;
-            while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening on")) { }
-            new Thread(() => server.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
+            server = ServerStandIn.Start(Path.Combine(data, "server"), out url);
 
-            savedSettings = urlKeys.Select(key => settings[key].Value).ToArray();
-            foreach (string key in urlKeys)
-            {
-                settings[key].Value = url;
-            }
-            ConstOperation.SYS_URL = ConstOperation.DOC_URL = ConstOperation.INFO_URL = url;
+            urls = new ServerUrls(url);
             savedLoginIni = File.Exists(loginIni) ? File.ReadAllText(loginIni) : null;
             ToolUtils.saveLoginInfo("tester", "Test@1234", "true", "true", "true", "10001", "", "1", "");
             Global.loginout = null;
@@ -93,13 +74,7 @@ namespace PririVio.Tests.Transfer
             Transmission().GetType().GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             if (savedLoginIni != null) File.WriteAllText(loginIni, savedLoginIni);
             else File.Delete(loginIni);
-            for (int i = 0; i < urlKeys.Length; i++)
-            {
-                settings[urlKeys[i]].Value = savedSettings[i];
-            }
-            ConstOperation.SYS_URL = savedUrls[0];
-            ConstOperation.DOC_URL = savedUrls[1];
-            ConstOperation.INFO_URL = savedUrls[2];
+            urls.Dispose();
             RereadSwitch();
             Environment.SetEnvironmentVariable("PRIRIVIO_OBJECT_STORE", null);
             Environment.SetEnvironmentVariable("CEF_STUB_LOG", null);
