@@ -26,24 +26,7 @@ namespace PririVio.Tests.MainWindow
 
         public ProgramProcessTests()
         {
-            string bin = AppDomain.CurrentDomain.BaseDirectory;
-            Directory.CreateDirectory(Path.Combine(folder, "config"));
-            foreach (string file in Directory.GetFiles(bin).Where(f => Regex.IsMatch(f, @"\.(dll|exe|config|nlog|so|json)$") && !Path.GetFileName(f).StartsWith("PririVio.Tests") && !Path.GetFileName(f).StartsWith("xunit")))
-            {
-                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
-            }
-            server = ServerStandIn.Start(Path.Combine(folder, "serverdata"), out string url, folder);
-            File.WriteAllText(Path.Combine(folder, "config", "UserConfigSettings.config"),
-                File.ReadAllText(Path.Combine(bin, "config", "UserConfigSettings.config")).Replace("http://127.0.0.1:18080", url));
-
-            // the record ToolUtils writes for a login with auto-login, made beside the test runner and moved over
-            string runnerLogin = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "config", "login.ini");
-            string saved = File.Exists(runnerLogin) ? File.ReadAllText(runnerLogin) : null;
-            File.Delete(runnerLogin);
-            ToolUtils.saveLoginInfo("tester", "Test@1234", "true", "true", "true", "10001", "", "1", "");
-            File.Copy(runnerLogin, Path.Combine(folder, "config", "login.ini"));
-            if (saved != null) File.WriteAllText(runnerLogin, saved);
-            else File.Delete(runnerLogin);
+            server = ServerStandIn.StartWithProgramCopy(folder, out _);
         }
 
         public void Dispose()

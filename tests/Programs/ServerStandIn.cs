@@ -1,10 +1,14 @@
 using GalviRia.Common;
+using GalviRia.Util;
 using System;
 using System.Configuration;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading;
+using System.Windows.Forms;
 
 namespace PririVio.Tests.Programs
 {
@@ -27,6 +31,33 @@ namespace PririVio.Tests.Programs
             string line;
             while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening on")) { }
             new Thread(() => server.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
+            return server;
+        }
+
+        /// <summary>
+        /// The built programs copied into folder, whose config points at a server stand-in started
+        /// there (given back) and which holds a remembered auto-login (written where ToolUtils writes
+        /// it, beside the runner, and moved over)
+        /// </summary>
+        public static Process StartWithProgramCopy(string folder, out string url)
+        {
+            string bin = AppDomain.CurrentDomain.BaseDirectory;
+            Directory.CreateDirectory(Path.Combine(folder, "config"));
+            foreach (string file in Directory.GetFiles(bin).Where(f => Regex.IsMatch(f, @"\.(dll|exe|config|nlog|so|json)$") && !Path.GetFileName(f).StartsWith("PririVio.Tests") && !Path.GetFileName(f).StartsWith("xunit")))
+            {
+                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+            }
+            Process server = Start(Path.Combine(folder, "serverdata"), out url, folder);
+            File.WriteAllText(Path.Combine(folder, "config", "UserConfigSettings.config"),
+                File.ReadAllText(Path.Combine(bin, "config", "UserConfigSettings.config")).Replace("http://127.0.0.1:18080", url));
+
+            string runnerLogin = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "config", "login.ini");
+            string saved = File.Exists(runnerLogin) ? File.ReadAllText(runnerLogin) : null;
+            File.Delete(runnerLogin);
+            ToolUtils.saveLoginInfo("tester", "Test@1234", "true", "true", "true", "10001", "", "1", "");
+            File.Copy(runnerLogin, Path.Combine(folder, "config", "login.ini"));
+            if (saved != null) File.WriteAllText(runnerLogin, saved);
+            else File.Delete(runnerLogin);
             return server;
         }
     }
