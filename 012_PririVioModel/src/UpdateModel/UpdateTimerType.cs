@@ -9,11 +9,11 @@ namespace PririVio.Model.UpdateModel
         OneHour, 
         TowHour,
         ThreeHour,
-        halfHourLater,
         Later = Wait,
         Hour = OneHour,
-        oneHourLater = OneHour,
+        halfHourLater = OneHour,
         DoubleHour = TowHour,
-        twoHourLater = TowHour
+        oneHourLater = TowHour,
+        twoHourLater = ThreeHour
     }
 }
