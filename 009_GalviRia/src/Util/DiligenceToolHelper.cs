@@ -32,20 +32,28 @@ namespace GalviRia.Util
                     if (File.Exists(exe))
                     {
                         string localVersion = File.Exists(versionFile) ? File.ReadAllText(versionFile).Trim() : string.Empty;
-                        if (!string.IsNullOrEmpty(version) && version != localVersion
-                            && new DiligenceToolUpdateTips().Show(localVersion, force).Result == 1)
+                        if (!string.IsNullOrEmpty(version) && version != localVersion)
                         {
-                            new DiligenceToolDownLoad().Show(url, version, owner);
-                            return;
+                            // 1 更新，2 使用当前版本，0 取消
+                            int tips = new DiligenceToolUpdateTips().Show(localVersion, force).Result;
+                            if (tips == 1)
+                            {
+                                new DiligenceToolDownLoad().Show(url, version, owner);
+                            }
+                            if (tips != 2)
+                            {
+                                return;
+                            }
                         }
-                        new DiligenceToolLoading().Show(exe, localVersion, key, owner);
+                        if (new DiligenceToolLoading().Show(exe, localVersion, key, owner).Result == 2)
+                        {
+                            new DiligenceToolErrMessage().OpenErrShow(exe, owner);
+                        }
                     }
                     else if (File.Exists(installer))
                     {
-                        if (new DiligenceToolErrMessage().installErrShow(installer, owner).Result == 1)
-                        {
-                            System.Diagnostics.Process.Start(installer);
-                        }
+                        // 安装按钮自己启动安装包
+                        new DiligenceToolErrMessage().installErrShow(installer, owner);
                     }
                     else
                     {
