@@ -259,7 +259,8 @@ namespace PririVio.Tests.Transfer
             string folder = Path.GetDirectoryName(Local(Path.Combine("资料", "明细.txt"), "明细内容"));
             Directory.CreateDirectory(Path.Combine(folder, "空的"));
 
-            Run(() => Paste("0", "3001", file, folder), () => Doc("报告.txt", 3001) != null && Dir("资料") != null && Doc("明细.txt", (long)Dir("资料")["id"]) != null);
+            Run(() => Paste("0", "3001", file, folder), () => Doc("报告.txt", 3001) != null && Dir("资料") != null && Doc("明细.txt", (long)Dir("资料")["id"]) != null
+                && LogRows().Contains("报告.txt"));
 
             JObject report = Doc("报告.txt", 3001);
             Assert.Equal("新的报告", System.Text.Encoding.UTF8.GetString(Stored(report)));
@@ -503,6 +504,32 @@ namespace PririVio.Tests.Transfer
 
             Assert.True(ConstOperation.NewTransform);
             Assert.Equal("新引擎内容", System.Text.Encoding.UTF8.GetString(Stored(Doc("新引擎.txt", 3001))));
+        }
+
+        [Fact]
+        public void NewEngine_FilesChosenForUploadDocGoThroughTheUploadController()
+        {
+            string first = Local("新引擎甲.txt", "甲内容"), second = Local("新引擎乙.txt", "乙内容");
+            using (var client = new System.Net.WebClient())
+            {
+                client.UploadString(url + "/_stub/newTransform", "{\"loginName\":\"tester\",\"enable\":true}");
+            }
+            RereadSwitch();
+            // the user's File.db outlives a test: count what this one adds
+            Func<int> finished = () => TransfeFileDBExtension.GetRepository<PririVio.Model.DBModels.FinishedItem>().Select.ToList()
+                .Count(f => f.FileName == "新引擎甲.txt" || f.FileName == "新引擎乙.txt");
+            int earlier = 0;
+
+            Run(() =>
+            {
+                earlier = finished();
+                Answer(Choose("\"" + WinPath(first) + "\" \"" + WinPath(second) + "\""));
+                Page(page => page.CS_Main_UploadDoc(Folder("3001")));
+            }, () => finished() == earlier + 2);
+
+            Assert.Equal("甲内容", System.Text.Encoding.UTF8.GetString(Stored(Doc("新引擎甲.txt", 3001))));
+            Assert.Equal("乙内容", System.Text.Encoding.UTF8.GetString(Stored(Doc("新引擎乙.txt", 3001))));
+            Assert.Equal(earlier + 2, finished());
         }
     }
 }

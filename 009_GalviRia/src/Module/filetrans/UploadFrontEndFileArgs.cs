@@ -52,8 +52,11 @@ namespace GalviRia.Module.filetrans
         public string GlobalChat;
         [JsonProperty("webstr")]
         public string webstr;
+        /// <summary>
+        /// 上传方式：没有重名时为 "1"
+        /// </summary>
         [JsonProperty("uploadWay")]
-        public string uploadWay;
+        public string uploadWay = "1";
         [JsonProperty("xbType")]
         public XbrlType xbType;
         [JsonProperty("md5")]
