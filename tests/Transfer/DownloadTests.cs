@@ -114,7 +114,8 @@ namespace PririVio.Tests.Transfer
             var folder = new DownloadFrontEndFileArgs { Id = 3001, FileId = 3001, FileName = "底稿", DocType = 1, Source = "0", ProjectId = 2001, userdata = user, LocalFileFloder = local };
 
             Run(() => DownOther.AddFileToDownQueueAsync(new[] { folder }.ToList()),
-                () => TransfeFileDBExtension.GetRepository<FinishedItem>().Select.ToList().Count(f => f.Path.StartsWith(local)) == 3);
+                () => TransfeFileDBExtension.GetRepository<FinishedItem>().Select.ToList().Count(f => f.Path.StartsWith(local)) == 3
+                    && !TransfeFileDBExtension.GetRepository<DownloadItem>().Select.ToList().Any(d => d.DownloadInfoJson.Contains(local)));
 
             Assert.True(GalviRia.Common.ConstOperation.NewTransform);
             Assert.True(Same("底稿/审计报告.docx", "project/2001/4001/2/审计报告.docx"));
