@@ -77,7 +77,7 @@ namespace PririVio.Tests.Documents
             run.Start(main =>
             {
                 ChromeMain.Instance.Value.CS_Main_OpenFile(page.ToString());
-                Assert.True(ProgramRun.Until(() => (string)run.Doc("4001")["lockBy"] == "10001", 10));
+                Assert.True(ProgramRun.Until(() => (string)run.Doc("4001")["lockBy"] == "10001"));
                 local = EditLocalCopy(page, null);
                 Assert.True(ProgramRun.Until(() => (string)run.Doc("4001")["lockBy"] == ""));
             });
