@@ -39,10 +39,24 @@ namespace OutsideProgram
             }
             string log = Environment.GetEnvironmentVariable("OUTSIDE_PROGRAM_LOG") ?? Path.Combine(Path.GetDirectoryName(self), "outside_programs.log");
             string line = "{\"program\":" + Quote(Path.GetFileName(self)) + ",\"args\":[" + string.Join(",", args.Select(Quote)) + "],\"dir\":" + Quote(Environment.CurrentDirectory) + "}";
-            // one write in append mode: programs started together do not mix their lines
+            // one write at the log's end under a lock on its first byte: Mono's append mode seeks to
+            // the end only when the file is opened, so programs started together wrote over each other
             byte[] bytes = new UTF8Encoding(false).GetBytes(line + "\n");
             using (FileStream stream = new FileStream(log, FileMode.Append, FileAccess.Write, FileShare.ReadWrite, bytes.Length))
             {
+                while (true)
+                {
+                    try
+                    {
+                        stream.Lock(0, 1);
+                        break;
+                    }
+                    catch (IOException)
+                    {
+                        System.Threading.Thread.Sleep(10);
+                    }
+                }
+                stream.Seek(0, SeekOrigin.End);
                 stream.Write(bytes, 0, bytes.Length);
             }
             return 0;
