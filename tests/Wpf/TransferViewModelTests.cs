@@ -77,14 +77,15 @@ namespace PririVio.Tests.Wpf
             lock (gate)
             {
                 var vm = Vm();
+                var message = new TransferCountChangedMessage { Type = TaskType.Download, Activated = 2, Freeze = 1, Allcount = 5 };
+                // the transfer lists earlier tests made publish both counts every 3 s on their own threads:
+                // the first publish makes the path ready, the counts are read right after the second
+                EventHelper.GetEvent<TransferCountChangedEvent>().Publish(message);
                 vm.UploadActiveCount = 7;
-                EventHelper.GetEvent<TransferCountChangedEvent>().Publish(
-                    new TransferCountChangedMessage { Type = TaskType.Download, Activated = 2, Freeze = 1, Allcount = 5 });
+                EventHelper.GetEvent<TransferCountChangedEvent>().Publish(message);
+                int[] counts = { vm.DownloadActiveCount, vm.DownloadFreezeCount, vm.DownloadCount, vm.UploadActiveCount };
 
-                Assert.Equal(2, vm.DownloadActiveCount);
-                Assert.Equal(1, vm.DownloadFreezeCount);
-                Assert.Equal(5, vm.DownloadCount);
-                Assert.Equal(7, vm.UploadActiveCount);
+                Assert.Equal(new[] { 2, 1, 5, 7 }, counts);
             }
         }
 
