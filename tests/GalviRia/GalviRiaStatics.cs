@@ -27,4 +27,30 @@ namespace PririVio.Tests.GalviRiaCommon
             }
         }
     }
+
+    internal static class TransferList
+    {
+        /// <summary>
+        /// Drops the transfer list a start made (the program makes one per process), so the next
+        /// start makes its own: its two timers stop, and its handlers leave the static actions
+        /// every list's timers call, or the lists of earlier starts would run each handler at once
+        /// from several timers
+        /// </summary>
+        public static void Drop()
+        {
+            FieldInfo instance = typeof(GalviRia.Forms.FrmNewTransForm).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic);
+            if (instance.GetValue(null) is GalviRia.Forms.FrmNewTransForm list)
+            {
+                foreach (string timer in new[] { "uploadtimer", "downloadTimer" })
+                {
+                    ((System.Threading.Timer)list.GetType().GetField(timer, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list)).Dispose();
+                }
+                foreach (string action in new[] { "StartCheckAddFileUploadRows_Action", "StartCheckAddFileDownloadRows_Action" })
+                {
+                    list.GetType().GetField(action, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+                }
+            }
+            instance.SetValue(null, null);
+        }
+    }
 }

@@ -63,7 +63,7 @@ namespace PririVio.Tests.Messages
                 form.GetField("Instance").SetValue(null, Activator.CreateInstance(typeof(Lazy<>).MakeGenericType(form), Delegate.CreateDelegate(typeof(Func<>).MakeGenericType(form), typeof(GalviRiaSession).GetMethod(nameof(New), BindingFlags.Static | BindingFlags.NonPublic).MakeGenericMethod(form))));
             }
             typeof(ChromWeb).GetField("_lazyInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new Lazy<ChromWeb>(() => New<ChromWeb>()));
-            typeof(FrmNewTransForm).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            PririVio.Tests.GalviRiaCommon.TransferList.Drop();
             Global.loginout = null;
             // what Program.Main does before the entrance: the page addresses of this environment
             HotRequest.RequestHotMessage();

@@ -68,9 +68,8 @@ namespace PririVio.Tests.Transfer
             }
             Fresh<FrmMain>();
             // the main window's helpers of this start go with it: the next start makes its own
-            FieldInfo trans = typeof(FrmNewTransForm).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic);
-            (trans.GetValue(null) as Form)?.Dispose();
-            trans.SetValue(null, null);
+            (typeof(FrmNewTransForm).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null) as Form)?.Dispose();
+            PririVio.Tests.GalviRiaCommon.TransferList.Drop();
             Transmission().GetType().GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             if (savedLoginIni != null) File.WriteAllText(loginIni, savedLoginIni);
             else File.Delete(loginIni);
