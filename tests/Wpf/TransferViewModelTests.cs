@@ -52,7 +52,35 @@ namespace PririVio.Tests.Wpf
         private static readonly object gate = new object();
 
         /// <summary>
-        /// Built without a SynchronizationContext, so its UIThread subscriptions run on the publisher.
+        /// Runs what is posted at once on the poster's thread, one post at a time, as a UI thread
+        /// would take them in turn
+        /// </summary>
+        private class InTurn : SynchronizationContext
+        {
+            private readonly object turn = new object();
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                lock (turn)
+                {
+                    var old = Current;
+                    SetSynchronizationContext(this);
+                    try
+                    {
+                        d(state);
+                    }
+                    finally
+                    {
+                        SetSynchronizationContext(old);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Built with an InTurn context, so its UIThread subscriptions run on the publisher; the
+        /// new engine's tasks of later tests in this process finish on threads of their own and
+        /// reach it in turn.
         /// </summary>
         private static TransferViewModel Vm()
         {
@@ -60,7 +88,7 @@ namespace PririVio.Tests.Wpf
             ControllerProxy.UploadCmdExecutor = upload;
             ControllerProxy.FinishedItemCmdExecutor = finished;
             var old = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(null);
+            SynchronizationContext.SetSynchronizationContext(new InTurn());
             try
             {
                 return TransferViewModel.Instance;
