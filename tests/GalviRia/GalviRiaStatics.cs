@@ -34,12 +34,13 @@ namespace PririVio.Tests.GalviRiaCommon
         /// Drops the transfer list a start made (the program makes one per process), so the next
         /// start makes its own: its two timers stop, and its handlers leave the static actions
         /// every list's timers call, or the lists of earlier starts would run each handler at once
-        /// from several timers
+        /// from several timers. Gives back the list dropped, if any.
         /// </summary>
-        public static void Drop()
+        public static GalviRia.Forms.FrmNewTransForm Drop()
         {
             FieldInfo instance = typeof(GalviRia.Forms.FrmNewTransForm).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic);
-            if (instance.GetValue(null) is GalviRia.Forms.FrmNewTransForm list)
+            var list = instance.GetValue(null) as GalviRia.Forms.FrmNewTransForm;
+            if (list != null)
             {
                 foreach (string timer in new[] { "uploadtimer", "downloadTimer" })
                 {
@@ -51,6 +52,7 @@ namespace PririVio.Tests.GalviRiaCommon
                 }
             }
             instance.SetValue(null, null);
+            return list;
         }
     }
 }

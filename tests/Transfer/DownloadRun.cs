@@ -99,8 +99,7 @@ namespace PririVio.Tests.Transfer
             typeof(FrmMain).GetField("Instance").SetValue(null, new Lazy<FrmMain>(() => (FrmMain)Activator.CreateInstance(typeof(FrmMain), true)));
             typeof(FrmPicturePreview).GetField("Instance").SetValue(null, new Lazy<FrmPicturePreview>(() => (FrmPicturePreview)Activator.CreateInstance(typeof(FrmPicturePreview), true)));
             typeof(FrmMessageCenter).GetField("Instance").SetValue(null, new Lazy<FrmMessageCenter>(() => (FrmMessageCenter)Activator.CreateInstance(typeof(FrmMessageCenter), true)));
-            (typeof(FrmNewTransForm).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null) as Form)?.Dispose();
-            PririVio.Tests.GalviRiaCommon.TransferList.Drop();
+            PririVio.Tests.GalviRiaCommon.TransferList.Drop()?.Dispose();
             Global.loginout = null;
         }
 

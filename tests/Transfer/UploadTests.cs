@@ -68,8 +68,7 @@ namespace PririVio.Tests.Transfer
             }
             Fresh<FrmMain>();
             // the main window's helpers of this start go with it: the next start makes its own
-            (typeof(FrmNewTransForm).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null) as Form)?.Dispose();
-            PririVio.Tests.GalviRiaCommon.TransferList.Drop();
+            PririVio.Tests.GalviRiaCommon.TransferList.Drop()?.Dispose();
             Transmission().GetType().GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             if (savedLoginIni != null) File.WriteAllText(loginIni, savedLoginIni);
             else File.Delete(loginIni);
@@ -85,6 +84,16 @@ namespace PririVio.Tests.Transfer
         // the transfer-engine switch is read once per process: this run's server is asked anew
         private static void RereadSwitch() =>
             typeof(ConstOperation).Assembly.GetType("GalviRia.Trasnfer.Services.NewTransFormEnableService").TypeInitializer.Invoke(null, null);
+
+        /// <summary>The user's transfer-engine switch turned on at the server, then read anew</summary>
+        private void SwitchOnNewEngine()
+        {
+            using (var client = new System.Net.WebClient())
+            {
+                client.UploadString(url + "/_stub/newTransform", "{\"loginName\":\"tester\",\"enable\":true}");
+            }
+            RereadSwitch();
+        }
 
         private static object Transmission() =>
             typeof(FrmMain).Assembly.GetType("GalviRia.model.filetrans.TransmissionService").GetMethod("GetInstance").Invoke(null, null);
@@ -493,11 +502,7 @@ namespace PririVio.Tests.Transfer
         public void NewEngine_PastedFileGoesThroughTheUploadController()
         {
             string file = Local("新引擎.txt", "新引擎内容");
-            using (var client = new System.Net.WebClient())
-            {
-                client.UploadString(url + "/_stub/newTransform", "{\"loginName\":\"tester\",\"enable\":true}");
-            }
-            RereadSwitch();
+            SwitchOnNewEngine();
 
             Run(() => Paste("0", "3001", file), () => Doc("新引擎.txt", 3001) != null);
 
@@ -509,11 +514,7 @@ namespace PririVio.Tests.Transfer
         public void NewEngine_FilesChosenForUploadDocGoThroughTheUploadController()
         {
             string first = Local("新引擎甲.txt", "甲内容"), second = Local("新引擎乙.txt", "乙内容");
-            using (var client = new System.Net.WebClient())
-            {
-                client.UploadString(url + "/_stub/newTransform", "{\"loginName\":\"tester\",\"enable\":true}");
-            }
-            RereadSwitch();
+            SwitchOnNewEngine();
             // the user's File.db outlives a test: count what this one adds
             Func<int> finished = () => TransfeFileDBExtension.GetRepository<PririVio.Model.DBModels.FinishedItem>().Select.ToList()
                 .Count(f => f.FileName == "新引擎甲.txt" || f.FileName == "新引擎乙.txt");
