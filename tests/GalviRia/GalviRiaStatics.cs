@@ -9,6 +9,8 @@ namespace PririVio.Tests.GalviRiaCommon
     /// Tests that touch GalviRia's static state (ConstOperation, Global) run one after another.
     /// GalviRia reads files as BaseDirectory + "GalviRia.exe", as a started program's base folder
     /// ends with a separator; xunit's test domain gives it without one, so the fixture adds it.
+    /// The harnesses start the program past Program.Main, so the fixture also raises the per-host
+    /// connection limit as Main does (at Mono's 2, a response left open stalls the next requests).
     /// </summary>
     [CollectionDefinition("GalviRia statics")]
     public class GalviRiaStatics : ICollectionFixture<GalviRiaBaseDirectory>
@@ -25,6 +27,7 @@ namespace PririVio.Tests.GalviRiaCommon
                 PropertyInfo setupProperty = typeof(AppDomain).GetProperty("SetupInformationNoCopy", BindingFlags.NonPublic | BindingFlags.Instance);
                 ((AppDomainSetup)setupProperty.GetValue(AppDomain.CurrentDomain)).ApplicationBase = baseDirectory + Path.DirectorySeparatorChar;
             }
+            System.Net.ServicePointManager.DefaultConnectionLimit = global::GalviRia.Common.ConstOperation.HttpRequestNumbers;
         }
     }
 

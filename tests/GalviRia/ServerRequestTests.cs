@@ -34,6 +34,8 @@ namespace PririVio.Tests.GalviRiaCommon
             ConstOperation.DOC_URL = oldDocUrl;
             ConstOperation.ParaTokenValue = "";
             global::GalviRia.Common.Global.LoginUserId = "";
+            // the switch read from this listener is forgotten: later starts ask their own server
+            typeof(ConstOperation).Assembly.GetType("GalviRia.Trasnfer.Services.NewTransFormEnableService").TypeInitializer.Invoke(null, null);
         }
 
         [Fact]
