@@ -11,6 +11,10 @@ namespace PririVio.Tests.GalviRiaCommon
     /// ends with a separator; xunit's test domain gives it without one, so the fixture adds it.
     /// The harnesses start the program past Program.Main, so the fixture also raises the per-host
     /// connection limit as Main does (at Mono's 2, a response left open stalls the next requests).
+    /// Each main window started in this process keeps about four pool threads for good (its tray
+    /// blinker, its memory cleaner, its page-load handler), some sixty starts in all: the pool may
+    /// grow past Mono's 100 threads per core, and gets room at once, before the first start (past
+    /// its minimum, a busy Mono adds a thread only after as many seconds as it has threads).
     /// </summary>
     [CollectionDefinition("GalviRia statics")]
     public class GalviRiaStatics : ICollectionFixture<GalviRiaBaseDirectory>
@@ -28,6 +32,8 @@ namespace PririVio.Tests.GalviRiaCommon
                 ((AppDomainSetup)setupProperty.GetValue(AppDomain.CurrentDomain)).ApplicationBase = baseDirectory + Path.DirectorySeparatorChar;
             }
             System.Net.ServicePointManager.DefaultConnectionLimit = global::GalviRia.Common.ConstOperation.HttpRequestNumbers;
+            System.Threading.ThreadPool.SetMaxThreads(1000, 1000);
+            System.Threading.ThreadPool.SetMinThreads(400, 400);
         }
     }
 

@@ -46,9 +46,6 @@ namespace PririVio.Tests.Messages
 
         public GalviRiaSession()
         {
-            // Each main window started in this process keeps pool threads for good (its tray
-            // blinker, its memory cleaner, its page-load handler): the pool gets room at once.
-            ThreadPool.SetMinThreads(200, 200);
             server = ServerStandIn.Start(Data, out Url);
 
             urls = new ServerUrls(Url, Url + "/web");
