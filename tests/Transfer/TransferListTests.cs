@@ -82,7 +82,8 @@ namespace PririVio.Tests.Transfer
                 pausedWithoutFile = !File.Exists(Local("招股说明书.docx")) && !DownloadController.Instance.GetOnTrasnferIds().Contains(task);
                 recordKept = TransfeFileDBExtension.GetRepository<DownloadItem>().Select.ToList().Any(d => d.TaskId == task);
                 DownloadController.Instance.Resume(task);
-            }, () => File.Exists(Local("招股说明书.docx")) && TransfeFileDBExtension.GetRepository<FinishedItem>().Select.ToList().Any(f => f.TaskId == task));
+            }, () => File.Exists(Local("招股说明书.docx")) && TransfeFileDBExtension.GetRepository<FinishedItem>().Select.ToList().Any(f => f.TaskId == task)
+                && DownloadController.Instance.FindItem(task) == null);
 
             Assert.True(pausedWithoutFile);
             Assert.True(recordKept);
