@@ -63,5 +63,11 @@ namespace PririVio.Tests.GalviRiaCommon
             instance.SetValue(null, null);
             return list;
         }
+
+        /// <summary>
+        /// The transfer-engine switch is read once per process: the next read asks the server anew
+        /// </summary>
+        public static void RereadSwitch() =>
+            typeof(GalviRia.Common.ConstOperation).Assembly.GetType("GalviRia.Trasnfer.Services.NewTransFormEnableService").TypeInitializer.Invoke(null, null);
     }
 }

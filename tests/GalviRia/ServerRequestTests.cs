@@ -35,7 +35,7 @@ namespace PririVio.Tests.GalviRiaCommon
             ConstOperation.ParaTokenValue = "";
             global::GalviRia.Common.Global.LoginUserId = "";
             // the switch read from this listener is forgotten: later starts ask their own server
-            typeof(ConstOperation).Assembly.GetType("GalviRia.Trasnfer.Services.NewTransFormEnableService").TypeInitializer.Invoke(null, null);
+            TransferList.RereadSwitch();
         }
 
         [Fact]
@@ -85,7 +85,7 @@ namespace PririVio.Tests.GalviRiaCommon
             ConstOperation.ParaTokenValue = "token-2";
             answer = "{\"code\":\"0\",\"msg\":\"ok\",\"data\":{\"enable\":true}}";
             // the switch is read once per process: an earlier start may have read it already
-            typeof(ConstOperation).Assembly.GetType("GalviRia.Trasnfer.Services.NewTransFormEnableService").TypeInitializer.Invoke(null, null);
+            TransferList.RereadSwitch();
 
             Assert.True(ConstOperation.NewTransform);
             Assert.EndsWith(" /global/pc/newtransform", server.LastRequest);

@@ -75,7 +75,7 @@ namespace PririVio.Tests.Transfer
             if (savedLoginIni != null) File.WriteAllText(loginIni, savedLoginIni);
             else File.Delete(loginIni);
             urls.Dispose();
-            RereadSwitch();
+            PririVio.Tests.GalviRiaCommon.TransferList.RereadSwitch();
             foreach (string name in new[] { "PRIRIVIO_OBJECT_STORE", "CEF_STUB_LOG", "EXPLORER_STUB_LOG" })
             {
                 Environment.SetEnvironmentVariable(name, null);
@@ -103,10 +103,6 @@ namespace PririVio.Tests.Transfer
             Global.loginout = null;
         }
 
-        // the transfer-engine switch is read once per process: this run's server is asked anew
-        private static void RereadSwitch() =>
-            typeof(ConstOperation).Assembly.GetType("GalviRia.Trasnfer.Services.NewTransFormEnableService").TypeInitializer.Invoke(null, null);
-
         private static void IgnoreThreadException(object sender, ThreadExceptionEventArgs e)
         {
         }
@@ -121,7 +117,7 @@ namespace PririVio.Tests.Transfer
             // the next main window is made here, on the thread of this start: a window belongs to
             // the thread that made it, and work the last start left running would make it on its own
             FrmMain.GetInstance();
-            RereadSwitch();
+            PririVio.Tests.GalviRiaCommon.TransferList.RereadSwitch();
             Exception failure = null;
             EventHandler idle = null;
             idle = (s, e) =>

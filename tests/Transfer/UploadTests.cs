@@ -51,7 +51,7 @@ namespace PririVio.Tests.Transfer
             savedLoginIni = File.Exists(loginIni) ? File.ReadAllText(loginIni) : null;
             ToolUtils.saveLoginInfo("tester", "Test@1234", "true", "true", "true", "10001", "", "1", "");
             Global.loginout = null;
-            RereadSwitch();
+            PririVio.Tests.GalviRiaCommon.TransferList.RereadSwitch();
             // the page's browser went with an earlier start's main window: this start gets its own
             typeof(ChromWeb).GetField("_lazyInstance", BindingFlags.Static | BindingFlags.NonPublic)
                 .SetValue(null, new Lazy<ChromWeb>(() => (ChromWeb)Activator.CreateInstance(typeof(ChromWeb), true)));
@@ -73,17 +73,13 @@ namespace PririVio.Tests.Transfer
             if (savedLoginIni != null) File.WriteAllText(loginIni, savedLoginIni);
             else File.Delete(loginIni);
             urls.Dispose();
-            RereadSwitch();
+            PririVio.Tests.GalviRiaCommon.TransferList.RereadSwitch();
             Environment.SetEnvironmentVariable("PRIRIVIO_OBJECT_STORE", null);
             Environment.SetEnvironmentVariable("CEF_STUB_LOG", null);
             server.Kill();
             server.WaitForExit();
             Directory.Delete(data, true);
         }
-
-        // the transfer-engine switch is read once per process: this run's server is asked anew
-        private static void RereadSwitch() =>
-            typeof(ConstOperation).Assembly.GetType("GalviRia.Trasnfer.Services.NewTransFormEnableService").TypeInitializer.Invoke(null, null);
 
         /// <summary>The user's transfer-engine switch turned on at the server, then read anew</summary>
         private void SwitchOnNewEngine()
@@ -92,7 +88,7 @@ namespace PririVio.Tests.Transfer
             {
                 client.UploadString(url + "/_stub/newTransform", "{\"loginName\":\"tester\",\"enable\":true}");
             }
-            RereadSwitch();
+            PririVio.Tests.GalviRiaCommon.TransferList.RereadSwitch();
         }
 
         private static object Transmission() =>
