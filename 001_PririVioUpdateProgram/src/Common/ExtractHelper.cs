@@ -155,7 +155,11 @@ namespace PririVio.UpdateProgram.Common
                 string newZipFilePath = System.IO.Path.Combine(processPath,"荣大智慧云1.exe");
                 string newFilePath = System.IO.Path.Combine(processPath, "荣大智慧云.exe");
                 if (File.Exists(newZipFilePath))
+                {
+                    if (File.Exists(newFilePath))
+                        File.Delete(newFilePath);
                     File.Move(newZipFilePath, newFilePath);
+                }
 
                 if (NewPcCompletZipAlarm != null)
                     NewPcCompletZipAlarm(true, processPath);
