@@ -98,8 +98,8 @@ namespace PririVio.ConsoleExportDocument
                 // input model.
                 if (_inputModel == null) return false;
                 #region 导出清洁版Docx
-                // ExportCleanDoc.Export throws on a missing file; that exception is caught below
-                // and reported as false.
+                // ExportCleanDoc.Export throws on a missing file, a failed copy or a failed
+                // cleaning; that exception is caught below and reported as false.
                 if (_inputModel.ExportCleanDocumentType == 0)
                     ExportCleanDoc.Export(_inputModel.FileFullPath);
                 #endregion

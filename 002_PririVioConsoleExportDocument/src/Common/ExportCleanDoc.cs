@@ -51,7 +51,7 @@ namespace PririVio.ConsoleExportDocument.Common
 
             }
             //Step 2.然后将原始文件拷贝到创建的这个空文件
-            SaveCopy(fileFullPath, cleanDocFileFullPath);
+            if (!SaveCopy(fileFullPath, cleanDocFileFullPath)) throw new System.IO.IOException($"copy file failed");
             //Step 3.清除新文件中掺杂的Mapping内容
             ClearCCsAndCustomXmls_OpenXml(cleanDocFileFullPath, out bool allCCDeleted);
             //Step 4.打开该文件夹路径
@@ -114,6 +114,7 @@ namespace PririVio.ConsoleExportDocument.Common
                     allCCDeleted = false;
                     Logger.Log(Level.Error, $"ClearCCsAndCustomXmls_OpenXml方法执行报错,错误信息：{ex}");
                     Logger.LogException(ex);
+                    throw;
                 }
             }
         }
@@ -174,7 +175,7 @@ namespace PririVio.ConsoleExportDocument.Common
                     var cc_Properties = cc.Elements<SdtProperties>().FirstOrDefault();
                     // A control whose properties contain Vanish is removed together with its
                     // content instead of being unwrapped.
-                    var sdtProperties = cc_Properties.Descendants<Vanish>().FirstOrDefault();
+                    var sdtProperties = cc_Properties?.Descendants<Vanish>().FirstOrDefault();
                     var isRowDeleted = sdtProperties != null;
                     if (isRowDeleted)
                     {
@@ -259,7 +260,8 @@ namespace PririVio.ConsoleExportDocument.Common
             foreach (var customXmlPart in customXmlParts)
             {
                 bool needDeleted = false;
-                // Each part is assumed to have a properties part with a datastore item.
+                // A part without a properties part has no schema references and is kept.
+                if (customXmlPart.CustomXmlPropertiesPart == null) continue;
                 foreach (var reference in customXmlPart.CustomXmlPropertiesPart.DataStoreItem.SchemaReferences)
                 {
                     if (reference.HasAttributes)
