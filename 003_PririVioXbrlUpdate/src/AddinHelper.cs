@@ -81,7 +81,7 @@ namespace PririVio.XbrlUpdate
                 // unregister.
                 if (!isRegisterAddIn)
                 {
-                    ClearRegistry(dllPath);
+                    ClearRegistry(dllPath.Substring(dllPath.IndexOf('"') + 1).TrimEnd('"'));
                 }
                 return true;
             }
