@@ -137,6 +137,11 @@ namespace PririVio.XbrlUpdate
 
             foreach (var now in officeDirs)
             {
+                if (!Directory.Exists(now))
+                {
+                    SeqNlog.Logger.Default.Info($"文件夹不存在 [{now}]");
+                    continue;
+                }
                 var exeFiles = Directory.GetFiles(now, "winword.exe", SearchOption.TopDirectoryOnly);
                 if (exeFiles.Length == 0)
                 {
