@@ -81,10 +81,21 @@ namespace PririVio.WPF.Windows
                 type |= 0x04;
 
             long size = 0;
-            await System.Threading.Tasks.Task.Run(() =>
+            try
             {
-                size = service.ClearCache(type);
-            });
+                await System.Threading.Tasks.Task.Run(() =>
+                {
+                    size = service.ClearCache(type);
+                });
+            }
+            catch (Exception)
+            {
+                ContentTB.IsEnabled = true;
+                btnClear.Opacity = 1;
+                imgClear.Visibility = Visibility.Hidden;
+                btnCancel.IsEnabled = true;
+                return;
+            }
             Controls.ToastResult toast = new Controls.ToastResult();
             toast.Content = $"已清理 {size / 1024.0 / 1024.0:0.##}M 缓存";
             toast.Margin = new Thickness(0, 10, 0, 0);
