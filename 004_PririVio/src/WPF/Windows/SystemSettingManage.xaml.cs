@@ -58,10 +58,9 @@ namespace PririVio.WPF.Windows
                 hotkeylistB.Add(new KeyValuePair<string, Keys?>(key.ToString(), key));
             }
             cbHotKey1.ItemsSource = hotkeylistB;
-            // The screenshot list and the other three hotkey lists share this one list object.
-            // Removing "无" after assigning it to cbHotKey1 removes it from cbHotKey1's source too,
-            // so no hotkey combo offers "无" and a null key cannot be chosen from the list; it can
-            // only come from code.
+            // The screenshot list keeps "无" so that key can be cleared. The other three hotkey
+            // lists share a copy without "无", so they always hold a key.
+            hotkeylistB = new List<KeyValuePair<string, Keys?>>(hotkeylistB);
             hotkeylistB.RemoveAt(0);
             cbHotKey2.ItemsSource = hotkeylistB;
             cbHotKey3.ItemsSource = hotkeylistB;
@@ -361,6 +360,12 @@ namespace PririVio.WPF.Windows
                 {
                     System.Windows.MessageBox.Show("与其他快捷键冲突！");
                     (sender as System.Windows.Controls.ComboBox).SelectionChanged -= CbCombinationKey1_SelectionChanged;
+                    if (e.RemovedItems.Count == 0)
+                    {
+                        cbHotKey1.SelectedIndex = 0;
+                        (sender as System.Windows.Controls.ComboBox).SelectionChanged += CbCombinationKey1_SelectionChanged;
+                        return;
+                    }
                     (sender as System.Windows.Controls.ComboBox).SelectedValue = GetRemovedValue(e);
                     (sender as System.Windows.Controls.ComboBox).SelectionChanged += CbCombinationKey1_SelectionChanged;
                 }
@@ -429,6 +434,8 @@ namespace PririVio.WPF.Windows
                 hotKeyDesc1.Visibility = Visibility.Visible;
                 if (cbCombinationKey1.SelectedValue == null)
                     cbCombinationKey1.SelectedValue = "1";
+                if (cbHotKey1.SelectedValue == null)
+                    return;
                 var result = service.UpdateHotKey(cbHotKey1.SelectedValue as System.Windows.Forms.Keys?, cbCombinationKey1.SelectedValue.ToString(), "CatchScreenId");
                 hotKeyTips1.Visibility = result ? Visibility.Visible : Visibility.Collapsed;
             }
