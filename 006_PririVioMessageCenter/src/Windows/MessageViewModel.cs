@@ -84,7 +84,7 @@ namespace PririVio.MessageCenter.Windows
 
         /// <summary>
         /// Static, so every view model reports to whichever windows subscribed; each RemindMessage
-        /// constructor adds one more handler.
+        /// constructor adds one handler, removed again when that window closes.
         /// </summary>
         public static event ChangeTextDelegete changeBoxTextEvent;
 

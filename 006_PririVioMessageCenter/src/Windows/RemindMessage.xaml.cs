@@ -63,8 +63,7 @@ namespace PririVio.MessageCenter.Windows
         {
             InitializeComponent();
 
-            // Subscribes to the static event and never unsubscribes, so a closed window stays
-            // reachable and still receives clicks.
+            // Subscribes to the static event; the handler is removed when the window closes.
             MessageViewModel.changeBoxTextEvent += MessageViewModel_changeBoxTextEvent;
         }
 
@@ -298,6 +297,7 @@ namespace PririVio.MessageCenter.Windows
 
         private void uc_Closed(object sender, EventArgs e)
         {
+            MessageViewModel.changeBoxTextEvent -= MessageViewModel_changeBoxTextEvent;
             clickCloseEvent?.Invoke();
         }
 
