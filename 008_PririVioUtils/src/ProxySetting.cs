@@ -127,6 +127,7 @@ namespace PririVio.Utils
                 buf[i + 16] = (byte)Convert.ToInt32(proxyIP[i]);
             }
             string tips = "<local>";
+            buf[16 + proxyIP.Length] = (byte)tips.Length;
             for (int i = 0; i < 7; i++)
             {
                 buf[20 + proxyIP.Length + i] = (byte)Convert.ToInt32(tips[i]);
