@@ -69,7 +69,7 @@ namespace PririVio.Utils
             {
                 try
                 {
-                    WritePrivateProfileString("System", "Config", content.Replace("\n", "").Replace(" ", "").Replace("\t", "").Replace("\r", ""), fileName);
+                    WritePrivateProfileString("System", "Config", content.Replace("\n", "").Replace("\t", "").Replace("\r", ""), fileName);
                     return true;
                 }
                 catch
@@ -108,7 +108,7 @@ namespace PririVio.Utils
         /// <param name="key"></param>
         public static void WriteValue(string inipath, string value, string section = "System", string key = "Config")
         {
-            value = value.Replace("\r\n", "").Replace("\n", "").Replace("\t", "").Replace(" ", "");
+            value = value.Replace("\r\n", "").Replace("\n", "").Replace("\t", "");
             WritePrivateProfileString(section, key, value, inipath);
         }
 
