@@ -45,27 +45,36 @@ namespace PririVio.Utils
         private static readonly string value1 = @"%SystemRoot%\system32";
         private static readonly string value2 = @"%SystemRoot%";
         private static readonly string value3 = @"%SystemRoot%\System32\Wbem";
+        private const string EnvKeyPath = @"SYSTEM\CurrentControlSet\Control\Session Manager\Environment";
+
+        private static bool SameEntry(string entry, string target)
+        {
+            return string.Equals(entry, target, StringComparison.OrdinalIgnoreCase)
+                || string.Equals(Environment.ExpandEnvironmentVariables(entry), Environment.ExpandEnvironmentVariables(target), StringComparison.OrdinalIgnoreCase);
+        }
         public static void SetEnvironmentValue()
         {
             try
             {
-                var value = Environment.GetEnvironmentVariable("Path", EnvironmentVariableTarget.Machine);
+                string value;
+                using (var envKey = Registry.LocalMachine.OpenSubKey(EnvKeyPath))
+                    value = envKey?.GetValue("Path", null, RegistryValueOptions.DoNotExpandEnvironmentNames) as string;
 
                 if (!string.IsNullOrEmpty(value))
                 {
                     bool bconts = true;
                     var list = value.Split(';').ToList();
-                    if (!list.Contains(value1))
+                    if (!list.Any(p => SameEntry(p, value1)))
                     {
                         list.Add(value1);
                         bconts = false;
                     }
-                    if (!list.Contains(value2))
+                    if (!list.Any(p => SameEntry(p, value2)))
                     {
                         list.Add(value2);
                         bconts = false;
                     }
-                    if (!list.Contains(value3))
+                    if (!list.Any(p => SameEntry(p, value3)))
                     {
                         list.Add(value3);
                         bconts = false;
@@ -74,7 +83,8 @@ namespace PririVio.Utils
                     if (!bconts)
                     {
                         var envStr = string.Join(";", list.ToArray());
-                        Environment.SetEnvironmentVariable("Path", envStr, EnvironmentVariableTarget.Machine);
+                        using (var envKey = Registry.LocalMachine.OpenSubKey(EnvKeyPath, true))
+                            envKey.SetValue("Path", envStr, RegistryValueKind.ExpandString);
                         SendMessageToSystem();
                     }
 
