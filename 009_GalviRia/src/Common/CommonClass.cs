@@ -345,10 +345,18 @@ namespace GalviRia.Common
             {
                 if (Email.Length > 32)
                 {
-                    var result2 = Email.Substring(Email.IndexOf("@"));
-                    // The 3 is room for the "..." added next.
-                    var result3 = Email.Substring(0, 32 - result2.Length - 3);
-                    result = result3 + "..." + result2;
+                    int at = Email.IndexOf("@");
+                    if (at < 0 || Email.Length - at > 32 - 3)
+                    {
+                        result = Email.Substring(0, 32 - 3) + "...";
+                    }
+                    else
+                    {
+                        var result2 = Email.Substring(at);
+                        // The 3 is room for the "..." added next.
+                        var result3 = Email.Substring(0, 32 - result2.Length - 3);
+                        result = result3 + "..." + result2;
+                    }
                 }
                 else
                     result = Email;
