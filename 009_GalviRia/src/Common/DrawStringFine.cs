@@ -271,7 +271,7 @@ namespace GalviRia.Common
         {
             g.TextContrast = TextContrast;
             g.TextRenderingHint = TextRenderingHint;
-            SizeF sizeF = g.MeasureString(s, font);
+            SizeF sizeF = g.MeasureString(s, font, layoutRectangle.Width);
             Bitmap image = new Bitmap((int)(Math.Floor(sizeF.Width)), (int)(Math.Floor(sizeF.Height)));
             Graphics gg = Graphics.FromImage(image);
             gg.TextContrast = TextContrast;
@@ -333,8 +333,8 @@ namespace GalviRia.Common
             g.TextContrast = TextContrast;
             g.TextRenderingHint = TextRenderingHint;
 
-            SizeF sizeF = g.MeasureString(s, font);
-            Bitmap image = new Bitmap((int)(Math.Floor(sizeF.Width)), (int)(Math.Floor(sizeF.Height)));
+            SizeF sizeF = g.MeasureString(s, font, layoutRectangle.Width, format);
+            Bitmap image = new Bitmap(Math.Max(layoutRectangle.Width, (int)(Math.Floor(sizeF.Width))), Math.Max(layoutRectangle.Height, (int)(Math.Floor(sizeF.Height))));
             Graphics gg = Graphics.FromImage(image);
             gg.TextContrast = TextContrast;
             gg.TextRenderingHint = TextRenderingHint;
