@@ -49,7 +49,26 @@ namespace GalviRia.Common
             object[] obj = new object[2];
             obj[0] = thread;
             obj[1] = args;
-            threadPool.Add(obj);
+            lock (threadPool)
+            {
+                threadPool.Add(obj);
+            }
+        }
+
+        private int poolCount()
+        {
+            lock (threadPool)
+            {
+                return threadPool.Count;
+            }
+        }
+
+        private object[] poolEntry(int index)
+        {
+            lock (threadPool)
+            {
+                return threadPool[index];
+            }
         }
 
         /// <summary>
@@ -81,9 +100,9 @@ namespace GalviRia.Common
                 List<Thread> threadlist = new List<Thread>(); //线程池
                 // Count is read again on every pass, so entries added while this loop runs are
                 // still started.
-                while (iStart < threadPool.Count)
+                while (iStart < poolCount())
                 {
-                    object[] objlist = threadPool[iStart];
+                    object[] objlist = poolEntry(iStart);
                     iStart++;
                     iThread++;
                     Thread.Sleep(100);
