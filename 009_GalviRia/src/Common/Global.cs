@@ -158,7 +158,7 @@ namespace GalviRia.Common
                     FileInfo finfofifeld = new FileInfo(versionpath);
                     if (!finfofifeld.Exists)
                     {
-                        File.CreateText(versionpath);
+                        File.CreateText(versionpath).Dispose();
                     }
                 }
 
