@@ -173,7 +173,6 @@ namespace GalviRia.Common
                 Region reg = new Region(gp);
                 PicBox.Region = reg;
                 gp.Dispose();
-                reg.Dispose();
             }
             catch (Exception ex)
             {
