@@ -13,6 +13,9 @@ namespace GalviRia
         [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "LoadCursorFromFile")]
         public static extern IntPtr LoadCursorFromFile(string fileName);
 
+        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "LoadImage", CharSet = System.Runtime.InteropServices.CharSet.Auto)]
+        private static extern IntPtr LoadImage(IntPtr hinst, string name, uint type, int cx, int cy, uint fuLoad);
+
         /// <summary>
         /// 根据 cursor 生成指定比例的光标对象
         /// </summary>
@@ -37,7 +40,7 @@ namespace GalviRia
                     return cursor;
                 }
                 //光标文件信息转换为光标的句柄
-                IntPtr hNewCursor = LoadCursorFromFile(cursorFile);  // 所有的光标都在目录: c:\windows\cursors\
+                IntPtr hNewCursor = LoadImage(IntPtr.Zero, cursorFile, 2 /* IMAGE_CURSOR */, (int)(SystemInformation.CursorSize.Width * factor), (int)(SystemInformation.CursorSize.Height * factor), 0x10 /* LR_LOADFROMFILE */);  // 所有的光标都在目录: c:\windows\cursors\
                 //修改新建的光标对象的句柄
                 newCursor.GetType().InvokeMember("handle", System.Reflection.BindingFlags.SetField | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, newCursor, new object[] { hNewCursor });
                 return newCursor;
