@@ -133,9 +133,9 @@ namespace GalviRia.ExceptionFileTable
             {
                 if (getNext() != null)
                 {
-                    // The next check's Result is thrown away, so a failure further down the chain
-                    // never reaches the caller of this check.
-                    this.getNext().FileRequest(ref objArgs);
+                    // The next check's Result is returned, so a failure further down the chain
+                    // reaches the caller of this check.
+                    result = this.getNext().FileRequest(ref objArgs);
                 }
                 return result;
 
@@ -171,14 +171,20 @@ namespace GalviRia.ExceptionFileTable
             }
             else
             {
-                // The entry is added before the later checks run, so a later lock failure still
-                // leaves the file marked as being edited.
+                // The entry is added before the later checks run and removed again if one of them
+                // fails.
                 ModifyFileLifeDic.TryAdd(modifyFileLifeId, filePath);
                 result.result = true;
                 result.Msg = "记录编辑文件标记路径";
                 if (getNext() != null)
                 {
-                    this.getNext().FileRequest(ref objArgs);
+                    Result nextResult = this.getNext().FileRequest(ref objArgs);
+                    if (!nextResult.result)
+                    {
+                        string removedPath;
+                        ModifyFileLifeDic.TryRemove(modifyFileLifeId, out removedPath);
+                        return nextResult;
+                    }
                 }
 
             }
