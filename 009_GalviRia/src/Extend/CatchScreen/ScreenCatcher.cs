@@ -55,9 +55,8 @@ namespace GalviRia.Extend.CatchScreen
             string result = null;
             try
             {
-                // Invoke returns at the lambda's first await; the body has no await, so it runs
-                // entirely on the UI thread before Invoke returns.
-                FrmMain.Instance.Value.Invoke((Action)(async () =>
+                // The body runs entirely on the UI thread before Invoke returns.
+                FrmMain.Instance.Value.Invoke((Action)(() =>
                 {
                     if (Type == CatchType.Hide)
                     {
@@ -83,8 +82,11 @@ namespace GalviRia.Extend.CatchScreen
                         {
                             var mainFrameTuple = formList.Find(x => x.Item1.Name == nameof(FrmMain));
                             var frm = mainFrameTuple.Item1;
-                            frm.Visible = false;
-                            frm.Enabled = false;
+                            if (frm != null)
+                            {
+                                frm.Visible = false;
+                                frm.Enabled = false;
+                            }
                         }
 
 
@@ -105,8 +107,11 @@ namespace GalviRia.Extend.CatchScreen
                                 {
                                     var mainFrameTuple = formList.Find(x => x.Item1.Name == nameof(FrmMain));
                                     var frm = mainFrameTuple.Item1;
-                                    frm.Visible = true;
-                                    frm.Enabled = true;
+                                    if (frm != null)
+                                    {
+                                        frm.Visible = true;
+                                        frm.Enabled = true;
+                                    }
                                 }
                             }));
                         };
