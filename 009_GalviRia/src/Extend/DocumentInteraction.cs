@@ -131,12 +131,12 @@ namespace GalviRia.Extend
             service.UploadFrontFileArgs = new UploadFrontEndFileArgs()
             {
                 ParentId = drop.uploadData.parentId,
-                ProjectId = drop.userdata == null? Common.Global.dropModel.uploadData.projId : Common.Global.dropModel.userdata.projectId,
+                ProjectId = drop.userdata == null? drop.uploadData.projId : drop.userdata.projectId,
                 DocSource = drop.uploadData.docsource,
                 SourceName = drop.uploadData.sourceName,
                 ProjectName = drop.uploadData.projectName,
                 PaperFlag = drop.uploadData.paperFlag,
-                UserId = drop.userdata == null ? Common.Global.loginout.data.userinfo.id : Common.Global.dropModel.userdata.userId,
+                UserId = drop.userdata == null ? Common.Global.loginout.data.userinfo.id : drop.userdata.userId,
                 Token = ConstOperation.ParaTokenValue,
                 CrmId = drop.uploadData.crmId,
                 CrmType = drop.uploadData.crmType,
