@@ -508,6 +508,7 @@ namespace GalviRia.Forms
                     // FormClosing only cancels and hides while this flag is false, so once it is
                     // set the window can really close.
                     ConstOperation.IsShutdown = true; //将能否关闭程序的标记设为真，这样下面的FormClosing就不受影响了
+                    base.WndProc(ref m);
                     break;
                 case 0x7E://获取屏幕改变通知
                     Screen screen = Screen.FromControl(this);
