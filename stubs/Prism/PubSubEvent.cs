@@ -1,5 +1,5 @@
 // Stands in for Prism.Events (Prism's event aggregator): EventBase, PubSubEvent, PubSubEvent<T>,
-// ThreadOption and EventAggregator, with only the members this repository calls.
+// ThreadOption, SubscriptionToken and EventAggregator, with only the members this repository calls.
 // Subscriptions are held strongly whatever keepSubscriberReferenceAlive says.
 using System;
 using System.Collections.Generic;
@@ -25,6 +25,13 @@ namespace Prism.Events
     }
 
     /// <summary>
+    /// Names one subscription, for Unsubscribe.
+    /// </summary>
+    public class SubscriptionToken
+    {
+    }
+
+    /// <summary>
     /// Event without payload.
     /// </summary>
     public class PubSubEvent : EventBase
@@ -42,35 +49,37 @@ namespace Prism.Events
             public ThreadOption Option;
             public Predicate<TPayload> Filter;
             public SynchronizationContext Context;
+            public SubscriptionToken Token;
         }
 
         private readonly List<Subscription> subscriptions = new List<Subscription>();
 
-        public void Subscribe(Action<TPayload> action)
+        public SubscriptionToken Subscribe(Action<TPayload> action)
         {
-            Subscribe(action, ThreadOption.PublisherThread, false, null);
+            return Subscribe(action, ThreadOption.PublisherThread, false, null);
         }
 
-        public void Subscribe(Action<TPayload> action, bool keepSubscriberReferenceAlive)
+        public SubscriptionToken Subscribe(Action<TPayload> action, bool keepSubscriberReferenceAlive)
         {
-            Subscribe(action, ThreadOption.PublisherThread, keepSubscriberReferenceAlive, null);
+            return Subscribe(action, ThreadOption.PublisherThread, keepSubscriberReferenceAlive, null);
         }
 
-        public void Subscribe(Action<TPayload> action, ThreadOption threadOption, bool keepSubscriberReferenceAlive)
+        public SubscriptionToken Subscribe(Action<TPayload> action, ThreadOption threadOption, bool keepSubscriberReferenceAlive)
         {
-            Subscribe(action, threadOption, keepSubscriberReferenceAlive, null);
+            return Subscribe(action, threadOption, keepSubscriberReferenceAlive, null);
         }
 
         /// <summary>
         /// A UIThread subscriber runs through the SynchronizationContext of the thread that subscribed
         /// (on the publisher thread when that thread had none).
         /// </summary>
-        public void Subscribe(Action<TPayload> action, ThreadOption threadOption, bool keepSubscriberReferenceAlive, Predicate<TPayload> filter)
+        public SubscriptionToken Subscribe(Action<TPayload> action, ThreadOption threadOption, bool keepSubscriberReferenceAlive, Predicate<TPayload> filter)
         {
             if (action == null)
             {
                 throw new ArgumentNullException(nameof(action));
             }
+            var token = new SubscriptionToken();
             lock (subscriptions)
             {
                 subscriptions.Add(new Subscription
@@ -78,8 +87,18 @@ namespace Prism.Events
                     Action = action,
                     Option = threadOption,
                     Filter = filter,
-                    Context = SynchronizationContext.Current
+                    Context = SynchronizationContext.Current,
+                    Token = token
                 });
+            }
+            return token;
+        }
+
+        public void Unsubscribe(SubscriptionToken token)
+        {
+            lock (subscriptions)
+            {
+                subscriptions.RemoveAll(s => s.Token == token);
             }
         }
 

@@ -49,6 +49,7 @@ namespace GalviRia.Forms
         int defaultWidth = 1200;
         int defaultHeight = 768;
         private string screenname = "";
+        private SubscriptionToken hotKeyToken;
 
         public ChromiumWebBrowser DocumentBrowser;
 
@@ -730,12 +731,13 @@ namespace GalviRia.Forms
 
             DocumentBrowser.JavascriptObjectRepository.UnRegisterAll();
             DocumentBrowser.CloseDevTools();
+            if (hotKeyToken != null) EventHelper.GetEvent<PubSubEvent<HotKeyActivate>>().Unsubscribe(hotKeyToken);
             Visible = false;
-            // Closing is always cancelled and the window is only hidden, so any Close() call,
-            // including the one on a display change, hides it. The manager entry under
+            // Closing goes ahead and the form is disposed, so any Close() call, including the
+            // one on a display change, closes it. The manager entry under
             // "orgId-projectId" (for example "3-42") is removed first. The main window is then
             // told through docFreeCloseHandle with a payload such as {"orgId":3,"projectId":42}.
-            e.Cancel = true;
+            e.Cancel = false;
         }
 
         #region 快捷键监听
@@ -749,7 +751,7 @@ namespace GalviRia.Forms
             // The handler runs on the UI thread. The final true makes Prism hold a strong
             // reference to it, so the subscription does not depend on this form being referenced
             // elsewhere.
-            EventHelper.GetEvent<PubSubEvent<HotKeyActivate>>().Subscribe(x =>
+            hotKeyToken = EventHelper.GetEvent<PubSubEvent<HotKeyActivate>>().Subscribe(x =>
             {
                 // Every document window subscribes, so only the active one forwards the hotkey.
                 // Ids 100 and 101 map to page actions and any other id is ignored.
@@ -816,8 +818,8 @@ namespace GalviRia.Forms
                     Screen screen = Screen.FromControl(this);
                     if (screen.DeviceName != screenname)
                     {
-                        // After a display change, the window is closed (and so hidden) if it now
-                        // sits on a different screen from the one recorded in screenname.
+                        // After a display change, the window is closed if it now sits on a
+                        // different screen from the one recorded in screenname.
                         this.Close();
                     }
                     break;
