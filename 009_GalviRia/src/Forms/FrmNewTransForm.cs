@@ -75,13 +75,14 @@ namespace GalviRia.Forms
         {
             get
             {
-                return _allCancel_Download;
+                return _allCancel_MaxFile;
             }
             set
             {
-                _allCancel_Download = value;
+                _allCancel_MaxFile = value;
             }
         }
+        private volatile bool _allCancel_MaxFile = false;
 #pragma warning disable 8632
         private readonly PririVio.Dapper.DbBase PersonalDB = null;
         private static Action StartCheckAddFileUploadRows_Action;
@@ -403,6 +404,8 @@ namespace GalviRia.Forms
                             uploading = true;
                             var t = new TaskFactory().StartNew(async (obj) =>
                             {
+                                try
+                                {
                                 var _uploadFileInfo = obj as UploadFileInfoManager;
                                 //这里的上传操作我们要求上传结果为成功，且没有异常，所以我们特此设置，用于部分出现sockt上传中断的时候的特殊处理，表示上传其实成功
                                 _uploadFileInfo.UploadStatus = FileUploadStatus.NoException;
@@ -485,6 +488,15 @@ namespace GalviRia.Forms
                                 {
                                     upjishu--;
                                 }
+                                }
+                                catch (Exception ex)
+                                {
+                                    PririVio.SeqNlog.Logger.Default.Error("上传出现异常" + ex.Message + "  " + ex.StackTrace, ex);
+                                    lock (upobjLock)
+                                    {
+                                        upjishu--;
+                                    }
+                                }
                             }, row.Tag);
                         }
                         catch (Exception err)
@@ -537,9 +549,9 @@ namespace GalviRia.Forms
             {
                 bool isContinue = false;
                 uploadcount++;
-                lock (objlock)
+                Invoke(new Action(() =>
                 {
-                    Invoke(new Action(() =>
+                    lock (objlock)
                     {
                         if (dgv_upload.Rows.Contains(currentDgvr) && !_allCancel_Upload)
                         {
@@ -556,8 +568,8 @@ namespace GalviRia.Forms
                                 }
                             }
                         }
-                    }));
-                }
+                    }
+                }));
                 if (isContinue) removeUploadRowsBySyn(currentDgvr);
             }
             catch (Exception ex)
@@ -1155,8 +1167,11 @@ namespace GalviRia.Forms
                                         var sendmsg = JsonConvert.SerializeObject(socketm);
 
 
-                                        CEFBrowserExtend.ExecuteJavaScriptAsync(FrmMain.GetInstance().cw.getWebBrowser(), $"PC.pcFileDownloadStatus('{sendmsg.Replace("\\","//")}')");
-                                        SetDownloadProgressAndSpeed(this, new Module.filetrans.FileDownload.DownloadFileProgressEventArgs { Guid = _info.Guid, Progress = 100 });
+                                        if (isdowning)
+                                        {
+                                            CEFBrowserExtend.ExecuteJavaScriptAsync(FrmMain.GetInstance().cw.getWebBrowser(), $"PC.pcFileDownloadStatus('{sendmsg.Replace("\\","//").Replace("'", "\\'")}')");
+                                            SetDownloadProgressAndSpeed(this, new Module.filetrans.FileDownload.DownloadFileProgressEventArgs { Guid = _info.Guid, Progress = 100 });
+                                        }
 
 
                                         if (!_fileInfo.MutiPartDownload.IsCancel && _fileInfo.DownloadFileInfoException == Module.filetrans.FileDownload.DownloadFileInfoException.NotExistException && _fileInfo.MutiPartDownload.TransFileInfoOssException == TransFileInfoOssException.NotExistException)
@@ -1219,9 +1234,9 @@ namespace GalviRia.Forms
             {
                 bool iscontinue = false;
                 downloadcount++;
-                lock (downloadObjlock)
+                Invoke(new Action(() =>
                 {
-                    Invoke(new Action(() =>
+                    lock (downloadObjlock)
                     {
                         if (dgv_download.Rows.Contains(currentDgvr) && !_allCancel_Download)
                         {
@@ -1237,8 +1252,8 @@ namespace GalviRia.Forms
                             }
                         }
 
-                    }));
-                }
+                    }
+                }));
                 if (iscontinue) removeDownloadRowsBySyn(currentDgvr);
             }
             catch (Exception ex)
@@ -1944,7 +1959,7 @@ namespace GalviRia.Forms
                     frmMain.Show();
                 }
                 frmMain.BringToFront();
-                CEFBrowserExtend.ExecuteJavaScriptAsync(frmMain.cw.getWebBrowser(), $"PC.fixPosition('{JsonConvert.SerializeObject(jObject)}')");
+                CEFBrowserExtend.ExecuteJavaScriptAsync(frmMain.cw.getWebBrowser(), $"PC.fixPosition('{JsonConvert.SerializeObject(jObject).Replace("'", "\\'")}')");
 
             }
         }
@@ -2074,7 +2089,7 @@ namespace GalviRia.Forms
                                 frmMain.Show();
                             }
                             frmMain.BringToFront();
-                            CEFBrowserExtend.ExecuteJavaScriptAsync(frmMain.cw.getWebBrowser(), $"PC.fixPosition('{JsonConvert.SerializeObject(jObject)}')");
+                            CEFBrowserExtend.ExecuteJavaScriptAsync(frmMain.cw.getWebBrowser(), $"PC.fixPosition('{JsonConvert.SerializeObject(jObject).Replace("'", "\\'")}')");
 
 
 
