@@ -303,7 +303,7 @@ namespace GalviRia.Forms
             {
                 case WM_QUERYENDSESSION:// 操作系统关机前会发出 WM_QUERYENDSESSION 信息要求确认是否能够关闭。
                     ConstOperation.IsShutdown = true; // 我们响应 WM_QUERYENDSESSION 信息并设置一个类的成员变量为当前应用程序即将退出，无需最小化
-                    return;
+                    break;
                 default:
                     break;
             }
