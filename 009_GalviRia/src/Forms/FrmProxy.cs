@@ -45,6 +45,7 @@ namespace GalviRia.Forms
         {
             // OK starts disabled in both branches, so confirming needs either a passed test or a
             // checkbox change.
+            isTestOk = false;
             if (!isOpenProxy)
             {
                 checkBox_Proxy.Checked = false;
@@ -104,6 +105,7 @@ namespace GalviRia.Forms
                 txt_port.ReadOnly = true;
                 txt_pwd.ReadOnly = true;
                 btn_test.Enabled = false;
+                isTestOk = false;
                 // Unchecking enables OK only if the proxy is currently on. If it is already off,
                 // there is nothing to save.
                 if (isOpenProxy)
