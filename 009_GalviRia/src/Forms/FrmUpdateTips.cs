@@ -114,7 +114,7 @@ namespace GalviRia.Forms
             ProcessStartInfo processStartInfo = new ProcessStartInfo();
             processStartInfo.FileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PririVioUpdate.exe");
             processStartInfo.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            processStartInfo.UseShellExecute = false;
+            processStartInfo.UseShellExecute = true;
             processStartInfo.CreateNoWindow = false;
             processStartInfo.Verb = "runas";
             Process.Start(processStartInfo);
