@@ -396,7 +396,7 @@ namespace GalviRia
                 form is FrmMain ? FrmMain.Instance.Value.cw.getWebBrowser() : (form as FrmDocument).DocumentBrowser;
             resultInfo = System.Text.RegularExpressions.Regex.Replace(resultInfo, @"[\n\r]", "");
 
-            chromiumWebBrowser.ExecuteJavaScriptAsync(string.Format("PC.insertTreeNode('{0}','{1}');", parentId, resultInfo));
+            chromiumWebBrowser.ExecuteJavaScriptAsync(string.Format("PC.insertTreeNode('{0}','{1}');", HttpUtility.JavaScriptStringEncode(parentId), HttpUtility.JavaScriptStringEncode(resultInfo)));
         }
 
         public void cstorefreshTreeNode(Form form)
