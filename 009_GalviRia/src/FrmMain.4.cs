@@ -189,6 +189,10 @@ namespace GalviRia
                                 pictureFileRed.Visible = false;
                             }
                         }
+                        else
+                        {
+                            await Task.Delay(5000);
+                        }
                     }
                 }
                 catch (Exception ex)
