@@ -549,12 +549,12 @@ namespace GalviRia
             {
 
                 ParentId = dropmodel.uploadData.parentId,
-                ProjectId = dropmodel.userdata == null ? Common.Global.dropModel.uploadData.projId : Common.Global.dropModel.userdata.projectId,
+                ProjectId = dropmodel.userdata == null ? dropmodel.uploadData.projId : dropmodel.userdata.projectId,
                 DocSource = dropmodel.uploadData.docsource,
                 SourceName = dropmodel.uploadData.sourceName,
                 ProjectName = dropmodel.uploadData.projectName,
                 PaperFlag = dropmodel.uploadData.paperFlag,
-                UserId = dropmodel.userdata == null ? Common.Global.loginout.data.userinfo.id : Common.Global.dropModel.userdata.userId,
+                UserId = dropmodel.userdata == null ? Common.Global.loginout.data.userinfo.id : dropmodel.userdata.userId,
                 Token = ConstOperation.ParaTokenValue,
                 CrmId = dropmodel.uploadData.crmId,
                 CrmType = dropmodel.uploadData.crmType,
