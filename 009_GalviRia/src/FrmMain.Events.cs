@@ -922,7 +922,7 @@ namespace GalviRia
                 return;
             }
             e.Result = modifyFileLifeId;
-            bw.ReportProgress(10, "");
+            bw.ReportProgress(10, modifyFileLifeId);
         }
 
         /// <summary>
