@@ -277,9 +277,8 @@ namespace GalviRia
             }
             set
             {
-                // The check reads the field, not the value being assigned, and the setter never
-                // stores value. The title column is collapsed only when the field is already
-                // false.
+                // The value is stored first, and the title column is collapsed when it is false.
+                this.iscustomer = value;
                 if (this.iscustomer.Equals(false))
                 {
                     // Invoke marshals the layout change onto the UI thread, because this setter
