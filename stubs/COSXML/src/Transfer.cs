@@ -1,6 +1,7 @@
 // Stands in for the COSXML SDK (namespace COSXML.Transfer): the transfer manager and its tasks.
 // An upload goes through CosXmlServer (a local folder): a file up to DivisionForUpload in one
-// request, a larger one in parts of SliceSizeForUpload, then joined.
+// request, a larger one in parts of SliceSizeForUpload, then joined. A download reads the whole
+// object and writes it to the local folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,6 +33,11 @@ namespace COSXML.Transfer
         public Task<COSXMLUploadTask.UploadTaskResult> UploadAsync(COSXMLUploadTask uploadTask)
         {
             return Task.Run(() => uploadTask.Run(cosXml, config));
+        }
+
+        public Task<COSXMLDownloadTask.DownloadTaskResult> DownloadAsync(COSXMLDownloadTask downloadTask)
+        {
+            return Task.Run(() => downloadTask.Run(cosXml));
         }
     }
 
@@ -73,8 +79,37 @@ namespace COSXML.Transfer
 
     public class COSXMLDownloadTask : COSXMLTask
     {
-        public COSXMLDownloadTask(string bucket, string key) : base(bucket, key)
+        private readonly string localDir;
+        private readonly string localFileName;
+
+        public OnProgressCallback progressCallback;
+
+        public COSXMLDownloadTask(string bucket, string key, string localDir, string localFileName) : base(bucket, key)
         {
+            this.localDir = localDir;
+            this.localFileName = localFileName;
+        }
+
+        internal DownloadTaskResult Run(CosXmlServer cosXml)
+        {
+            GetObjectBytesResult result = cosXml.GetObject(new GetObjectBytesRequest(bucket, key));
+            if (state != Running)
+            {
+                throw new CosClientException("任务已取消: " + key);
+            }
+            File.WriteAllBytes(Path.Combine(localDir, localFileName), result.content);
+            progressCallback?.Invoke(result.content.Length, result.content.Length);
+            return new DownloadTaskResult { eTag = result.eTag, httpCode = result.httpCode };
+        }
+
+        public class DownloadTaskResult : CosResult
+        {
+            public string eTag;
+
+            public override string GetResultInfo()
+            {
+                return string.Format("{0} eTag = {1}", httpCode, eTag);
+            }
         }
     }
 

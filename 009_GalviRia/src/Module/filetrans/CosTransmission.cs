@@ -242,8 +242,11 @@ namespace GalviRia.Module.filetrans
             TransferConfig transferConfig = new TransferConfig();
 
             TransferManager transferManager = new TransferManager(cosXml, transferConfig);
-            GetObjectBytesRequest request = new GetObjectBytesRequest(bucket, cosPath);
-            GetObjectBytesResult result = cosXml.GetObject(request);
+            downloadTask = new COSXMLDownloadTask(bucket, cosPath, dir, fileName);
+            downloadTask.progressCallback = (long completed, long total) =>
+            {
+                progressCallback(completed, total);
+            };
          
             try
             {
@@ -255,6 +258,7 @@ namespace GalviRia.Module.filetrans
                     return fileDownState;
                 }
 
+                COSXMLDownloadTask.DownloadTaskResult result = await transferManager.DownloadAsync(downloadTask);
                 Console.WriteLine(result.GetResultInfo());
                 // 获取文件 eTag 
                 string eTag = result.eTag;
