@@ -65,6 +65,11 @@ namespace GalviRia.Module.filetrans.FileDowload
         /// </summary>
         private DateTime _lastTime;
 
+        /// <summary>
+        /// Set by StopTime so the speed loop started by StartFreshSpeed ends.
+        /// </summary>
+        private volatile bool speedStopped;
+
         readonly string downloadType = "download";
         public DataGridViewRow DataGridViewRow;
         public UserDataInfo UserData;
@@ -128,12 +133,13 @@ namespace GalviRia.Module.filetrans.FileDowload
         /// </summary>
         public void StartFreshSpeed()
         {
-            // This loop never ends, so each call keeps a pool thread busy for the life of the
-            // process. If it runs alongside the timer, both read and reset the same counters.
+            // This loop runs only while the timer is off and ends once StopTime is called, so it
+            // never reads and resets the counters alongside the timer.
             Action asyncWork = () => {
-                for (; ; ) {
+                for (; !speedStopped && !t.Enabled; ) {
 
                     System.Threading.Thread.Sleep(1000);
+                    if (speedStopped || t.Enabled) break;
                     if (MutiPartDownload.updateByteData) {
                         string speed = getDownloadSpeed(1, MutiPartDownload.currentsize);
                         if (DownLoadSpeedHandler != null) {
@@ -617,6 +623,7 @@ namespace GalviRia.Module.filetrans.FileDowload
         /// </summary>
         public void StopTime()
         {
+            speedStopped = true;
             t.Enabled = false;
             t.Stop();
         }
