@@ -359,7 +359,7 @@ namespace GalviRia.Module.filetrans.FileDowload
                     var datas = ToolUtils.getJson(result, ConstOperation.KeyOfDatas);
                     var contentLength = ToolUtils.getJson(datas, "content-length");
                     // A successful response without a content length gives "0", while a failed
-                    // request gives an empty string. Callers treat both as a length of 0.
+                    // request gives an empty string, which callers treat as a failure.
                     size = string.IsNullOrEmpty(contentLength) ? "0" : contentLength;
                 }
                 else
@@ -549,14 +549,14 @@ namespace GalviRia.Module.filetrans.FileDowload
                         //文件hashcode不一致时删除本地下载的文件
                         if (!string.IsNullOrEmpty(md5))
                         {
-                            var hashcodeModel = Md5Util.GetMD5HashFromFileStream(realSaveFilePath);
+                            var hashcodeModel = Md5Util.GetMD5HashFromFileStream(saveAs);
                             // The hash comparison is ordinal and case-sensitive, so md5 must use
                             // the same letter case as Md5Util returns.
                             if (string.Compare(hashcodeModel, md5) != 0)
                             {
                                 try
                                 {
-                                    Alphaleonis.Win32.Filesystem.File.Delete(realSaveFilePath);
+                                    Alphaleonis.Win32.Filesystem.File.Delete(saveAs);
                                 }
                                 catch (Exception ex)
                                 {
@@ -1002,9 +1002,15 @@ namespace GalviRia.Module.filetrans.FileDowload
 
                 //获取文件大小
                 var odmu = GetOssMetaDatas(objectfilename);
-                // An empty or failed metadata lookup gives a length of 0. That path downloads
+                // A failed metadata lookup stops the download. A reported length of 0 downloads
                 // nothing and expects an empty file.
-                var length = string.IsNullOrEmpty(odmu) ? 0 : long.Parse(odmu);
+                if (string.IsNullOrEmpty(odmu))
+                {
+                    transFileInfoOssException = TransFileInfoOssException.WebExceptionError;
+                    triggerOssExceptionHandler(transFileInfoOssException, guid);
+                    return false;
+                }
+                var length = long.Parse(odmu);
 
 
                 //先检查磁盘空间是否有充足
@@ -1053,6 +1059,11 @@ namespace GalviRia.Module.filetrans.FileDowload
                     // and the next request begins at that offset.
                     mutiPartNo = GetPartCount(file.Length, mutiPartPILength);
                     this.glo_down_currentsize = mutiPartNo * mutiPartPILength;
+                    // Bytes after the last whole chunk are dropped before appending.
+                    using (FileStream trimStream = File.Open(tempSaveFold, FileMode.Open, FileAccess.Write))
+                    {
+                        trimStream.SetLength(this.glo_down_currentsize);
+                    }
                 }
                 UpdateClient();
                 // Append mode keeps the bytes already on disk, and each chunk is written after
@@ -1062,6 +1073,7 @@ namespace GalviRia.Module.filetrans.FileDowload
                     if (!length.Equals(0))
                     {
                         long partCount = mutiPartNo;
+                        fileDownCallBack.IsSucess = this.glo_down_currentsize >= length;
                         // The loop ends only when the counter reaches the object length, or on
                         // cancel. A chunk that keeps failing is retried every second with no upper
                         // limit.
@@ -1335,10 +1347,11 @@ namespace GalviRia.Module.filetrans.FileDowload
             psi.ErrorDialog = false;
             Process p = Process.Start(psi);
             p.EnableRaisingEvents = true;
+            var outputTask = p.StandardOutput.ReadToEndAsync();
+            var errerr = p.StandardError.ReadToEnd();
             p.WaitForExit();
             //获取程序执行的结果
             var output = p.StandardOutput;
-            var errerr = p.StandardError.ReadToEnd();
             int exitCode = p.ExitCode;
             // A non-zero exit code is raised with the error output. XbrlExportCleanDocument
             // catches it and logs it.
