@@ -48,12 +48,12 @@ namespace GalviRia.Module.filetrans.Model
         [JsonProperty("reminder")]
         public string Reminder;
         /// <summary>
-        /// Both this and PaperLabelList map to the empty JSON name. Two members with the same name
+        /// This and PaperLabelList each map to their own member name. Two members with the same name
         /// make Newtonsoft throw when it builds the contract.
         /// </summary>
-        [JsonProperty("")]
+        [JsonProperty]
         public string LinkList;
-        [JsonProperty("")]
+        [JsonProperty]
         public string PaperLabelList;
         [JsonProperty("uploadDirYes")]
         public string UploadDirYes;
