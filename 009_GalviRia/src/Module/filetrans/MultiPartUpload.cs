@@ -813,11 +813,12 @@ namespace GalviRia.Module.filetrans
                 using (var fs = Alphaleonis.Win32.Filesystem.File.Open(fileToUpload, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     Logger.Default.Debug(FileName + " 打开Stream 成功", LogCategory.LocalFileTransfer);
-                    // Resumes at index trasferedNum, which is correct only when the parts already
-                    // on the server are the first trasferedNum ones with no gaps. The upload part
-                    // number is i + 1, because storage part numbers start at 1.
-                    for (var i = trasferedNum; i < partCount; i++)
+                    // Walks every part index and skips the parts already on the server, so gaps
+                    // are filled. The upload part number is i + 1, because storage part numbers
+                    // start at 1.
+                    for (var i = 0; i < partCount; i++)
                     {
+                        if (parts.Any(x => x.PartNumber == i + 1)) continue;
                         // TimeSpan.Minutes is only the minutes component (0 to 59), not the total
                         // elapsed minutes. After 61 minutes it is 1, so the refresh fires only
                         // while the remainder is 31 to 59.
