@@ -831,9 +831,8 @@ namespace GalviRia.Module.filetrans
             var sourceAddress = fileInfo.DirectoryName;
             var procId = uploadNewVersionFileArgs.userdata.projectId.ToString();
             string refTransFileId = string.Empty;
-            // DocSource is compared with the string "8"; this only matches if DocSource is itself
-            // a string holding "8", which decides whether DocId or Id identifies the record.
-            if (uploadNewVersionFileArgs.UploadData.DocSource.Equals("8"))
+            // DocSource 8 uses DocId to identify the record; every other source uses Id.
+            if (uploadNewVersionFileArgs.UploadData.DocSource.Equals(8))
             {
                 refTransFileId = uploadNewVersionFileArgs.UploadData.DocId.ToString();
             }
