@@ -54,14 +54,24 @@ namespace GalviRia.Module.onlinebrowser
         {
             string UserChoiceLocation = @"Software\Clients\StartmenuInternet\";
             string OpenCommand = @"\shell\open\command";
-            RegistryKey rki = Registry.CurrentUser.OpenSubKey(UserChoiceLocation, false);
+            RegistryKey hive = Registry.CurrentUser;
+            RegistryKey rki = hive.OpenSubKey(UserChoiceLocation, false);
 
-            if (rki == null) rki = Registry.LocalMachine.OpenSubKey(UserChoiceLocation, false);
+            if (rki == null)
+            {
+                hive = Registry.LocalMachine;
+                rki = hive.OpenSubKey(UserChoiceLocation, false);
+            }
+            if (rki == null) return string.Empty;
 
-            string InternetBrowserAppname = rki.GetValue("").ToString();
+            object appValue = rki.GetValue("");
+            string InternetBrowserAppname = appValue == null ? string.Empty : appValue.ToString();
             rki.Close();
-            RegistryKey rkvv = Registry.LocalMachine.OpenSubKey(UserChoiceLocation + InternetBrowserAppname + OpenCommand);
-            InternetBrowserAppname = rkvv.GetValue("").ToString();
+            RegistryKey rkvv = hive.OpenSubKey(UserChoiceLocation + InternetBrowserAppname + OpenCommand);
+            if (rkvv == null) rkvv = Registry.LocalMachine.OpenSubKey(UserChoiceLocation + InternetBrowserAppname + OpenCommand);
+            if (rkvv == null) return string.Empty;
+            object cmdValue = rkvv.GetValue("");
+            InternetBrowserAppname = cmdValue == null ? string.Empty : cmdValue.ToString();
             rkvv.Close();
 
             if (InternetBrowserAppname.Contains("\""))
@@ -191,7 +201,8 @@ namespace GalviRia.Module.onlinebrowser
                 try
                 {
                     JObject obj = ToolUtils.getJsonObj(jsonobj);
-                    type = obj["Type"] == null ? "" : obj["Type"].ToString();
+                    JToken typeToken = obj.GetValue("Type", StringComparison.OrdinalIgnoreCase);
+                    type = typeToken == null ? "" : typeToken.ToString();
                 }
                 catch (Exception)
                 {
@@ -283,7 +294,8 @@ namespace GalviRia.Module.onlinebrowser
                 try
                 {
                     JObject obj = ToolUtils.getJsonObj(jsonobj);
-                    type = obj["Type"] == null ? "" : obj["Type"].ToString();
+                    JToken typeToken = obj.GetValue("Type", StringComparison.OrdinalIgnoreCase);
+                    type = typeToken == null ? "" : typeToken.ToString();
                 }
                 catch (Exception)
                 {
@@ -754,6 +766,7 @@ namespace GalviRia.Module.onlinebrowser
 
             ZipInputStream zipFile = null;
             ZipEntry zipEntry = null;
+            string targetDir = Common.Global.getPath(@"tools\Chrome");
             try
             {
                 using (zipFile = new ZipInputStream(AlphaFS.File.OpenRead(zipFilePath)))
@@ -763,8 +776,9 @@ namespace GalviRia.Module.onlinebrowser
                         string fileName = "";
                         try
                         {
-                            String directoryName = AlphaFS.Path.GetDirectoryName(zipEntry.Name);
-                            fileName = AlphaFS.Path.GetFileName(zipEntry.Name);
+                            String entryPath = AlphaFS.Path.Combine(targetDir, zipEntry.Name);
+                            String directoryName = AlphaFS.Path.GetDirectoryName(entryPath);
+                            fileName = AlphaFS.Path.GetFileName(entryPath);
 
                             if (directoryName.Length > 0)
                             {
@@ -774,7 +788,7 @@ namespace GalviRia.Module.onlinebrowser
                             if (fileName != String.Empty)
                             {
                                 FileStream fs = null;
-                                using (fs = AlphaFS.File.Create(zipEntry.Name))
+                                using (fs = AlphaFS.File.Create(entryPath))
                                 {
                                     int size = 1048576;
                                     byte[] data = new byte[size];
