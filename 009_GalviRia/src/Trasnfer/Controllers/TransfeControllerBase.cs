@@ -122,17 +122,20 @@ namespace GalviRia.Trasnfer.Controllers
         /// </summary>
         internal void AddToWait(params T[] tasks)
         {
-            foreach (var v in tasks)
+            lock (locker)
             {
-                WaitingList.TryAdd(v);
-                // The state is set to Activated here because AddOnTransferMethod only promotes
-                // Activated tasks.
-                v.State = TransferState.Activated;
-                v.ReportState(null, null);
-            }
-            AvailableTaskCheck();
+                foreach (var v in tasks)
+                {
+                    WaitingList.TryAdd(v);
+                    // The state is set to Activated here because AddOnTransferMethod only promotes
+                    // Activated tasks.
+                    v.State = TransferState.Activated;
+                    v.ReportState(null, null);
+                }
+                AvailableTaskCheck();
 
-            ReportCount();
+                ReportCount();
+            }
         }
 
         #region 对各个列队操作
