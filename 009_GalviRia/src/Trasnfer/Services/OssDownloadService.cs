@@ -86,7 +86,7 @@ namespace GalviRia.Trasnfer.Services
                 while (true)
                 {
                     i++;
-                    savepath = newPath.Replace(newFileInfo.Extension, string.Empty) + "(" + i + ")" + newFileInfo.Extension;
+                    savepath = newPath.Substring(0, newPath.Length - newFileInfo.Extension.Length) + "(" + i + ")" + newFileInfo.Extension;
                     if (!File.Exists(savepath))
                     {
                         newFileInfo = new FileInfo(savepath);
@@ -100,7 +100,7 @@ namespace GalviRia.Trasnfer.Services
                 while (true)
                 {
                     i++;
-                    savepath = newPath.Replace(newFileInfo.Extension, string.Empty) + "(" + i + ")" + newFileInfo.Extension;
+                    savepath = newPath.Substring(0, newPath.Length - newFileInfo.Extension.Length) + "(" + i + ")" + newFileInfo.Extension;
                     if (!Alphaleonis.Win32.Filesystem.Directory.Exists(savepath))
                     {
                         newFileInfo = new FileInfo(savepath);
@@ -597,7 +597,7 @@ namespace GalviRia.Trasnfer.Services
             };
 
             var str = JsonConvert.SerializeObject(model);
-            Extend.CEF.CEFBrowserExtend.ExecuteJavaScriptAsync(FrmMain.GetInstance().cw.getWebBrowser(), string.Format("PC.pcFileDownloadStatus('{0}')", str.Replace("\\", "//")));
+            Extend.CEF.CEFBrowserExtend.ExecuteJavaScriptAsync(FrmMain.GetInstance().cw.getWebBrowser(), string.Format("PC.pcFileDownloadStatus('{0}')", str.Replace("\\", "//").Replace("'", "\\'")));
         }
 
     }
