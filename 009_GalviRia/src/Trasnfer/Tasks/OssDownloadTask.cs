@@ -34,6 +34,8 @@ namespace GalviRia.Trasnfer.Tasks
     {
         private readonly OssDownloadService service;
 
+        private bool resolveObjectName;
+
         /// <summary>
         /// 缓存OssMetaData，暂停重启只需获取一次
         /// </summary>
@@ -330,6 +332,7 @@ namespace GalviRia.Trasnfer.Tasks
                 // Clearing the object name forces the next start to resolve it again instead of
                 // reusing a possibly stale one.
                 Downloadargs.ObjectName = null;//强制重来
+                resolveObjectName = true;
             }
             catch (OssException e)
             {
@@ -349,6 +352,7 @@ namespace GalviRia.Trasnfer.Tasks
                 State = TransferState.下载失败;
                 ReportState("下载异常，请重新下载文件");
                 Downloadargs.ObjectName = null;//强制重来
+                resolveObjectName = true;
             }
             catch (Exception e)
             {
@@ -356,6 +360,7 @@ namespace GalviRia.Trasnfer.Tasks
                 State = TransferState.下载失败;
                 ReportState("下载异常，请重新下载文件");
                 Downloadargs.ObjectName = null;//强制重来
+                resolveObjectName = true;
             }
             breakAction?.Invoke();
         }
@@ -384,10 +389,11 @@ namespace GalviRia.Trasnfer.Tasks
 
             // The resolved object name is stored with the task so later starts can reuse it
             // without asking again.
-            if (string.IsNullOrEmpty(OriginalInfo.objectname))
+            if (resolveObjectName || string.IsNullOrEmpty(OriginalInfo.objectname))
             {
                 Downloadargs.ObjectName = service.GetObjectName(OriginalInfo);
                 service.UpdateDownEntity(TaskId, OriginalInfo, Downloadargs);
+                resolveObjectName = false;
             }
             else
             {
