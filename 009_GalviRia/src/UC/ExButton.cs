@@ -35,12 +35,12 @@ namespace GalviRia.UC
             get { return _invalidTime; }
             set
             {
-                // Negative values are clamped to zero before being passed to the timer.
+                // Negative values are clamped to zero; the timer is given at least one millisecond.
                 if (value < 0)
                     _invalidTime = 0;
                 else
                 { _invalidTime = value; }
-                timer.Interval = _invalidTime;
+                timer.Interval = Math.Max(1, _invalidTime);
             }
         }
 
