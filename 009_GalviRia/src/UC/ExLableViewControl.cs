@@ -17,8 +17,8 @@ namespace GalviRia.UC
         {
             base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
             ExLableView lb = DataGridView.EditingControl as ExLableView;
-            // Cast to string, matching ValueType; new rows start as an empty string.
-            lb.Text = (string)Value;
+            // Convert to string, matching ValueType; new rows start as an empty string.
+            lb.Text = Convert.ToString(Value);
         }
 
         public override Type EditType => typeof(ExLableView);
