@@ -48,7 +48,7 @@ namespace GalviRia.UC
         /// 获得或设置一个值，指示当鼠标经过控件时控件边框是否发生变化
         /// </summary>
         [Category("行为"), Description("获得或设置一个值，指示当鼠标经过控件时控件边框是否发生变化。只在控件的BorderStyle为FixedSingle时有效")]
-        [DefaultValue(true)]
+        [DefaultValue(false)]
         public bool HotTrack
         {
             get { return _HotTrack; }
