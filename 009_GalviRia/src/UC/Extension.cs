@@ -19,9 +19,9 @@ namespace GalviRia.UC
             path.StartFigure();
             //这里仅仅绘制一个值 也就是图片的4个角为半径为radius的圆弧
             path.AddArc(pic.ClientRectangle.Left, pic.ClientRectangle.Top, radius * 2, radius * 2, 180, 90);
-            path.AddArc(pic.ClientRectangle.Right - radius * 2, pic.ClientRectangle.Top, radius * 2, radius * 2, 260, 90);
+            path.AddArc(pic.ClientRectangle.Right - radius * 2, pic.ClientRectangle.Top, radius * 2, radius * 2, 270, 90);
             path.AddArc(pic.ClientRectangle.Right - radius * 2, pic.ClientRectangle.Bottom - radius * 2, radius * 2, radius * 2, 0, 90);
-            path.AddArc(pic.ClientRectangle.Left, pic.ClientRectangle.Bottom - radius * 2, radius * 2, radius * 2, 110, 90);
+            path.AddArc(pic.ClientRectangle.Left, pic.ClientRectangle.Bottom - radius * 2, radius * 2, radius * 2, 90, 90);
             path.CloseFigure();//闭合曲线       
             pic.Region = new Region(path);
             return pic;
