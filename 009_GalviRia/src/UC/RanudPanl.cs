@@ -198,6 +198,7 @@ namespace GalviRia.UC
         /// <param name="eventargs">EventArgs</param>
         protected override void OnResize(EventArgs eventargs)
         {
+            base.OnResize(eventargs);
             // Repaints at once, so the border is redrawn at the new Width and Height.
             base.Refresh();
         }
