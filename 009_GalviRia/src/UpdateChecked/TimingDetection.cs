@@ -101,11 +101,9 @@ namespace GalviRia.UpdateChecked
                 num++;
                 var chromePath = AppDomain.CurrentDomain.BaseDirectory + @"WordAddin\RdDmsDataCenterClient.exe";
                 var version = string.Empty;
-                byte[] bytes;
                 if (File.Exists(chromePath))
                 {
-                    bytes = File.ReadAllBytes(chromePath);
-                    version = System.Reflection.Assembly.Load(bytes).GetName().Version.ToString();
+                    version = AssemblyName.GetAssemblyName(chromePath).Version.ToString();
                 }
                 if (num == 1)
                 {
@@ -157,17 +155,19 @@ namespace GalviRia.UpdateChecked
                 }
                 request.Timeout = 10000;
                 request.ReadWriteTimeout = 10000;
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-                Stream response_Stream = response.GetResponseStream(); //获取响应的流
-                Stream stream_File = new FileStream(saveFileName, FileMode.Create, FileAccess.ReadWrite);  //创建本地文件写入流
-                byte[] bArr = new byte[1024];
-                int size = 0;
-                while ((size = response_Stream.Read(bArr, 0, bArr.Length)) > 0)
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+                using (Stream response_Stream = response.GetResponseStream()) //获取响应的流
+                using (Stream stream_File = new FileStream(saveFileName, FileMode.Create, FileAccess.ReadWrite))  //创建本地文件写入流
                 {
-                    stream_File.Write(bArr, 0, size);
+                    byte[] bArr = new byte[1024];
+                    int size = 0;
+                    while ((size = response_Stream.Read(bArr, 0, bArr.Length)) > 0)
+                    {
+                        stream_File.Write(bArr, 0, size);
+                    }
+                    stream_File.Close();
+                    response_Stream.Close();
                 }
-                stream_File.Close();
-                response_Stream.Close();
                 return true;
             }
             catch (WebException ex)
