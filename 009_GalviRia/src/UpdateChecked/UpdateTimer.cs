@@ -133,6 +133,7 @@ namespace GalviRia.UpdateChecked
 
                                     UpdateTimer.startUpdateTimer(updateResult);
                                 }));
+                                break;
                             }
 
                         }
