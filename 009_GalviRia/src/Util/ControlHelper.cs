@@ -26,7 +26,7 @@ namespace GalviRia.Util
 
                 if (c.Controls.Count > 0)
                 {
-                    RecursionControls(c, predicate, behivor);
+                    RecursionControls(c, predicate, behivor, breakPredicate);
                 }
             }
         }
