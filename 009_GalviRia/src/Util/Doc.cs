@@ -443,9 +443,9 @@ namespace GalviRia.Util
 
         private static void _delete(string strFolder)
         {
-            // At 160 characters or more, the folder is moved to root\N and then deleted from
-            // there. Example: the third long folder becomes strPath + "\3".
-            if (strFolder.Length >= 160)
+            // At 160 characters or more, the folder is moved to root\N, when that is shorter, and
+            // then deleted from there. Example: the third long folder becomes strPath + "\3".
+            if (strFolder.Length >= 160 && (m_strRoot + "\\" + (longDirNum + 1).ToString()).Length < 160)
             {
                 // A long path with no backslash cannot be split, so it is left in place without
                 // deleting.
@@ -622,6 +622,10 @@ namespace GalviRia.Util
                         }
                         Thread.Sleep(200);
                     }
+                    else
+                    {
+                        Thread.Sleep(200);
+                    }
                 }
                 else
                 {
@@ -646,8 +650,13 @@ namespace GalviRia.Util
             bool isAppend = false;
             if (lockListFiles.ContainsKey(key))
             {
-                // A previous entry is dropped without closing its stream, so a handle stored
-                // earlier stays open.
+                // A previous entry has its stream closed before it is dropped.
+                object[] oldLocker = lockListFiles[key];
+                FileStream oldFs = (oldLocker != null && oldLocker.Length > 1) ? oldLocker[1] as FileStream : null;
+                if (oldFs != null)
+                {
+                    oldFs.Close();
+                }
                 lockListFiles.Remove(key);
             }
             object[] locker = new object[2];
