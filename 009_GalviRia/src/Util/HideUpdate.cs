@@ -115,6 +115,7 @@ namespace GalviRia.Util
             {
             }
 
+            Stream stream = null;
             try
             {
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(new Uri(url));
@@ -147,7 +148,7 @@ namespace GalviRia.Util
 
                 // FileMode.Create truncates any file that appeared between the check above and
                 // this line.
-                Stream stream = File.Open(saveFileName, FileMode.Create, FileAccess.ReadWrite);
+                stream = File.Open(saveFileName, FileMode.Create, FileAccess.ReadWrite);
 
                 //创建本地文件写入流
                 byte[] bArr = new byte[1024];
@@ -170,6 +171,10 @@ namespace GalviRia.Util
                 // check above will not accept it later.
                 try
                 {
+                    if (stream != null)
+                    {
+                        stream.Close();
+                    }
                     File.Delete(saveFileName);
                     File.Delete(saveFileName);
                 }
