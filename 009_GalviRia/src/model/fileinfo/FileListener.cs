@@ -404,8 +404,9 @@ namespace GalviRia.model.fileinfo
 
         /// <summary>
         /// This runs synchronously and blocks the calling thread during hashing, retries and
-        /// upload. IsSuccessFul is set to true whenever no exception occurs, including when nothing
-        /// changed. The returned isOk field stays false on every path.
+        /// upload. IsSuccessFul is set to false when the server refuses the new version, and
+        /// otherwise to true whenever no exception occurs, including when nothing changed. The
+        /// returned isOk field stays false on every path.
         /// </summary>
         public JObject updateTxtFile(string opera_type, ref bool IsSuccessFul)
         {
@@ -526,6 +527,8 @@ namespace GalviRia.model.fileinfo
                     IsSuccessFul = true;
                     return result;
                 }
+                IsSuccessFul = false;
+                return result;
             }
             else
             {
@@ -545,8 +548,8 @@ namespace GalviRia.model.fileinfo
         /// <param name="source"></param>
         public void UnLockTxt(Dictionary<string, string> dic_UpdateInfo, int source)
         {
-            // Unlocking happens only for lockType "0". Only sources 0 and 1 choose an endpoint
-            // here, and source 2 leaves url empty.
+            // Unlocking happens only for lockType "0". Sources 0, 1 and 2 choose an endpoint
+            // here, and any other source leaves url empty.
             if (dic_UpdateInfo["lockType"].Equals("0"))
             {
                 // PaperFlag is derived from source, not read from the file info. For example,
@@ -567,6 +570,13 @@ namespace GalviRia.model.fileinfo
                     requestData.projid = dic_UpdateInfo["projectId"];
                     requestData.id = dic_UpdateInfo["id"].ToString();
                     url = ConstOperation.DOC_URL + ConstOperation.SetunDoc_Lock_File;
+                }
+                if (source.Equals(2))
+                {
+                    requestData.FileId = dic_UpdateInfo["docId"];
+                    requestData.projid = dic_UpdateInfo["projectId"];
+                    requestData.id = dic_UpdateInfo["id"].ToString();
+                    url = ConstOperation.DOC_URL + ConstOperation.SetCrm_UnLock_File;
                 }
 
                 SetDocUnLockRequestArgs requestArgs = new SetDocUnLockRequestArgs
