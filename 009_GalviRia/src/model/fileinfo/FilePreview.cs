@@ -207,7 +207,8 @@ namespace GalviRia.model.fileinfo
                     Alphaleonis.Win32.Filesystem.Directory.CreateDirectory(uniquePathStr);             // 创建单一文件唯一文件夹
                 }
 
-                docName = docName.Replace(Alphaleonis.Win32.Filesystem.Path.GetExtension(docName), "") + "_v" + docVersionNumber + Alphaleonis.Win32.Filesystem.Path.GetExtension(docName);
+                string docExt = Alphaleonis.Win32.Filesystem.Path.GetExtension(docName);
+                docName = (docExt.Length > 0 ? docName.Replace(docExt, "") : docName) + "_v" + docVersionNumber + docExt;
                 filePath = parseReadOnlyFileName(_docOrOnlyKeyFileName, docName);
                 if (ToolUtils.IsPathTooLong(docName))
                 {
@@ -355,7 +356,8 @@ namespace GalviRia.model.fileinfo
                     Alphaleonis.Win32.Filesystem.Directory.CreateDirectory(uniquePathStr);             // 创建单一文件唯一文件夹
                 }
 
-                docName = docName.Replace(Alphaleonis.Win32.Filesystem.Path.GetExtension(docName), "") + "_v" + docVersionNumber + Alphaleonis.Win32.Filesystem.Path.GetExtension(docName);
+                string docExt = Alphaleonis.Win32.Filesystem.Path.GetExtension(docName);
+                docName = (docExt.Length > 0 ? docName.Replace(docExt, "") : docName) + "_v" + docVersionNumber + docExt;
                 filePath = parseReadOnlyFileName(_docOrOnlyKeyFileName, docName);
                 if (ToolUtils.IsPathTooLong(docName))
                 {
