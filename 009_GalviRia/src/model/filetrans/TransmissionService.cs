@@ -84,9 +84,9 @@ namespace GalviRia.model.filetrans
 
         private void FileCheckedDialog_changeBoxTextEvent(string Message)
         {
-            // The message is placed inside a single-quoted JavaScript string as it is. A message
-            // that contains a quote would end that string early.
-            main.cw.getWebBrowser().ExecuteJavaScriptAsync($"PC.$message.error('{Message}');");
+            // The message is passed as a JSON-encoded JavaScript string literal, so quotes in it
+            // stay part of the text.
+            main.cw.getWebBrowser().ExecuteJavaScriptAsync($"PC.$message.error({JsonConvert.SerializeObject(Message)});");
         }
 
         private static TransmissionService _instance;
@@ -2673,7 +2673,7 @@ namespace GalviRia.model.filetrans
                 string datas = ToolUtils.getJson(result, ConstOperation.KeyOfDatas);
 
                 FrmMain mainWin = FrmMain.GetInstance();
-                Form frm = Global.GetCurrentForm(UploadFrontFileArgs.userdata.orgId, UploadFrontFileArgs.ParentId);
+                Form frm = Global.GetCurrentForm(UploadFrontFileArgs.userdata.orgId, UploadFrontFileArgs.userdata.projectId);
                 if (datas != null)
                 {
                     JArray jt = ToolUtils.getJsonArrayObj(datas);
@@ -2752,14 +2752,14 @@ namespace GalviRia.model.filetrans
                 var nameitem = itemsplins[itemsplins.Length - 1];
                 if (docType.Equals(1) && Directory.Exists(item))
                 {
-                    // Each match creates a new list, so only the last matching folder name and the
-                    // last matching file name are sent.
-                    datas.dirNames = new List<string>();
+                    // Each list is created on the first match, so every matching folder name and
+                    // file name is sent.
+                    datas.dirNames = datas.dirNames ?? new List<string>();
                     datas.dirNames.Add(nameitem);
                 }
                 if (Alphaleonis.Win32.Filesystem.File.Exists(item))
                 {
-                    datas.docNames = new List<string>();
+                    datas.docNames = datas.docNames ?? new List<string>();
                     datas.docNames.Add(nameitem);
                 }
 
