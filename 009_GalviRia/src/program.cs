@@ -231,9 +231,9 @@ namespace GalviRia
                 {
                     string pw = userInfo[2];
                     string autoLogin = userInfo[3];
-                    // Index 2 (the remember flag) is passed in the autoLogin position here, so
+                    // Index 3 (the auto-login flag) is passed in the autoLogin position here, so
                     // auto-login follows that flag on wake-up.
-                    Login(pw, userInfo);
+                    Login(autoLogin, userInfo);
                 }
                 else
                     Application.Run(new FrmLogin());
@@ -405,11 +405,8 @@ namespace GalviRia
                 {
                     if (process.MainModule.FileName == currentFileName)
                     {
-                        // A match is any other process running the same exe path, or this process
-                        // itself when it has no main window title.
-                        if (process.Id != currentProcess.Id
-                            || process.MainWindowTitle == string.Empty
-                        )
+                        // A match is any other process running the same exe path.
+                        if (process.Id != currentProcess.Id)
                             return process;
                     }
                 }
