@@ -113,7 +113,7 @@ namespace PririVio.Common
                 // keys.
                 if (!isRegisterAddIn)
                 {
-                    ClearRegistry(dllPath);
+                    ClearRegistry(dllPath.Substring(dllPath.IndexOf('"') + 1).TrimEnd().TrimEnd('"'));
                 }
 
                 return true;
