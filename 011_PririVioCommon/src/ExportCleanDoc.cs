@@ -295,6 +295,8 @@ namespace PririVio.Common
             foreach (var part in parts)
             {
                 bool contains = false;
+                if (part.CustomXmlPropertiesPart == null)
+                    continue;
                 // A part is deleted when any schema reference uri equals one of the namespaces
                 // entries or starts with the mappingfragment prefix. All other custom XML parts
                 // stay.
