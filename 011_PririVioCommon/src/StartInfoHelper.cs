@@ -15,18 +15,24 @@ namespace PririVio.Common
                 startInfo.Arguments = " /codebase \"" + Arguments + "\"";
             }
             startInfo.WindowStyle = ProcessWindowStyle.Normal;
-            startInfo.RedirectStandardOutput = true;
-            startInfo.RedirectStandardError = true;
-            startInfo.RedirectStandardInput = true;
-            startInfo.UseShellExecute = false;
+            startInfo.RedirectStandardOutput = !isNeedRunAs;
+            startInfo.RedirectStandardError = !isNeedRunAs;
+            startInfo.RedirectStandardInput = !isNeedRunAs;
+            startInfo.UseShellExecute = isNeedRunAs;
             startInfo.CreateNoWindow = true;
             startInfo.ErrorDialog = false;
             Process process = Process.Start(startInfo);
             process.EnableRaisingEvents = true;
 
+            string errorString = string.Empty;
+            if (!isNeedRunAs)
+            {
+                StreamReader streamReader = process.StandardOutput;
+                var errorTask = process.StandardError.ReadToEndAsync();
+                streamReader.ReadToEnd();
+                errorString = errorTask.Result;
+            }
             process.WaitForExit();
-            StreamReader streamReader = process.StandardOutput;
-            string errorString = process.StandardError.ReadToEnd();
             int exitCode = process.ExitCode;
             if (exitCode != 0)
             {
@@ -48,18 +54,24 @@ namespace PririVio.Common
                 startInfo.Arguments = Arguments;
             }
             startInfo.WindowStyle = ProcessWindowStyle.Normal;
-            startInfo.RedirectStandardOutput = true;
-            startInfo.RedirectStandardError = true;
-            startInfo.RedirectStandardInput = true;
-            startInfo.UseShellExecute = false;
+            startInfo.RedirectStandardOutput = !isNeedRunAs;
+            startInfo.RedirectStandardError = !isNeedRunAs;
+            startInfo.RedirectStandardInput = !isNeedRunAs;
+            startInfo.UseShellExecute = isNeedRunAs;
             startInfo.CreateNoWindow = true;
             startInfo.ErrorDialog = false;
             Process process = Process.Start(startInfo);
             process.EnableRaisingEvents = true;
 
+            string errorString = string.Empty;
+            if (!isNeedRunAs)
+            {
+                StreamReader streamReader = process.StandardOutput;
+                var errorTask = process.StandardError.ReadToEndAsync();
+                streamReader.ReadToEnd();
+                errorString = errorTask.Result;
+            }
             process.WaitForExit();
-            StreamReader streamReader = process.StandardOutput;
-            string errorString = process.StandardError.ReadToEnd();
             int exitCode = process.ExitCode;
             if (exitCode != 0)
             {
