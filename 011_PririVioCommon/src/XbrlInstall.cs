@@ -35,7 +35,10 @@ namespace PririVio.Common
                     if (!File.Exists(softZipPath))
                     {
                         Logger.Default.Debug("本地不包含xb安装包，进行下载");
-                        DownFile(softZipPath, url);
+                        if (!DownFile(softZipPath, url))
+                        {
+                            return false;
+                        }
                     }
                     //本地备份为WordAddinBack
                     if (Directory.Exists(wordAddinBack))
