@@ -333,6 +333,8 @@ namespace PririVio
 
             string htmlDirectoryTemp = getPath(@"webapp\Html-temp");
 
+            bool htmlBackedUp = false;
+
             try
             {
                 try
@@ -346,6 +348,7 @@ namespace PririVio
                     if (Directory.Exists(htmlDirectory))
                     {
                         Directory.Move(htmlDirectory, htmlDirectoryTemp);
+                        htmlBackedUp = true;
                         Logger.Default.Info(htmlDirectory + "备份为:" + htmlDirectoryTemp + "成功！");
                     }
                     else
@@ -395,6 +398,10 @@ namespace PririVio
                                 directoryInfo.Directory.Create();
                                 Logger.Default.Info("创建目录：" + entryDirectory);
                             }
+                            if (theEntry.IsDirectory)
+                            {
+                                continue;
+                            }
                             using (FileStream streamWriter = File.Create(entryDirectory))
                             {
 
@@ -428,9 +435,15 @@ namespace PririVio
                                 }
                             }
                         }
+                        catch (IOException e)
+                        {
+                            // A file the running launcher holds is skipped; the rest goes on.
+                            Logger.Default.Info("发生异常:" + e.Message, e);
+                        }
                         catch (Exception e)
                         {
                             Logger.Default.Info("发生异常:" + e.Message, e);
+                            throw;
                         }
                     }
 
@@ -441,6 +454,21 @@ namespace PririVio
             catch (Exception ex)
             {
                 Logger.Default.Info("[unzip error] OpenRead(zipFilePath) ", ex);
+                try
+                {
+                    if (htmlBackedUp && Directory.Exists(htmlDirectoryTemp))
+                    {
+                        if (Directory.Exists(htmlDirectory))
+                        {
+                            Directory.Delete(htmlDirectory, true);
+                        }
+                        Directory.Move(htmlDirectoryTemp, htmlDirectory);
+                    }
+                }
+                catch (Exception rex)
+                {
+                    Logger.Default.Warn("恢复webapp文件夹", rex);
+                }
                 return false;
             }
         }
