@@ -121,6 +121,7 @@ namespace PririVio.Common
 
         public bool DownFile(string saveFileName, string url)
         {
+            Stream stream2 = null;
             try
             {
                 if (File.Exists(saveFileName))
@@ -132,7 +133,7 @@ namespace PririVio.Common
                 request.ReadWriteTimeout = 10000;
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 Stream stream = response.GetResponseStream();
-                Stream stream2 = new FileStream(saveFileName, FileMode.Create, FileAccess.ReadWrite);
+                stream2 = new FileStream(saveFileName, FileMode.Create, FileAccess.ReadWrite);
                 byte[] bArr = new byte[1024];
                 int size = 0;
                 while ((size = stream.Read(bArr, 0, bArr.Length)) > 0)
@@ -148,6 +149,7 @@ namespace PririVio.Common
                 Logger.Default.Info(wEx.Message, wEx);
                 try
                 {
+                    stream2?.Close();
                     if (File.Exists(saveFileName))
                     {
                         File.Delete(saveFileName);

@@ -221,6 +221,7 @@ namespace PririVio
 
             }
 
+            Stream stream = null;
             try
             {
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(new Uri(url));
@@ -259,7 +260,7 @@ namespace PririVio
                 }
 
                 Logger.Default.Info("下载文件存储地址" + saveFileName);
-                Stream stream = new FileStream(saveFileName, FileMode.Create, FileAccess.ReadWrite);
+                stream = new FileStream(saveFileName, FileMode.Create, FileAccess.ReadWrite);
                 long totalDownloadSize = 0;
                 byte[] bArr = new byte[1024];
                 int size = 0;
@@ -298,6 +299,7 @@ namespace PririVio
                 Logger.Default.Warn(ex.Message, ex);
                 try
                 {
+                    stream?.Close();
                     if (File.Exists(saveFileName))
                     {
                         File.Delete(saveFileName);
