@@ -571,6 +571,7 @@ namespace GalviRia
                 // session end instead of hiding the window to the tray.
                 case 0x0011: //WM_QUERYENDSESSION
                     ConstOperation.IsShutdown = true;
+                    base.WndProc(ref m);
                     break;
                 case 0x0312: //WM_HOTKEY
                     // The hot-key id from wParam goes out as the payload, so subscribers tell
