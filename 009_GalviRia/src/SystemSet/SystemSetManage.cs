@@ -366,9 +366,7 @@ namespace GalviRia.SystemSet
             ProcessStartInfo info = new ProcessStartInfo();
             info.FileName = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PririVioUpdate.exe");
             info.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            // With UseShellExecute false the "runas" verb has no effect, so the updater starts
-            // with the current process's rights.
-            info.UseShellExecute = false;
+            info.UseShellExecute = true;
             info.CreateNoWindow = false;
             info.Verb = "runas";
             Process.Start(info);

@@ -100,7 +100,7 @@ namespace GalviRia.UpdateChecked
             ProcessStartInfo cmd = new ProcessStartInfo();
             cmd.FileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PririVioUpdate.exe");
             cmd.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            cmd.UseShellExecute = false;
+            cmd.UseShellExecute = true;
             cmd.CreateNoWindow = false;
             cmd.Verb = "runas";
             Process.Start(cmd);
