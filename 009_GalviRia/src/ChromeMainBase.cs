@@ -433,7 +433,7 @@ namespace GalviRia
                         isChatPreview = jsonObj.isChatPreview
                     };
                     var json = JsonConvert.SerializeObject(downloadStatusinfo);
-                    FrmMain.GetInstance().cw.getWebBrowser().ExecuteJavaScriptAsync($"PC.pcFileDownloadStatus('{json.Replace("\\", "//")}')");
+                    FrmMain.GetInstance().cw.getWebBrowser().ExecuteJavaScriptAsync($"PC.pcFileDownloadStatus('{json.Replace("\\", "//").Replace("'", "\\'")}')");
 
                     FrmMain.GetInstance().BeginInvoke(new Action(() =>
                     {
