@@ -205,7 +205,7 @@ namespace PririVio.Common
                 foreach (var element in contentControls)
                 {
                     var properties = element.Elements<SdtProperties>().FirstOrDefault();
-                    var vanish = properties.Descendants<Vanish>().FirstOrDefault();
+                    var vanish = properties?.Descendants<Vanish>().FirstOrDefault();
                     bool hidden = vanish != null;
 
                     // A hidden control (a Vanish inside its properties) is dropped together with
