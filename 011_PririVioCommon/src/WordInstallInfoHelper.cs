@@ -60,6 +60,7 @@ namespace PririVio.Common
             var pathSet = new HashSet<string>();
             foreach (string officeDir in dirs)
             {
+                if (!Directory.Exists(officeDir)) continue;
                 string[] installedOffcePaths = Directory.GetFiles(officeDir, "winword.exe", SearchOption.AllDirectories);
                 foreach (var path in installedOffcePaths)
                 {
