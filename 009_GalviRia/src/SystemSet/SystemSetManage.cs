@@ -58,7 +58,8 @@ namespace GalviRia.SystemSet
                         try
                         {
                             JObject keyValues = ToolUtils.getJsonObj(json);
-                            type = keyValues["Type"] == null ? "" : keyValues["Type"].ToString();
+                            JToken typeToken = keyValues.GetValue("Type", StringComparison.OrdinalIgnoreCase);
+                            type = typeToken == null ? "" : typeToken.ToString();
                         }
                         catch (Exception)
                         {
