@@ -591,11 +591,12 @@ namespace GalviRia.Trasnfer.Services
 
             using (FileStream fs = Alphaleonis.Win32.Filesystem.File.Open(uploadArgs.FilePath, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
-                // Resumes after the parts already on the server: the loop starts at the count of
-                // listed parts, which assumes those are exactly parts 1..n with no gap. The listed
-                // tags are kept in the returned list, so the merge sees every part.
-                for (int i = tranferedParts.Count(); i < uploadArgs.PartCount; i++)
+                // Resumes after the parts already on the server: every part index is walked and
+                // the listed parts are skipped, so gaps are filled. The listed tags are kept in
+                // the returned list, so the merge sees every part.
+                for (int i = 0; i < uploadArgs.PartCount; i++)
                 {
+                    if (tranferedParts.Any(x => x.PartNumber == i + 1)) continue;
                     Logger.Default.Debug($"上传任务{uploadArgs.FileName} 开始上传第{i + 1}分片 总计{uploadArgs.PartCount}个");
                     cts.Token.ThrowIfCancellationRequested();
                     // Every part except the last is exactly partSize (10 MB), so part i starts at
