@@ -114,8 +114,11 @@ namespace GalviRia.Trasnfer.Controllers
         /// </summary>
         internal void AddToFreeze(List<T> tasks)
         {
-            FreezeList.AddRange(tasks);
-            ReportCount();
+            lock (locker)
+            {
+                FreezeList.AddRange(tasks);
+                ReportCount();
+            }
         }
         /// <summary>
         /// 添加任务至队列
