@@ -411,7 +411,7 @@ namespace GalviRia
         {
             ChromiumWebBrowser chromiumWebBrowser =
                 form is FrmMain ? FrmMain.Instance.Value.cw.getWebBrowser() : (form as FrmDocument).DocumentBrowser;
-            chromiumWebBrowser.ExecuteJavaScriptAsync(String.Format("PC.$message.error('{0}');", msg));
+            chromiumWebBrowser.ExecuteJavaScriptAsync(String.Format("PC.$message.error('{0}');", HttpUtility.JavaScriptStringEncode(msg)));
         }
         #endregion
 
