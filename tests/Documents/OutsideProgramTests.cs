@@ -62,6 +62,18 @@ namespace PririVio.Tests.Documents
         }
 
         [Fact]
+        public void OpenXbrl_AFailedPackageDownloadLeavesTheInstalledAddinInPlace()
+        {
+            string installed = Path.Combine(run.ProgramFolder, "WordAddin", "TorreLorDataCenterClient.exe");
+            byte[] before = File.ReadAllBytes(installed);
+
+            // nothing listens there, so the package's download fails
+            Assert.False(new PririVio.Common.XbrlInstall().UpgradeLocalXbrlProgram("1.0.1", "http://127.0.0.1:9/xbrl.zip"));
+
+            Assert.Equal(before, File.ReadAllBytes(installed));
+        }
+
+        [Fact]
         public void OpenXbrl_WithoutTheAddinTheInstallerIsStartedAndTheDataCentreIsNot()
         {
             Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"Software\Microsoft\Office\Word\Addins\TorreLor.WordAddin");

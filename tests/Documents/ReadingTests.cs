@@ -64,6 +64,23 @@ namespace PririVio.Tests.Documents
         }
 
         [Fact]
+        public void ReadOnlyCopies_OfANameWithoutExtensionAreNamedByTheirVersionToo()
+        {
+            var file = new JObject { ["docId"] = 4001, ["id"] = 4001, ["docName"] = "审计报告", ["rfsId"] = 5002, ["source"] = 0, ["docSize"] = 900, ["parentId"] = 3001, ["docVersionNumber"] = 2, ["projectId"] = "2001", ["isReadOnly"] = true, ["userdata"] = User };
+            var disk = new JObject { ["docId"] = 4005, ["id"] = 4005, ["docName"] = "笔记", ["rfsId"] = 5006, ["source"] = 8, ["docSize"] = 13, ["parentId"] = 3004, ["versionNum"] = 1, ["isReadOnly"] = true, ["userdata"] = new JObject { ["orgId"] = "1001", ["projectId"] = "0", ["userId"] = "1" } };
+            string[] copies = { ReadOnlyCopy("10001-1-1001-2001-4001", "审计报告_v2"), ReadOnlyCopy("10001-1-1001-0-4005", "笔记_v1") };
+            run.Start(main =>
+            {
+                ChromeMain.Instance.Value.CS_Main_OpenFileReadOnly(file.ToString());
+                ChromeMain.Instance.Value.CS_Main_OpenFileToPersionReadOnly(disk.ToString());
+                Assert.True(ProgramRun.Until(() => copies.All(c => File.Exists(c) && new FileInfo(c).IsReadOnly)));
+            });
+
+            Assert.Equal(Stored("project/2001/4001/2/审计报告.docx"), File.ReadAllBytes(copies[0]));
+            Assert.Equal(Stored("disk/10001/4005/1/笔记.txt"), File.ReadAllBytes(copies[1]));
+        }
+
+        [Fact]
         public void CompareVersions_BothAreDownloadedAndTheCompareScriptRunsOnThem()
         {
             var first = new JObject { ["id"] = 1, ["projId"] = "2001", ["docId"] = 4001, ["docSize"] = 900, ["docVersionNumber"] = 2, ["docRfs"] = "5002", ["docName"] = "审计报告.docx" };

@@ -359,6 +359,20 @@ namespace PririVio.Tests.Messages
             Assert.Single(File.ReadAllLines("CatchScreen.log"));
             File.Delete("CatchScreen.log");
             Assert.True(s.UI(() => s.Main.Visible && s.Main.Enabled));
+            // with the main window in the tray and no chat window open, the tool starts all the same
+            // (a capture right after the last one is taken for the same key press)
+            Thread.Sleep(500);
+            s.UI(() => s.Main.Visible = false);
+            try
+            {
+                s.Page(() => ChromeMain.Instance.Value.CS_Main_CatchScreen(CatchType.Hide));
+                Assert.Single(File.ReadAllLines("CatchScreen.log"));
+                File.Delete("CatchScreen.log");
+            }
+            finally
+            {
+                s.UI(() => s.Main.Visible = true);
+            }
             s.Page(() => MessageChat.Instance.Value.CS_Main_CatchScreen(CatchType.Normal));
             Thread.Sleep(500);
             Assert.DoesNotContain(s.Scripts(mark, ".html"), x => x.Contains("pcScreenShots"));
@@ -386,6 +400,7 @@ namespace PririVio.Tests.Messages
                         GalviRiaSession.Click(settings, "checkBox_Proxy_Click");
                         GalviRiaSession.Get<TextBox>(settings, "txt_address").Text = "127.0.0.1";
                         GalviRiaSession.Get<TextBox>(settings, "txt_port").Text = proxy.Port.ToString();
+                        GalviRiaSession.Get<TextBox>(settings, "txt_name").Text = "代理 用户";
                         GalviRiaSession.Click(settings, "btn_test_Click");
                     });
                     Assert.Equal("测试已通过", Until(() => s.UI(() => GalviRiaSession.Get<Label>(settings, "msg_test").Text == "测试已通过" ? "测试已通过" : null)));
@@ -395,10 +410,12 @@ namespace PririVio.Tests.Messages
                     // the next start reads it back
                     FrmProxy.isOpenProxy = false;
                     FrmProxy.Proxy_Port = "";
+                    FrmProxy.Proxy_Name = "";
                     Global.proxy = null;
                     Global.initAllLocalDirs();
                     Assert.True(FrmProxy.isOpenProxy);
                     Assert.Equal(proxy.Port, Global.proxy.Address.Port);
+                    Assert.Equal("代理 用户", FrmProxy.Proxy_Name);
 
                     ConstOperation.SYS_URL = byProxy;
                     Assert.Equal("0", ToolUtils.getJson(ServerOperation.GetUserInfo(), ConstOperation.KeyOfCode));
@@ -416,6 +433,7 @@ namespace PririVio.Tests.Messages
                 {
                     ConstOperation.SYS_URL = s.Url;
                     FrmProxy.isOpenProxy = false;
+                    FrmProxy.Proxy_Name = "";
                     Global.proxy = null;
                     if (savedConfig != null) File.WriteAllText(config, savedConfig);
                     else File.Delete(config);

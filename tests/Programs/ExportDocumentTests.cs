@@ -112,6 +112,46 @@ namespace PririVio.Tests.Programs
         }
 
         [Fact]
+        public void Type0_AlsoCleansAControlWithoutPropertiesAndKeepsACustomXmlPartWithoutProperties()
+        {
+            var source = MakeDocx();
+            using (var doc = WordprocessingDocument.Open(source, true))
+            {
+                var main = doc.MainDocumentPart;
+                using (var writer = new StreamWriter(main.AddCustomXmlPart(CustomXmlPartType.CustomXml).GetStream(FileMode.Create)))
+                {
+                    writer.Write("<other/>");
+                }
+                main.Document.Body.Append(new Paragraph(new SdtRun(new SdtContentRun(new Run(new Text("无属性"))))));
+                main.Document.Save();
+            }
+
+            var log = Run(source, "0");
+
+            using (var doc = WordprocessingDocument.Open(Path.Combine(dir, "report_清洁版.docx"), false))
+            {
+                var body = doc.MainDocumentPart.Document.Body;
+                Assert.Empty(body.Descendants<DataBinding>());
+                Assert.Empty(body.Descendants<SdtElement>());
+                Assert.Equal("金额 42前 名称无属性", body.InnerText);
+                Assert.Single(doc.MainDocumentPart.CustomXmlParts);
+            }
+            Assert.Contains("本次导出操作成功", log);
+        }
+
+        [Fact]
+        public void Type0_AFileThatIsNoWordDocumentIsReportedAsFailed()
+        {
+            var source = Path.Combine(dir, "report.docx");
+            File.WriteAllText(source, "文本");
+
+            var log = Run(source, "0");
+
+            Assert.Contains("执行本次导出操作失败", log);
+            Assert.DoesNotContain("本次导出操作成功", log);
+        }
+
+        [Fact]
         public void Type1_OnlyLogs()
         {
             var source = MakeDocx();

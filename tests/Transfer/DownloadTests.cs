@@ -38,6 +38,16 @@ namespace PririVio.Tests.Transfer
         }
 
         [Fact]
+        public void OldEngine_AFileWithoutExtensionBesideAFolderOfItsNameIsNumbered()
+        {
+            Directory.CreateDirectory(Local("审计报告"));
+
+            Run(() => OldEngineDownload(Document(4001, "审计报告")), () => Logged("审计报告").Length > 0);
+
+            Assert.True(Same("审计报告(1)", "project/2001/4001/2/审计报告.docx"));
+        }
+
+        [Fact]
         public void OldEngine_FolderKeepsItsTreeAndASecondCopyIsNumbered()
         {
             string[] files = { "审计报告.docx", "银行函证.pdf", "明细表.xlsx" };
