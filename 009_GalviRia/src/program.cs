@@ -229,7 +229,6 @@ namespace GalviRia
                 string[] userInfo = ToolUtils.getLoginInfo(loginName);
                 if (userInfo != null)
                 {
-                    string pw = userInfo[2];
                     string autoLogin = userInfo[3];
                     // Index 3 (the auto-login flag) is passed in the autoLogin position here, so
                     // auto-login follows that flag on wake-up.
