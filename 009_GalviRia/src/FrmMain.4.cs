@@ -573,19 +573,19 @@ namespace GalviRia
                     ConstOperation.IsShutdown = true;
                     base.WndProc(ref m);
                     break;
-                case 0x0312: //WM_HOTKEY
+                case Win32.WM_HOTKEY:
                     // The hot-key id from wParam goes out as the payload, so subscribers tell
                     // registered hot keys apart by that id.
                     EventHelper.GetEvent<PubSubEvent<HotKeyActivate>>().Publish(new HotKeyActivate(m.WParam.ToInt32()));
                     break;
-                case 0x004A: //WM_COPYDATA
+                case Win32Helper.WM_COPYDATA:
                     // While a manual logout is running, wake-up data from another instance is
                     // dropped so it cannot reopen anything mid-relogin.
                     if (isLogoutIng) return;
                     Win32Helper.CopyDataStruct copyData = (Win32Helper.CopyDataStruct)m.GetLParam(typeof(Win32Helper.CopyDataStruct));
                     WakeupHelper.Wakeup(copyData.lpData);
                     break;
-                case 0x007E: //WM_DISPLAYCHANGE
+                case Win32.WM_DISPLAYCHANGE:
                     break;
                 default:
                     base.WndProc(ref m);
