@@ -9,7 +9,7 @@ using Xunit;
 namespace PririVio.Tests.Repository
 {
     /// <summary>
-    /// 007 over the FreeSql stub, in real SQLite files under config\userInfos\&lt;crmId&gt;\ as the program builds them.
+    /// PririVio.Repository over the FreeSql stub, in real SQLite files under config\userInfos\&lt;crmId&gt;\ as the program builds them.
     /// </summary>
     public class RepositoryTests : IDisposable
     {

@@ -1,5 +1,5 @@
 // Stands in for AlphaFS (namespace Alphaleonis.Win32.Filesystem), which installs but fails on
-// Linux: the members that 004 and 009 call, each handed on to System.IO.
+// Linux: the members that PririVio.WPF and GalviRia call, each handed on to System.IO.
 using System.IO;
 using System.Text;
 

@@ -1,5 +1,5 @@
 // Stands in for AlphaFS's FileSystemInfo, FileInfo, DirectoryInfo and FileSystemEntryInfo
-// (namespace Alphaleonis.Win32.Filesystem): the members that 009 uses, each handed on to the
+// (namespace Alphaleonis.Win32.Filesystem): the members that GalviRia uses, each handed on to the
 // System.IO object it wraps.
 using System;
 using System.IO;

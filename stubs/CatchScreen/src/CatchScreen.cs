@@ -1,4 +1,4 @@
-// Stands in for the screenshot tool tools\CatchScreen.exe, which 009's ScreenCatcher starts and
+// Stands in for the screenshot tool tools\CatchScreen.exe, which GalviRia's ScreenCatcher starts and
 // waits for, then reads the picture from the clipboard as a Bitmap. No area is chosen here: the
 // tool captures the whole screen (under Xvfb the X display), puts the picture on the clipboard as
 // a Bitmap and ends. Each start is recorded in CatchScreen.log in the working folder (time,

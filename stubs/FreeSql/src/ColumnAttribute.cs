@@ -1,5 +1,5 @@
 // Stands in for FreeSql's FreeSql.DataAnnotations.ColumnAttribute, written from this repository's
-// callers only (012 DBModels: IsPrimary, IsIdentity).
+// callers only (PririVio.Model DBModels: IsPrimary, IsIdentity).
 using System;
 
 namespace FreeSql.DataAnnotations

@@ -1,5 +1,5 @@
 // Stands in for FreeSql's IFreeSql, ICodeFirst, ISelect, IInsert, IUpdate, IDelete, IBaseRepository
-// and GetRepository, written from this repository's callers only (007 and 009): just the members
+// and GetRepository, written from this repository's callers only (PririVio.Repository and GalviRia): just the members
 // they call.
 using System;
 using System.Collections.Generic;

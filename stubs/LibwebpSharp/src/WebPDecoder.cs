@@ -1,5 +1,5 @@
 // Stands in for LibwebpSharp's WebPDecoder (GetInfo, DecodeRGBA), written from this repository's
-// callers (009 DropHelper, OssUploadService). It decodes through the system libwebp
+// callers (GalviRia DropHelper, OssUploadService). It decodes through the system libwebp
 // (Debian package libwebp7: libwebp.so.7).
 using System;
 using System.Drawing;

@@ -1,5 +1,5 @@
 // Stands in for MethodBoundaryAspect.Fody's attribute base (OnMethodBoundaryAspect,
-// MethodExecutionArgs), written from this repository's callers (009 MethodLogAspect).
+// MethodExecutionArgs), written from this repository's callers (GalviRia MethodLogAspect).
 // No weaver is served: nothing calls OnEntry/OnExit/OnException around the marked methods,
 // so the attribute is inert.
 using System;

@@ -1,5 +1,5 @@
 // Stands in for PostSharp's aspect base (PostSharp.Aspects.OnMethodBoundaryAspect, AspectInfo,
-// MethodExecutionArgs, Arguments), written from this repository's callers only (002 TraceAttribute).
+// MethodExecutionArgs, Arguments), written from this repository's callers only (PririVio.ConsoleExportDocument TraceAttribute).
 // There is no weaver: the attribute base is inert, nothing calls its methods at run time.
 using System;
 using System.Reflection;
