@@ -90,6 +90,28 @@ namespace PririVio.Tests.Documents
         }
 
         [Fact]
+        public void Edit_AFailedUsageReportStillOpensTheDocument()
+        {
+            JObject page = PageFile("4001");
+            run.Start(main =>
+            {
+                string sysUrl = GalviRia.Common.ConstOperation.SYS_URL;
+                // the usage report's address answers with no JSON
+                GalviRia.Common.ConstOperation.SYS_URL = run.Url + "/missing";
+                try
+                {
+                    ChromeMain.Instance.Value.CS_Main_OpenFile(page.ToString());
+                    EditLocalCopy(page, null);
+                }
+                finally
+                {
+                    GalviRia.Common.ConstOperation.SYS_URL = sysUrl;
+                }
+                Assert.True(ProgramRun.Until(() => (string)run.Doc("4001")["lockBy"] == ""));
+            });
+        }
+
+        [Fact]
         public void UnLockCheck_ADocumentStillInItsEditorIsWarnedAbout()
         {
             JObject page = PageFile("4001");

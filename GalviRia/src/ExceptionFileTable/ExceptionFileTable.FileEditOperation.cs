@@ -467,10 +467,17 @@ namespace GalviRia.ExceptionFileTable
                         isNeedResult = false
                     }),
                     "application/json");
-                // The response must be JSON. A non-JSON body throws here, after the lock is held,
-                // and is only logged by the outer catch.
-                JObject modelJson = JObject.Parse(requestBody);
-                if (modelJson.TryGetValue("data", out var dataId)) {
+                // A failed or non-JSON report loses only the usage record; the open goes on.
+                JObject modelJson = null;
+                try
+                {
+                    modelJson = JObject.Parse(requestBody);
+                }
+                catch (JsonReaderException ex)
+                {
+                    Logger.Default.Error("文件埋点返回异常:" + requestBody, ex);
+                }
+                if (modelJson != null && modelJson.TryGetValue("data", out var dataId)) {
                     model.dataId = dataId.ToString();
                     model.type = 2;
                 }
@@ -763,6 +770,12 @@ namespace GalviRia.ExceptionFileTable
                             {
                                 FrmAlert.ShowWarning(FrmMain.GetInstance(), "文件编辑失败，请关闭文件后重新打开！");
                             }
+                        }
+                        else
+                        {
+                            FrmAlert.ShowWarning(FrmMain.GetInstance(), "文件编辑失败，请关闭文件后重新打开！");
+                            localOnlineEditing.SetUnEditLock(source, docId, fileId, fileJson["sourceName"].ToString(),
+                                fileJson["projectName"].ToString(), userData);
                         }
                     }
                     else
