@@ -90,5 +90,23 @@ namespace PririVio.Tests.Transfer
             Assert.True(Same("招股说明书.docx", "project/2003/4004/1/招股说明书.docx"));
             Assert.Null(DownloadController.Instance.FindItem(task));
         }
+
+        [Fact]
+        public void SavedDownloadsAreReadBackPausedWithTheirPath()
+        {
+            Guid saved = Guid.NewGuid();
+            GalviRia.Trasnfer.Tasks.OssDownloadTask restored = null;
+            Run(() =>
+            {
+                // a record saved without the page's download info (its JSON column empty)
+                TransfeFileDBExtension.GetRepository<DownloadItem>().Insert(new DownloadItem { TaskId = saved, LocalPath = Local("询证函.pdf"), TempPath = local, FileName = "询证函.pdf" });
+                DownloadController.Instance.LoadLocalTask();
+            }, () => (restored = DownloadController.Instance.FindItem(saved)) != null);
+
+            Assert.NotNull(restored);
+            Assert.Equal(TransferState.Paused, restored.State);
+            Assert.Null(restored.OriginalInfo);
+            Assert.Equal(Local("询证函.pdf"), restored.Downloadargs.LocalPath);
+        }
     }
 }

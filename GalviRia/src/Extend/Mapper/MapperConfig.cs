@@ -58,11 +58,11 @@ namespace GalviRia.Extend.Mapper
                  // task carries only the paths and name that were saved; OriginalInfo is parsed
                  // back from the JSON written by the forward map, and stays null when none was
                  // saved.
-                 dest.OriginalInfo = JsonConvert.DeserializeObject<GalviRia.Module.filetrans.FileDowload.DownloadInfo>(src.DownloadInfoJson);
+                 dest.OriginalInfo = src.DownloadInfoJson == null ? null : JsonConvert.DeserializeObject<GalviRia.Module.filetrans.FileDowload.DownloadInfo>(src.DownloadInfoJson);
                  dest.Downloadargs = new DownLoadArgs
                  {
                      TempPath = src.TempPath,
-                     LocalPath = src.LocalPath + ".rdsource",
+                     LocalPath = src.LocalPath,
                      FileName = src.FileName
                  };
              });
