@@ -73,7 +73,7 @@ namespace GalviRia
                     break;
 
                 case WindowStatusEnum.CancelTop:
-                    FrmMain.Instance.Value.MessageChatMin();
+                    FrmChatMsg.Instance.Value.noTop();
                     break;
 
                 case WindowStatusEnum.CancelMax:

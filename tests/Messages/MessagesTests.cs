@@ -82,6 +82,9 @@ namespace PririVio.Tests.Messages
             s.WaitFor(mark, "index.html", "PC.windowStatusListen('Mini')");
             s.Page(() => page.windowStatusModify(WindowTypeEnum.chat, WindowTypeEnum.root, WindowStatusEnum.TOP, ""));
             Assert.Equal(WindowStatusEnum.Top, status());
+            // the main page's cancel-top leaves the window where it is
+            s.Page(() => ChromeMain.Instance.Value.windowStatusModify(WindowTypeEnum.chat, WindowTypeEnum.root, WindowStatusEnum.CancelTop, ""));
+            Assert.Equal(WindowStatusEnum.Top, status());
             s.Page(() => page.noTop());
             Assert.False(s.UI(() => chat.TopMost));
             s.Page(() => page.windowPupo());
