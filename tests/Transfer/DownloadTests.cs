@@ -63,6 +63,20 @@ namespace PririVio.Tests.Transfer
             Assert.Equal(2, State()["downloadLogs"].Count(l => (int)l["downLogList"][0]["id"] == 3001));
         }
 
+        [Fact]
+        public void OldEngine_AWorkingPaperFolderWithASubfolderComesAgainBesideItsFirstCopy()
+        {
+            string[] files = { "底稿索引.txt", "对账单.txt" };
+            Run(() => OldEngineDownload(Folder(3005, "A 货币资金", "1")), () => files.All(name => Logged(name).Length == 1));
+            Run(() => OldEngineDownload(Folder(3005, "A 货币资金", "1")), () => files.All(name => Logged(name).Length == 2));
+
+            // both copies whole (the renamed folders' names come from Windows paths, which Mono's do not show)
+            string[] copies = Directory.GetFiles(local, "*.txt", SearchOption.AllDirectories);
+            Assert.Equal(2, copies.Count(f => Stored("paper/2001/4006/1/底稿索引.txt").SequenceEqual(File.ReadAllBytes(f))));
+            Assert.Equal(2, copies.Count(f => Stored("paper/2001/4009/1/对账单.txt").SequenceEqual(File.ReadAllBytes(f))));
+            Assert.True(Same("A 货币资金/银行存款/对账单.txt", "paper/2001/4009/1/对账单.txt"));
+        }
+
         /// <summary>
         /// A version (CS_Main_ExportHistoricalVersion), a chat file and a personal-disk file each
         /// come by their own address; a name already in the folder gets "(1)"

@@ -1592,7 +1592,8 @@ namespace GalviRia.Forms
                                                 {
                                                     if (dirInfo.Source.Equals("1"))
                                                     {
-                                                        string old_path = dirInfo.path.Substring(0, tempOneIndex);
+                                                        // the first folder of the path, which may start with a slash
+                                                        string old_path = dirInfo.path.TrimStart('/').Split('/')[0];
                                                         dirInfo.path = Replace(dirInfo.path, old_path, tempPath);
                                                     }
                                                     if (dirInfo.Source.Equals("0"))
@@ -1726,7 +1727,8 @@ namespace GalviRia.Forms
                                                 {
                                                     if (dirInfo.Source.Equals("1"))
                                                     {
-                                                        string old_path = dirInfo.path.Substring(0, tempOneIndex);
+                                                        // the first folder of the path, which may start with a slash
+                                                        string old_path = dirInfo.path.TrimStart('/').Split('/')[0];
                                                         dirInfo.path = Replace(dirInfo.path, old_path, tempPath);
                                                     }
                                                     if (dirInfo.Source.Equals("0"))
@@ -1792,7 +1794,7 @@ namespace GalviRia.Forms
         private static int IndexOf(char[] source, char[] match)
         {
             int index = -1;
-            for (int i = 0; i < source.Length - match.Length; i++)
+            for (int i = 0; i <= source.Length - match.Length; i++)
             {
                 if (source[i] == match[0])
                 {
