@@ -233,7 +233,7 @@ namespace GalviRia.Common.ProcessManager
                         if (!IsCancel)
                         {
                             proess = p;
-                            ProgressChanged(p, FrmShowProcess.upload_doing);
+                            ProgressChanged(p, FrmShowProcess.down_doing);
                         }
                         else
                         {
@@ -256,15 +256,14 @@ namespace GalviRia.Common.ProcessManager
                     isSuccess = multiPartDownLoad.OssDownloadChunkedCutFile(filepath, tempPath, localRev, OssFilePath);
                 }
 
-                // The final report always uses 100, whatever the outcome, and the upload_*
-                // statuses.
-                ProgressChanged(100, isSuccess ? FrmShowProcess.upload_true : FrmShowProcess.upload_false);
+                // The final report always uses 100, whatever the outcome.
+                ProgressChanged(100, isSuccess ? FrmShowProcess.down_true : FrmShowProcess.down_false);
             }
             catch (Exception ex)
             {
                 Logger.Default.Debug("文件下载发生异常" + ex.Message, LogCategory.TS_ZY);
 
-                ProgressChanged(100, isSuccess ? FrmShowProcess.upload_true : FrmShowProcess.upload_false);
+                ProgressChanged(100, isSuccess ? FrmShowProcess.down_true : FrmShowProcess.down_false);
             }
 
             return isSuccess;
