@@ -338,10 +338,10 @@ namespace GalviRia.Forms
 
                 opera_type = "upload";
                 String back = "";
-                // Retries every 2 s until the result is "success" or "cancel". A failure reports
-                // 0% with upload_false, which the update branch shows as a retry message without
-                // closing.
-                while (true)
+                // Retries every 2 s until the result is "success" or "cancel", or the form is
+                // cancelled. A failure reports 0% with upload_false, which the update branch
+                // shows as a retry message without closing.
+                while (!mBackgroundWorker.CancellationPending)
                 {
 
 
