@@ -261,6 +261,9 @@ namespace GalviRia.Module.filetrans
                     upOssClientTime = DateTime.Now;
 
                     Logger.Default.Info("重新创建cosClient：accessKeyId-" + accessKeyId);
+                    // The OSS part and merge calls go through their own client, replaced with the
+                    // same credentials.
+                    client = new OssClient(endpoint, accessKeyId, accessKeySecret, securityToken, new ClientConfiguration());
                 }
                 
             }
