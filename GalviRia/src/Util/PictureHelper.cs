@@ -51,7 +51,12 @@ namespace GalviRia.Util
             {
                 byte[] arr = Convert.FromBase64String(strbase64);
                 MemoryStream ms = new MemoryStream(arr);
-                Bitmap bmp = new Bitmap(ms);
+                // A bitmap needs its stream for its whole life, so a copy is returned.
+                Bitmap bmp;
+                using (Bitmap decoded = new Bitmap(ms))
+                {
+                    bmp = new Bitmap(decoded);
+                }
 
                 ms.Close();
                 return bmp;
