@@ -386,7 +386,7 @@ namespace GalviRia.Module.filetrans
         /// <summary>
         /// 完成分块上传
         /// </summary>
-        internal void CompleteMultipartUploadRequest(CosXmlServer cosXml, string bucket, string cosPath, string uploadId, Dictionary<int, string> parts)
+        internal bool CompleteMultipartUploadRequest(CosXmlServer cosXml, string bucket, string cosPath, string uploadId, Dictionary<int, string> parts)
         {
             try
             {
@@ -394,6 +394,7 @@ namespace GalviRia.Module.filetrans
                 request.SetPartNumberAndETag(parts);
                 CompleteMultipartUploadResult result = cosXml.CompleteMultiUpload(request);
                 Console.WriteLine(result.GetResultInfo());
+                return true;
             }
             catch (COSXML.CosException.CosClientException clientEx)
             {
@@ -403,6 +404,8 @@ namespace GalviRia.Module.filetrans
             {
                 Console.WriteLine("CosServerException: " + serverEx.GetInfo());
             }
+            // false means the parts were not assembled into the object.
+            return false;
         }
 
         /// <summary>
