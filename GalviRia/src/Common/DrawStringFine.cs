@@ -209,9 +209,9 @@ namespace GalviRia.Common
         /// <summary>
         /// Returns the tight pixel bounds of the drawn text, not GDI+'s padded size. The text is
         /// drawn black on a white bitmap and the non-white area is scanned. The bitmap is sized
-        /// from the floored GDI+ measure, so text that measures under 1 px in either direction
-        /// gives a zero size, and new Bitmap throws on a zero size. Text that prints nothing leaves
-        /// the rectangle at all zeros.
+        /// from the floored GDI+ measure, at least 1 px each way, as new Bitmap throws on a zero
+        /// size. Text that prints nothing, such as an empty string, leaves the rectangle at all
+        /// zeros.
         /// </summary>
         public Rectangle MeasureString(string s, Font font)
         {
@@ -219,7 +219,7 @@ namespace GalviRia.Common
             g.TextRenderingHint = TextRenderingHint;
             SizeF sizeF = g.MeasureString(s, font);
             // Flooring can trim a partial pixel at the right or bottom edge of the ink.
-            Bitmap image = new Bitmap((int)(Math.Floor(sizeF.Width)), (int)(Math.Floor(sizeF.Height)));
+            Bitmap image = new Bitmap(Math.Max(1, (int)(Math.Floor(sizeF.Width))), Math.Max(1, (int)(Math.Floor(sizeF.Height))));
             Graphics gg = Graphics.FromImage(image);
             gg.TextContrast = TextContrast;
             gg.TextRenderingHint = TextRenderingHint;
@@ -237,7 +237,7 @@ namespace GalviRia.Common
             g.TextContrast = TextContrast;
             g.TextRenderingHint = TextRenderingHint;
             SizeF sizeF = g.MeasureString(s, font);
-            Bitmap image = new Bitmap((int)(Math.Floor(sizeF.Width)), (int)(Math.Floor(sizeF.Height)));
+            Bitmap image = new Bitmap(Math.Max(1, (int)(Math.Floor(sizeF.Width))), Math.Max(1, (int)(Math.Floor(sizeF.Height))));
             Graphics gg = Graphics.FromImage(image);
             gg.TextContrast = TextContrast;
             gg.TextRenderingHint = TextRenderingHint;
@@ -253,7 +253,7 @@ namespace GalviRia.Common
             g.TextContrast = TextContrast;
             g.TextRenderingHint = TextRenderingHint;
             SizeF sizeF = g.MeasureString(s, font);
-            Bitmap image = new Bitmap((int)(Math.Floor(sizeF.Width)), (int)(Math.Floor(sizeF.Height)));
+            Bitmap image = new Bitmap(Math.Max(1, (int)(Math.Floor(sizeF.Width))), Math.Max(1, (int)(Math.Floor(sizeF.Height))));
             Graphics gg = Graphics.FromImage(image);
             gg.TextContrast = TextContrast;
             gg.TextRenderingHint = TextRenderingHint;
@@ -272,7 +272,7 @@ namespace GalviRia.Common
             g.TextContrast = TextContrast;
             g.TextRenderingHint = TextRenderingHint;
             SizeF sizeF = g.MeasureString(s, font, layoutRectangle.Width);
-            Bitmap image = new Bitmap((int)(Math.Floor(sizeF.Width)), (int)(Math.Floor(sizeF.Height)));
+            Bitmap image = new Bitmap(Math.Max(1, (int)(Math.Floor(sizeF.Width))), Math.Max(1, (int)(Math.Floor(sizeF.Height))));
             Graphics gg = Graphics.FromImage(image);
             gg.TextContrast = TextContrast;
             gg.TextRenderingHint = TextRenderingHint;
@@ -293,7 +293,7 @@ namespace GalviRia.Common
             g.TextContrast = TextContrast;
             g.TextRenderingHint = TextRenderingHint;
             SizeF sizeF = g.MeasureString(s, font);
-            Bitmap image = new Bitmap((int)(Math.Floor(sizeF.Width)), (int)(Math.Floor(sizeF.Height)));
+            Bitmap image = new Bitmap(Math.Max(1, (int)(Math.Floor(sizeF.Width))), Math.Max(1, (int)(Math.Floor(sizeF.Height))));
             Graphics gg = Graphics.FromImage(image);
             gg.TextContrast = TextContrast;
             gg.TextRenderingHint = TextRenderingHint;
@@ -311,7 +311,7 @@ namespace GalviRia.Common
             g.TextContrast = TextContrast;
             g.TextRenderingHint = TextRenderingHint;
             SizeF sizeF = g.MeasureString(s, font);
-            Bitmap image = new Bitmap((int)(Math.Floor(sizeF.Width)), (int)(Math.Floor(sizeF.Height)));
+            Bitmap image = new Bitmap(Math.Max(1, (int)(Math.Floor(sizeF.Width))), Math.Max(1, (int)(Math.Floor(sizeF.Height))));
             Graphics gg = Graphics.FromImage(image);
             gg.TextContrast = TextContrast;
             gg.TextRenderingHint = TextRenderingHint;
@@ -353,7 +353,7 @@ namespace GalviRia.Common
             g.TextContrast = TextContrast;
             g.TextRenderingHint = TextRenderingHint;
             SizeF sizeF = g.MeasureString(s, font);
-            Bitmap image = new Bitmap((int)(Math.Floor(sizeF.Width)), (int)(Math.Floor(sizeF.Height)));
+            Bitmap image = new Bitmap(Math.Max(1, (int)(Math.Floor(sizeF.Width))), Math.Max(1, (int)(Math.Floor(sizeF.Height))));
             Graphics gg = Graphics.FromImage(image);
             gg.TextContrast = TextContrast;
             gg.TextRenderingHint = TextRenderingHint;
