@@ -259,7 +259,9 @@ namespace GalviRia.Forms
                     if (!string.IsNullOrEmpty(respcontent))
                     {
 
-                        var url = $"http://{ConstOperation.yxzserver}/web/communrecord?" +
+                        // The token travels in the query, so the address keeps the server's own
+                        // scheme (https where doc_url has it).
+                        var url = $"{new Uri(ConstOperation.DOC_URL).Scheme}://{ConstOperation.yxzserver}/web/communrecord?" +
                             $"login_type=pc&invite_user_id={FrmMain.GetInstance().main_userId}&invite_user={FrmMain.GetInstance().main_userId}&" +
                             $"token_id={respcontent}&sys_type={"ibsaas"}&project_id={Common.Global.loginout.data.projectId}" +
                             $"&login_user=" + Common.Global.loginout.data.userinfo.crmId + "&org_id=" + Common.Global.orgid;
