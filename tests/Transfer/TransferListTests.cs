@@ -101,7 +101,10 @@ namespace PririVio.Tests.Transfer
                 // a record saved without the page's download info (its JSON column empty)
                 TransfeFileDBExtension.GetRepository<DownloadItem>().Insert(new DownloadItem { TaskId = saved, LocalPath = Local("询证函.pdf"), TempPath = local, FileName = "询证函.pdf" });
                 DownloadController.Instance.LoadLocalTask();
-            }, () => (restored = DownloadController.Instance.FindItem(saved)) != null);
+                Pump(() => (restored = DownloadController.Instance.FindItem(saved)) != null);
+                // the later tests read every record's JSON
+                TransfeFileDBExtension.GetRepository<DownloadItem>().Delete(d => d.TaskId == saved);
+            }, () => true);
 
             Assert.NotNull(restored);
             Assert.Equal(TransferState.Paused, restored.State);
