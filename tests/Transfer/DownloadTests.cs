@@ -71,9 +71,9 @@ namespace PririVio.Tests.Transfer
             Run(() => OldEngineDownload(Folder(3005, "A 货币资金", "1")), () => files.All(name => Logged(name).Length == 2));
 
             // both copies whole (the renamed folders' names come from Windows paths, which Mono's do not show)
-            string[] copies = Directory.GetFiles(local, "*.txt", SearchOption.AllDirectories);
-            Assert.Equal(2, copies.Count(f => Stored("paper/2001/4006/1/底稿索引.txt").SequenceEqual(File.ReadAllBytes(f))));
-            Assert.Equal(2, copies.Count(f => Stored("paper/2001/4009/1/对账单.txt").SequenceEqual(File.ReadAllBytes(f))));
+            byte[][] copies = Directory.GetFiles(local, "*.txt", SearchOption.AllDirectories).Select(File.ReadAllBytes).ToArray();
+            Assert.Equal(2, copies.Count(Stored("paper/2001/4006/1/底稿索引.txt").SequenceEqual));
+            Assert.Equal(2, copies.Count(Stored("paper/2001/4009/1/对账单.txt").SequenceEqual));
             Assert.True(Same("A 货币资金/银行存款/对账单.txt", "paper/2001/4009/1/对账单.txt"));
         }
 
